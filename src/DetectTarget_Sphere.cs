@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Linq;
+
+public class DetectTarget_Sphere : DetectTarget {
+
+	[SerializeField] private float radius;
+	
+	public float Radius { set { radius = value; } }
+
+	void Start () {
+		// Enemies take their detection radius from Stats.atkRange, overriding the serialized
+		// value.
+		if(GetComponent<Enemy>()){
+            radius = GetComponent<Stats>().atkRange;
+		}
+	}
+	
+	public override bool DetectEnemies() {
+        
+        var collided = Physics.OverlapSphere(transform.position, radius, detectableLayers, QueryTriggerInteraction.Ignore);
+
+		// With no hits the old Target is kept, so detection stays true after the target leaves
+		// range.
+		if (collided.Count() > 0) {
+			Target = collided.First().gameObject.transform;
+		}
+
+		return Target;
+    }
+	
+	void OnDrawGizmos() {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Canvas type with no behaviour of its own beyond MenuCanvas.
+/// </summary>
+public class FadeCanvas : MenuCanvas
+{
+    
+}

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Game
+{
+    /// <summary>
+    /// Places a connector point at the far end of this tile's terrain so that the next tile can
+    /// snap its origin onto it.
+    /// </summary>
+    public class TileConnector : MonoBehaviour
+    {
+        [SerializeField] private Transform m_connector;
+        private float offsetX;
+
+        public Transform Connector => m_connector;
+        public void Start()
+        {
+            // Tiles with a TileSet are expected to call Init with their mesh list instead.
+            if (!GetComponent<TileSet>())
+            {
+                Init();
+            }
+        }
+        private void Init()
+        {
+            var terrainMesh = GetComponentInChildren<MeshCollider>();
+            m_connector.transform.localPosition = new Vector3(terrainMesh.bounds.size.x - offsetX, 0);
+        }
+
+        public void Init(List<MeshCollider> m_meshTerrains)
+        {
+            var terrainMesh = m_meshTerrains[m_meshTerrains.Count - 1];
+            m_connector.transform.localPosition = new Vector3(terrainMesh.bounds.size.x - offsetX, 0);
+
+            ConnectMultipleTile(m_meshTerrains);
+        }
+
+        public void ConnectToTile(Transform tileConnector)
+        {
+            transform.position = tileConnector.GetComponent<TileConnector>().m_connector.position;
+        }
+
+        /// <summary>
+        /// Each mesh after the first sits at the previous mesh's width. The connector goes to the
+        /// running total plus the current width. For widths 10 and 12 with zero offset, the second
+        /// mesh sits at 10 and the connector at 22.
+        /// </summary>
+        private void ConnectMultipleTile(List<MeshCollider> m_meshTerrains)
+        {
+            var count = 0;
+            MeshCollider prevMesh = null;
+            float totalPosX = 0f;
+
+            foreach (var meshTerrain in m_meshTerrains)
+            {
+                if (count > 0)
+                {
+                    meshTerrain.transform.localPosition = new Vector3(prevMesh.bounds.size.x, 0);
+                    m_connector.transform.localPosition = new Vector3(totalPosX + meshTerrain.bounds.size.x, 0);
+                }
+
+                prevMesh = meshTerrain;
+                totalPosX += prevMesh.bounds.size.x - offsetX;
+
+                count++;
+            }
+        }
+    }
+}
