@@ -78,8 +78,6 @@ public enum ShopItemType
 }
 public enum StatModType { Flat = 100, PercentAdd = 200, PercentMult = 300 }
 
-public delegate void StateMachineEventHandler(object sender, StateMachineEventArgs args);
-
 public enum TikiType
 {
     Default, Berserker,

@@ -180,7 +180,7 @@ public class GameHudCanvas : HudCanvas
             // text dim.
             m_killText.GetComponent<TextMeshProUGUI>().CrossFadeAlpha(1f,0f, true);
             m_killText.SetText("x" + killCount.ToString());
-            m_killText.gameObject.Bounce(1.4f, .1f);
+            BounceObj.Bounce(m_killText.gameObject, 1.4f, .1f);
         }
     }
 
@@ -197,7 +197,7 @@ public class GameHudCanvas : HudCanvas
         if (m_coinText != null)
         {
             m_coinText.SetText(seashellCount.ToString());
-            m_coinText.gameObject.Bounce(1.4f, .1f);
+            BounceObj.Bounce(m_coinText.gameObject, 1.4f, .1f);
         }
     }
 
@@ -206,7 +206,7 @@ public class GameHudCanvas : HudCanvas
         if (m_gemText != null)
         {
             m_gemText.SetText(coinCount.ToString());
-            m_gemText.gameObject.Bounce(1.4f, .1f);
+            BounceObj.Bounce(m_gemText.gameObject, 1.4f, .1f);
         }
     }
     /// <summary>

@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum HudCanvasType
-{
-    GAME_CANVAS
-}
-
 public class HudCanvas : MenuCanvas 
 {
     public HudCanvasType m_hudType;

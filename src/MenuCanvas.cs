@@ -1,21 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum MenuCanvasType
-{
-    MAIN_CANVAS,
-    SETUP_CANVAS,
-    SKIRMISH_CANVAS,
-    STORY_MODE_CANVAS,
-    OPTIONS_CANVAS,
-    SHOP_CANVAS,
-    INVENTORY_CANVAS,
-    MISSION_RESULT_CANVAS,
-    REVIVE_CANVAS,
-    TUTORIAL_CANVAS,
-    POWER_UP_SELECTION_CANVAS
-}
-
 /// <summary>
 /// Base menu screen: it registers itself with MenuMgr, fades in and out through its CanvasGroup,
 /// and plays the button sound.

@@ -76,7 +76,7 @@ public class MinigameCanvas : MenuCanvas
 		// Restores game speed over 0.5 s of real time. This tween is not tied to this object, so
 		// it is not cancelled on re-enable.
 		if (swipeReader.DetectDirectionalSwipe() != null) {
-			LeanTween.value(Time.timeScale, GameConfig.GAME_PLAYING_TIME_SCALE, 0.5f)
+			LeanTween.value(Time.timeScale, GameConfig.GAME_TIME_SCALE, 0.5f)
 				.setOnUpdate((float value) => Time.timeScale = value)
 				.setIgnoreTimeScale(true);
 
@@ -89,7 +89,7 @@ public class MinigameCanvas : MenuCanvas
 		base.OnButtonClick(name);
         if (name.Contains("BackgroundDim")) {
 			LeanTween.cancel(this.gameObject);
-			LeanTween.value(this.gameObject, Time.timeScale, GameConfig.GAME_PLAYING_TIME_SCALE, 0.5f)
+			LeanTween.value(this.gameObject, Time.timeScale, GameConfig.GAME_TIME_SCALE, 0.5f)
 				.setOnUpdate((float value) => Time.timeScale = value)
 				.setIgnoreTimeScale(true);
 

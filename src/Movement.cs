@@ -95,7 +95,7 @@ public class Movement : MonoBehaviour {
             input.y = Input.GetAxis("Vertical");
         }
 		
-		if (GameManager.Instance.GameType == GameMode.MainGame) {
+		if (GameManager.Instance.GameType == GameMode.Encounter) {
 			currentState.Invoke();
 		}
 
@@ -138,7 +138,7 @@ public class Movement : MonoBehaviour {
 
         transform.LookAt(point);
 		
-		if(GameManager.Instance.GameType == GameMode.MainGame && !isDashing) {
+		if(GameManager.Instance.GameType == GameMode.Encounter && !isDashing) {
 			// A constant downward push keeps the CharacterController grounded; skipped while
 			// dashing because DashCounter drives the controller then.
 			moveVector.y -= 1;

@@ -29,7 +29,7 @@ public class PauseCanvas : MenuCanvas
 		if(Singleton<AudioMgr>.Instance != null)
 			Singleton<AudioMgr>.Instance.UnpauseExtraSfxSources();
 		
-        Time.timeScale = GameConfig.GAME_PLAYING_TIME_SCALE;
+        Time.timeScale = GameConfig.GAME_TIME_SCALE;
 
     }
 

@@ -274,7 +274,7 @@ public void RemoveBarrier(){
     Singleton<GameController>.Instance.TotalDeaths += 1;
 
     // Endless mode uses the plain death animation; other modes use the stumble death.
-    if (Singleton<GameManager>.Instance.GameType == GameType.Endless)
+    if (Singleton<EnemySpawner>.Instance.CurrentDifficulty == GameDifficulty.Endless)
       animator.SetBool("Dead", true);
     else
       animator.SetBool("StumbleDeath", true);

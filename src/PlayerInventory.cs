@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RaltaTix.UI;
 using UnityEngine;
 
 public class PlayerInventory : MonoBehaviour

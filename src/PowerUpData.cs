@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Serializable power-up entry; defaults to HEAL_EFFECT when created without a type.
+/// Serializable power-up entry; defaults to ExtraLife when created without a type.
 /// </summary>
 [System.Serializable]
 public class PowerUpData
 {
-    public PowerUpType type = PowerUpType.HEAL_EFFECT;
+    public PowerUpType type = PowerUpType.ExtraLife;
 
     public PowerUpData()
     {

@@ -122,7 +122,7 @@ public class Shooter : MonoBehaviour {
         var pe = GetComponent<PlayerEquipment>(); 
         // Non-regular weapons need ammo; with none, the bomb button shakes and the throw is
         // cancelled.
-        if (pe.CurWeaponData.weaponType != TargetTypes.Players.Weapoon.Regular
+        if (pe.CurWeaponData.weaponType != WeaponType.Spear
             && pe.AmmoCount <= 0) {
             var kbtn = MenuMgr.Instance.GetInGameCanvas();
             StartCoroutine(ShakeObj.Shake(kbtn.BombTimerButton.gameObject, 0.5f, 0.5f));
@@ -130,7 +130,7 @@ public class Shooter : MonoBehaviour {
 			return;
         }
 
-        if (pe.CurWeaponData.weaponType == TargetTypes.Players.Weapoon.Regular && GetComponent<ChanceProjectile>()) {
+        if (pe.CurWeaponData.weaponType == WeaponType.Spear && GetComponent<ChanceProjectile>()) {
             // Replaces the serialized prefab, so the chosen spear stays in place for later throws.
             ProjectilePrefab = GetComponent<ChanceProjectile>().ChanceSpear();
         }

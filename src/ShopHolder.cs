@@ -4,15 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 
-public enum ShopItemCategory
-{
-    None,
-    Coins,
-    Gems,
-    Power,
-    Cash
-}
-
 [Serializable]
 class ShopItemSprite
 {

@@ -3,26 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Base for states; transitions are checked in list order after each Execute.
-/// </summary>
-public abstract class State : MonoBehaviour
-{
-    public List<Transition> transitions = new List<Transition>();
-    public abstract void Enter(StateMachine stateController);
-    public abstract void Execute(StateMachine stateController);
-    public abstract void Exit(StateMachine stateController);
-
-    /// <summary>
-    /// Called to Add a transition state
-    /// </summary>
-    /// <param name="transition"></param>
-    public void AddTransition(Transition transition)
-    {
-        transitions.Add(transition);
-    }
-}
-
-/// <summary>
 /// Is used to control the state of object with states
 /// </summary> 
 public class StateMachine

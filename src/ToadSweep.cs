@@ -108,7 +108,7 @@ public class ToadSweep : State
             {
                 // Hard difficulty or above allows a tongue attack at roughly a 51% chance (values
                 // 0 to 50 of 100). Otherwise one of the enum values with codes 1 or 2 is chosen.
-                if (UnityEngine.Random.Range(0, 100) <= 50 && Singleton<EnemySpawner>.Instance.CurrentDifficulty >= EnemySpawner.Difficulty.Hard)
+                if (UnityEngine.Random.Range(0, 100) <= 50 && Singleton<EnemySpawner>.Instance.CurrentDifficulty >= GameDifficulty.Hard)
                     PatternNext = BossNextState.InstantAttack;
                 else
                     PatternNext = (BossNextState)UnityEngine.Random.Range(1, 3);

@@ -353,7 +353,7 @@ public class Totem : Enemy, IHittable, IBuffable
             Singleton<GameController>.Instance.PlayerData.AddKill(minion.GetComponent<Stats>().bountyPoints);
 
             // update get X achievements
-            Singleton<AchievementMgr>.Instance.GetEnemy(minion.EnemyStat.enemyType);
+            Singleton<AchievementMgr>.Instance.GetEnemy(minion.EnemyStat.enemyType, 1);
         }
     }
 

@@ -218,7 +218,7 @@ public class WarchiefSummon : State
     /// </summary>
     private void WaitUpdate()
     {
-        if (Singleton<EnemySpawner>.Instance.CurrentDifficulty >= Difficulty.HARD)
+        if (Singleton<EnemySpawner>.Instance.CurrentDifficulty >= GameDifficulty.Hard)
         {
             tickSpawnCharger -= Time.deltaTime;
             if (tickSpawnCharger <= 0)

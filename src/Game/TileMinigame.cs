@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using TMPro;
-using Framework;
-using Stores;
 namespace Game
 {
     /// <summary>

@@ -1,0 +1,1 @@
+public enum EquipmentRarity { Common, Uncommon, Rare, Epic, Legendary }

@@ -1,0 +1,1 @@
+public enum EquipmentType { Mask, Armor, Spear }

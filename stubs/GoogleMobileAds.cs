@@ -1,0 +1,165 @@
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api, the older API): banner, interstitial and rewarded video ads load at once and show at once, firing their events in order; nothing is fetched.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string appId)
+        {
+        }
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize();
+    }
+
+    public enum AdPosition
+    {
+        Bottom
+    }
+
+    public class BannerView
+    {
+        private static BannerView s_onScreen;
+
+        private bool m_loaded;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+        }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+
+        /// <summary>
+        /// For the host and tests: whether a banner is showing on screen.
+        /// </summary>
+        public static bool OnScreen { get { return s_onScreen != null; } }
+
+        public void LoadAd(AdRequest request)
+        {
+            m_loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Show()
+        {
+            if (m_loaded)
+            {
+                s_onScreen = this;
+            }
+        }
+
+        public void Destroy()
+        {
+            m_loaded = false;
+            if (s_onScreen == this)
+            {
+                s_onScreen = null;
+            }
+        }
+    }
+
+    public class InterstitialAd
+    {
+        private bool m_loaded;
+
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<EventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        public void LoadAd(AdRequest request)
+        {
+            m_loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Shows the loaded ad, which the player closes at once.
+        /// </summary>
+        public void Show()
+        {
+            if (!m_loaded)
+            {
+                return;
+            }
+            m_loaded = false;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            m_loaded = false;
+        }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    /// <summary>
+    /// The one rewarded video ad of the app.
+    /// </summary>
+    public class RewardBasedVideoAd
+    {
+        private static readonly RewardBasedVideoAd s_instance = new RewardBasedVideoAd();
+
+        private bool m_loaded;
+
+        private RewardBasedVideoAd()
+        {
+        }
+
+        public static RewardBasedVideoAd Instance { get { return s_instance; } }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<EventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            m_loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Plays the loaded video to its end: the player is rewarded, then it closes.
+        /// </summary>
+        public void Show()
+        {
+            if (!m_loaded)
+            {
+                return;
+            }
+            m_loaded = false;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
