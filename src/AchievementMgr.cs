@@ -53,8 +53,8 @@ public class AchievementMgr : Singleton<AchievementMgr>
         if (m_achievementSaveDataList.SaveDataList.Count <= 0)
             return null;
 
-        // Copies by index, which assumes the save list is at least as long as the data list and in
-        // the same order; a shorter save list throws.
+        // Copies by index, which relies on the save list being at least as long as the data list, as
+        // SetUpAchievementData leaves it.
         for (int i = 0; i < m_achievementDataList.Count; i++)
         {
             m_achievementSaveDataList.SaveDataList[i].achievementId = m_achievementDataList[i].achievementId;
@@ -166,14 +166,9 @@ public class AchievementMgr : Singleton<AchievementMgr>
             m_achievementDataList.Add(dataToAdd);
         }
 
-        // When saved data exists, the save list is kept as loaded. Its order and length may then
-        // differ from the data list, which the index copies rely on.
-        if (m_achievementSaveDataList.SaveDataList.Count > 0)
-            return;
-
-        // No saved data: seed one save entry per achievement in the same order, so the index
-        // copies line up.
-        for (int i = 0; i < m_achievementDataList.Count; i++)
+        // Saved entries are kept as loaded; the save list is filled up to the data list's length
+        // with one entry per further achievement in its order, so the index copies stay in range.
+        for (int i = m_achievementSaveDataList.SaveDataList.Count; i < m_achievementDataList.Count; i++)
         {
             AchievementSaveData completeSetting = new AchievementSaveData(
                 m_achievementDataList[i].achievementId,
@@ -508,7 +503,7 @@ public class AchievementMgr : Singleton<AchievementMgr>
                 break;
             case AchievementType.KillGorillaWithSpear:
                 m_achievementDataList.ForEach(x => {
-                    if (x.achievementType == AchievementType.KillGorillaWithSpear || x.achievementType == AchievementType.KillAllBoss)
+                    if (x.achievementType == AchievementType.KillGorillaWithSpear)
                         killAchievementIDs.Add(x.achievementId);
                 });
 
@@ -524,7 +519,7 @@ public class AchievementMgr : Singleton<AchievementMgr>
                 break;
             case AchievementType.KillToadWithSpear:
                 m_achievementDataList.ForEach(x => {
-                    if (x.achievementType == AchievementType.KillToadWithSpear || x.achievementType == AchievementType.KillAllBoss)
+                    if (x.achievementType == AchievementType.KillToadWithSpear)
                         killAchievementIDs.Add(x.achievementId);
                 });
 
@@ -552,7 +547,7 @@ public class AchievementMgr : Singleton<AchievementMgr>
                 break;
             case AchievementType.KillWarchiefWithSpear:
                 m_achievementDataList.ForEach(x => {
-                    if (x.achievementType == AchievementType.KillWarchiefWithSpear || x.achievementType == AchievementType.KillAllBoss)
+                    if (x.achievementType == AchievementType.KillWarchiefWithSpear)
                         killAchievementIDs.Add(x.achievementId);
                 });
 

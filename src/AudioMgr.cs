@@ -58,7 +58,7 @@ public class AudioMgr : Singleton<AudioMgr>
     {
         DebugMode.Log("[Init]AudioMgr");
         //Clear child
-        m_audioSources.ForEach(x => Destroy(x.gameObject));
+        m_audioSources.ForEach(x => Destroy(x));
         m_audioSources.Clear();
         for (int i = 0; i < m_audioSourceCount; i++)
         {

@@ -118,6 +118,8 @@ public class Charge : State
             //Destroy when out of camera bounds
             if (!GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(Camera.main), damageTrigger.Collider.bounds))
             {
+                // The charge ends off screen, so the kill is scheduled once.
+                hasCharged = false;
                 LeanTween.delayedCall(destroyDelay, () =>
                 {
                     stateController.Owner.GetComponent<CollectibleDropper>().HasDrop = false;

@@ -80,13 +80,12 @@ public class ChargerEventPatterns : MonoBehaviour
 
         for (int i = 0; i < numberTospawn; i++)
         {
-            // Random.Range with ints excludes the max, so only indices 0 to 5 are drawn and the
-            // last lane is never used.
-            var rand = Random.Range(0, spawnPoints.Count-1);
-            // numberTospawn above 6 makes this loop never end, since no unused index remains.
+            // Random.Range with ints excludes the max, so any of the seven lanes can be drawn;
+            // numberTospawn above 7 makes this loop never end, since no unused index remains.
+            var rand = Random.Range(0, spawnPoints.Count);
             while (drawnIndices.Exists(x => x == rand))
             {
-                rand = Random.Range(0, spawnPoints.Count - 1);
+                rand = Random.Range(0, spawnPoints.Count);
             }
             spawns.Add(spawnPoints[rand]);
             drawnIndices.Add(rand);

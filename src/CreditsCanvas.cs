@@ -26,7 +26,7 @@ public class CreditsCanvas : MenuCanvas
         if (Singleton<MenuMgr>.Instance.CurMenuCanvas != m_menuType) return;
 
         // Both hide and show use 0.3 seconds so the two canvases swap in step.
-        Singleton<MenuMgr>.Instance.ShowHud(HudCanvasType.GAMEHUD_CANVAS);
+        Singleton<MenuMgr>.Instance.GetHud(HudCanvasType.GAMEHUD_CANVAS).Show();
         Singleton<MenuMgr>.Instance.HideCanvas(MenuCanvasType.CREDITS_CANVAS, true, 0.3f);
         Singleton<MenuMgr>.Instance.ShowCanvas(MenuCanvasType.MAINMENU_CANVAS, true, 0.3f);
     }
@@ -37,7 +37,7 @@ public class CreditsCanvas : MenuCanvas
 
         if (name.Contains("BackBtn_CR"))
         {
-            Singleton<MenuMgr>.Instance.ShowHud(HudCanvasType.GAMEHUD_CANVAS);
+            Singleton<MenuMgr>.Instance.GetHud(HudCanvasType.GAMEHUD_CANVAS).Show();
             Singleton<MenuMgr>.Instance.ShowCanvas(MenuCanvasType.MAINMENU_CANVAS, true, 0.3f);
             Singleton<MenuMgr>.Instance.HideCanvas(MenuCanvasType.CREDITS_CANVAS, true, 0.3f);
         }

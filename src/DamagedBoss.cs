@@ -23,6 +23,11 @@ public class DamagedBoss : State
 
     public bool IsStuck { get; private set; }
 
+    /// <summary>
+    /// Enough hits have built up for the Damaged animation.
+    /// </summary>
+    public bool IsHitCountReached => m_bufferHit >= m_hitCountImmunity;
+
     public override void Enter(StateMachine stateController)
     {
         Enemy enemyParent = stateController.Owner.GetComponent<Enemy>();

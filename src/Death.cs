@@ -45,8 +45,8 @@ public class Death : State {
 
 		// Stopping or resetting an agent that is off the navmesh raises errors, so both calls are
 		// skipped unless the owner stands on it.
-		if (IsAgentOnNavMesh(agent.gameObject)) {
-			if (agent != null) {
+		if (agent != null) {
+			if (IsAgentOnNavMesh(agent.gameObject)) {
 				agent.isStopped = true;
 				agent.ResetPath();
 			}

@@ -77,10 +77,9 @@ public class DisplaySlot : MonoBehaviour ,IPointerDownHandler
     }
 
     /// <summary>
-    /// itemImage is only filled in OnValidate, an editor callback; the CurItem setter depends on it
-    /// being set.
+    /// The CurItem setter depends on itemImage being set here.
     /// </summary>
-    void OnValidate()
+    void Awake()
     {
         if (GetComponent<Image>() != null)
         {

@@ -82,10 +82,7 @@ public class EquipSlot : MonoBehaviour, IPointerDownHandler
         transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = name;
     }
 
-    /// <summary>
-    /// The image is picked up in OnValidate, so it comes from editor validation rather than Awake.
-    /// </summary>
-    private void OnValidate()
+    private void Awake()
     {
         if (GetComponent<Image>() != null)
         {

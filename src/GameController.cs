@@ -165,6 +165,8 @@ public class GameController : Singleton<GameController>
     { 
         Destroy(m_curPlayer);
         m_curPlayer = CreateCharacter();
+        // Shown again first, so its OnDisable drops the old player's and data's handlers before Init adds them.
+        Singleton<MenuMgr>.Instance.ShowHud(HudCanvasType.INGAMEHUD_CANVAS);
         Singleton<MenuMgr>.Instance.GetGameHud.Init();        
         if (GameConfig.IS_TUTORIAL)
         {

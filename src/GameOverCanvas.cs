@@ -130,12 +130,15 @@ public class GameOverCanvas : MenuCanvas
 
     public void ShowAchievementsUI()
     {
+        TestDataMgr.Instance.ShowAchievementsUI();
     }
     public void ShowLeaderboardUI()
     {
+        TestDataMgr.Instance.ShowLeaderboardUI();
     }
     public void ResetSaveData()
     {
+        TestDataMgr.Instance.ResetData();
     }
     private void GetAchievementDoneInRun()
     {

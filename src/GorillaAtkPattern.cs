@@ -65,6 +65,7 @@ public class GorillaAtkPattern : State
         }
         // The target tiles are fetched again on each Enter.
         m_targetPoints = TileMgr.Instance.CurrentTile.GetPoints().BossHitPattern.GetVector3Points(BossPatterType.Random, false);
+        targetIndex = 0;
 
         stateController.Owner.GetComponent<Enemy>().ShotFired = 0;
         InitAnimKey();
@@ -74,6 +75,9 @@ public class GorillaAtkPattern : State
 
     public override void Execute(StateMachine stateController)
     {
+        if (PatternNext != BossNextState.Null)
+            return;
+
         // Waits until no tween is running on this object, which also stops the delayed call being
         // queued while one is already pending.
         if (stateController.Owner.GetComponent<Enemy>().ShotFired >= maxShotCount && !LeanTween.isTweening(gameObject))
@@ -169,8 +173,7 @@ public class GorillaAtkPattern : State
             AudioMgr.Instance.PlaySFX(m_sfxThrows[UnityEngine.Random.Range(0, m_sfxThrows.Length)]);
         }
 
-        // targetIndex wraps to 0 and is not reset on Enter, so the next attack carries on from
-        // where this one stopped.
+        // targetIndex wraps to 0; Enter starts it again at the fresh pattern's first tile.
         if (targetIndex < m_targetPoints.Count - 1)
         {
             targetIndex++;

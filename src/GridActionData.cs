@@ -49,8 +49,11 @@ public class GridActionData : MonoBehaviour {
     }
 
 	public void RandomAction() {
-		// Steps the same queue as NextAction but without wrapping, so calling it at the end runs
-		// past the array.
+		// Steps the same queue as NextAction, wrapping the same way.
+        if (curActionIndex == m_queueingData.Length) {
+            curActionIndex = 0;
+        }
+
 		CurActionType = m_queueingData[curActionIndex];
         curActionIndex++;
     }

@@ -22,8 +22,8 @@ public class GridSpreadShotTiki : Enemy, IHittable, IBuffable
         base.Awake ();
 
         SetTransitions ();
-        // Starts in grid idle; stun is not in this state list.
-        stateMachine = new StateMachine (gameObject, new State[] { gridIntro, gridMovement, gridIdle, gridSpreadShoot, damaged, death }, gridIdle);
+        // Starts in grid idle.
+        stateMachine = new StateMachine (gameObject, new State[] { gridIntro, gridMovement, gridIdle, gridSpreadShoot, damaged, death, stun }, gridIdle);
     }
 
     private void Update ()

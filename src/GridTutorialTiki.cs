@@ -35,7 +35,7 @@ public class GridTutorialTiki : Enemy, IHittable, IBuffable
         base.Awake();
         SetTransitions();
         stateMachine = new StateMachine(this.gameObject,
-            new State[] { gridIntro, gridIdle, gridShoot, damaged, death},
+            new State[] { gridIntro, gridIdle, gridShoot, damaged, death, stun},
             gridIdle);
     }
 
@@ -53,9 +53,9 @@ public class GridTutorialTiki : Enemy, IHittable, IBuffable
         gridIdle.AddTransition(new Transition(() => gridEnemyData.CurActionType == GridActionType.Intro, gridIntro));
         gridIdle.AddTransition(new Transition(() => gridEnemyData.CurActionType == GridActionType.Shoot, gridShoot));
         gridShoot.AddTransition(new Transition(() => gridEnemyData.CurActionType == GridActionType.Idle, gridIdle));
+        stun.AddTransition(new Transition(() => !GetComponentInChildren<StunEffect>(), gridIdle));
 
-        // Both handlers run in order on the same event, so when a stun effect is present the
-        // second one still switches to idle right after stun.
+        // Both handlers run in order on the same event; the second leaves a stunned enemy in stun.
         damaged.DamageAnimStateExited += () =>
         {
             if (GetComponentInChildren<StunEffect>() && health.IsAlive)
@@ -65,7 +65,7 @@ public class GridTutorialTiki : Enemy, IHittable, IBuffable
         };
         damaged.DamageAnimStateExited += () =>
         {
-            if (health.IsAlive)
+            if (health.IsAlive && stateMachine.CurrentState != stun)
             {
                 stateMachine.ChangeState(gridIdle);
             }

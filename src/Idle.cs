@@ -29,8 +29,8 @@ public class Idle : State {
 		IdleTimer += Time.deltaTime;
 
 		if (target != null) {
-			// Looks along the player's world position, not the direction from this enemy.
-			stateController.Owner.transform.rotation = Quaternion.LookRotation(target.transform.position);
+			// Looks from this enemy toward the player.
+			stateController.Owner.transform.rotation = Quaternion.LookRotation(target.transform.position - stateController.Owner.transform.position);
 
 		}
 	}

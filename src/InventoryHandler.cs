@@ -29,6 +29,7 @@ public class InventoryHandler : MonoBehaviour
 
     private void Awake()
     {
+        OnValidate();
     }
 
     private void Start()
@@ -41,7 +42,7 @@ public class InventoryHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Slot lists are filled in OnValidate, so only slots gathered there get subscribed.
+    /// Slot lists are filled in Awake (through OnValidate), so only slots gathered there get subscribed.
     /// </summary>
     private void OnEnable()
     {

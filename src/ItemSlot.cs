@@ -64,7 +64,7 @@ public class ItemSlot : MonoBehaviour, IPointerDownHandler
         }
     }
 
-    private void OnValidate()
+    private void Awake()
     {
         if(GetComponent<Image>() != null)
         {

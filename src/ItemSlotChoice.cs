@@ -80,7 +80,7 @@ public class ItemSlotChoice : MonoBehaviour, IPointerDownHandler
         
     }
 
-    void OnValidate()
+    void Awake()
     {
         if (GetComponent<Image>() != null)
         {

@@ -356,13 +356,7 @@ public class MenuMgr : Singleton<MenuMgr>
 
 		player = Singleton<GameController>.Instance.Player;
 
-		// Init is called once for valid player data and again for a valid player, so with both
-		// present the HUD is initialised twice.
-		if (pData != null)
-		{
-			m_gameHudCanvas.Init();
-		}
-		else
+		if (pData == null)
 		{
 			Debug.LogWarning("[GameHud] Error Ref for the Player Data");
 		}

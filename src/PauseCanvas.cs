@@ -105,6 +105,8 @@ public class PauseCanvas : MenuCanvas
                     Singleton<TestTimeManager>.Instance.UseEnergy(() => {
                         Singleton<MenuMgr>.Instance.HideCanvas(this);
                         Singleton<GameManager>.Instance.Restart();
+                        // A new run: its first death banks its own coins and gems, as after a retry.
+                        (Singleton<MenuMgr>.Instance.GetCanvas(MenuCanvasType.GAMEOVER_CANVAS) as GameOverCanvas).CurrentDeaths = 0;
                     });
                 }
             });

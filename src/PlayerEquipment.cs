@@ -61,20 +61,23 @@ public class PlayerEquipment : MonoBehaviour
     CurWeaponData.quantity -= 1;
 
 
-    // Bomb achievements and boss-usage flags update only when the last bomb is thrown.
-    if (CurWeaponData.quantity <= 0 && CurWeaponData.weaponType != WeaponType.Spear)
+    // Bomb achievements and boss-usage flags update on every bomb thrown.
+    if (CurWeaponData.weaponType != WeaponType.Spear)
     {
-      InGameCanvas canvas = Singleton<MenuMgr>.Instance.GetInGameCanvas();
-      canvas.ToggleTutoriaBombTimerBtn(false);
-
-      CurWeaponData.meshModel.SetActive(false);
-
       if (Singleton<EnemySpawner>.Instance.IsBossStage)
       {
         Singleton<AchievementMgr>.Instance.HasUsedBombAgainstBoss = true;
       }
 
       Singleton<AchievementMgr>.Instance.UpdateThrowAchievementProgress(AchievementType.ThrowBomb, 1);
+    }
+
+    if (CurWeaponData.quantity <= 0 && CurWeaponData.weaponType != WeaponType.Spear)
+    {
+      InGameCanvas canvas = Singleton<MenuMgr>.Instance.GetInGameCanvas();
+      canvas.ToggleTutoriaBombTimerBtn(false);
+
+      CurWeaponData.meshModel.SetActive(false);
     }
     else if (CurWeaponData.weaponType == WeaponType.Spear)
     {

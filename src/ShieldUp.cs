@@ -43,9 +43,9 @@ public class ShieldUp : PowerUp
                     Singleton<AudioMgr>.Instance.PlaySFX(m_musicSpecialSkill);
                 }
 
-                // Any active BuffStats buff is cleared before the shield starts, so only one of
+                // Any other active BuffStats buff is cleared before the shield starts, so only one of
                 // these buffs runs at a time.
-                if(picker.GetComponent<BuffStats>())
+                if(picker.GetComponent<BuffStats>() && !picker.GetComponent<ShieldEffect>())
                 {
                     picker.GetComponent<BuffStats>().RemoveBuff();
                 }
@@ -58,19 +58,18 @@ public class ShieldUp : PowerUp
                 }
                 else
                 {
+                    // The running shield's barrier makes way for the new one.
+                    player.RemoveBarrier();
                     picker.GetComponent<ShieldEffect>().StartBuff(m_skillDuration);
                 }
                 
                 GameObject barrier = Instantiate(m_barrierObj);
                 barrier.transform.SetParent(Singleton<PowerUpMgr>.Instance.PowerUpParent);
                 barrier.GetComponent<ShieldObj>().Target = picker.transform;
+                // A blink still running is stopped first, so its end cannot take the barrier's
+                // invulnerability away; every blink object is then forced visible.
+                player.StopInvulnerablePhase();
                 player.OnBarrier(barrier);
-                // Stopping the invulnerability coroutine and forcing every blink object visible
-                // keeps the player from being left half hidden mid-blink.
-                if (null != player.InvulnerableCoroutine)
-                {
-                    player.StopCoroutine(player.InvulnerableCoroutine);
-                }
 
                 foreach (GameObject go in player.ToBlink)
                 {

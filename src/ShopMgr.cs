@@ -55,12 +55,11 @@ public class ShopMgr : Singleton<ShopMgr>, IStoreListener
     {
         if (IsInitialized())
         {
-            OnPurchase += callback;
-
             Product product = m_StoreController.products.WithID(productId);
 
             if (product != null && product.availableToPurchase)
             {
+                OnPurchase += callback;
                 DebugMode.Log(string.Format("Purchasing product asychronously: '{0}'", product.definition.id));
                 m_StoreController.InitiatePurchase(product);
             }
@@ -91,7 +90,7 @@ public class ShopMgr : Singleton<ShopMgr>, IStoreListener
 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
     {
-        string id = m_shopItemList.ShopItemDataList.Find(x => x.productId == args.purchasedProduct.definition.id).productId;
+        string id = m_shopItemList.ShopItemDataList.Find(x => x.productId == args.purchasedProduct.definition.id)?.productId;
 
         if (!string.IsNullOrEmpty(id))
         {

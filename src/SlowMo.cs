@@ -39,8 +39,8 @@ public class SlowMo : PowerUp
                 
 
                 // Clears any other running buff first, so slow motion replaces it instead of
-                // running alongside it.
-                if (picker.GetComponent<BuffStats>())
+                // running alongside it; a running slow motion is restarted below.
+                if (picker.GetComponent<BuffStats>() && !picker.GetComponent<SlowMoEffect>())
                 {
                     picker.GetComponent<BuffStats>().RemoveBuff();
                 }

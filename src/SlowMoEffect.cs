@@ -72,6 +72,8 @@ public class SlowMoEffect : BuffStats
 
     public override void RemoveBuff()
     {
+        // Ended once: Update stops counting while the exit tween runs.
+        isActive = false;
         // SLOW MO ANIMATION EXIT
         Singleton<MenuMgr>.Instance.HideCanvas(MenuCanvasType.SPECIALSKILL_CANVAS, true, 0.5f);
         // Two separate tweens are used because music returns to 1 from its own offset start value,

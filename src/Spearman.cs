@@ -54,8 +54,7 @@ public class Spearman : Enemy, IHittable, IBuffable
             stateMachine.ChangeState (chase);
         };
 
-        // Handlers run in order: stun is set first, then the second handler switches to the
-        // previous state, which after the stun change is damaged no longer.
+        // Handlers run in order: stun is set first, and the second handler then leaves it be.
         damaged.DamageAnimStateExited += () =>
         {
             if (GetComponentInChildren<StunEffect> () && health.IsAlive)
@@ -66,18 +65,18 @@ public class Spearman : Enemy, IHittable, IBuffable
 
         damaged.DamageAnimStateExited += () =>
         {
-            if (health.IsAlive)
+            if (health.IsAlive && stateMachine.CurrentState == damaged)
             {
-                // PreviousState is read after any stun change above, so the state chosen depends
-                // on the order of these two handlers.
                 stateMachine.ChangeState (stateMachine.PreviousState);
             }
         };
 
-        // Damage always forces the damaged state, whichever state was active.
+        // Damage forces the damaged state, whichever other state was active; a hit while hurt
+        // keeps the state to resume.
         health.Damaged += (object obj, DamagedEventArgs args) =>
         {
-            stateMachine.ChangeState (damaged);
+            if (stateMachine.CurrentState != damaged)
+                stateMachine.ChangeState (damaged);
         };
 
         health.Death += () =>

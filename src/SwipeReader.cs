@@ -16,11 +16,28 @@ public class SwipeReader : MonoBehaviour
         Up, Down, Left, Right
     }
 
+    private int m_readFrame = -1;
+    private SwipeDirection? m_readSwipe;
+
+    /// <summary>
+    /// The swipe of this frame, read once, so the minigame and its tutorial canvas, which both
+    /// ask every frame, get the same one.
+    /// </summary>
+    public SwipeDirection? DetectDirectionalSwipe()
+    {
+        if (m_readFrame != Time.frameCount)
+        {
+            m_readFrame = Time.frameCount;
+            m_readSwipe = ReadSwipe();
+        }
+        return m_readSwipe;
+    }
+
     /// <summary>
     /// Returns a direction once per finished gesture, else null. Call it once per frame, since
     /// mouse down/up and touch phases only hold for one frame.
     /// </summary>
-    public SwipeDirection? DetectDirectionalSwipe()
+    private SwipeDirection? ReadSwipe()
     {
         // Touch is read only on Android. Every other platform, including the editor, uses mouse
         // button 0.
@@ -78,13 +95,11 @@ public class SwipeReader : MonoBehaviour
         bool isHorizontal = Mathf.Abs(swipeDirection.x) > Mathf.Abs(swipeDirection.y);
         bool isVertical = Mathf.Abs(swipeDirection.y) > Mathf.Abs(swipeDirection.x);
 
-        // Any nonzero x with positive y gives Up. For example (100, 1) returns Up, so Left/Right
-        // are only reached when y is exactly 0.
-        if (swipeDirection.y > 0f && (swipeDirection.x > 0f || swipeDirection.x < 0f))
+        if (isVertical && swipeDirection.y > 0f)
             //Swiped up
             return SwipeDirection.Up;
 
-        if (swipeDirection.y < 0f && (swipeDirection.x > 0f || swipeDirection.x < 0f))
+        if (isVertical && swipeDirection.y < 0f)
             //Swiped down
             return SwipeDirection.Down;
 
@@ -96,15 +111,14 @@ public class SwipeReader : MonoBehaviour
             //Swiped right
             return SwipeDirection.Right;
 
-        // Reached only when x is exactly 0.
         if (isVertical && swipeDirection.y > 0f)
             return SwipeDirection.Up;
 
         if (isVertical && swipeDirection.y < 0f)
             return SwipeDirection.Down;
 
-        // Only a zero vector gets here. Callers never pass one, since the length must exceed
-        // minMagnitude.
+        // Only a zero vector or an exact diagonal gets here. Callers never pass a zero one, since
+        // the length must exceed minMagnitude.
         Debug.LogError("Swipe direction not recognized: " + swipeDirection);
 
         return SwipeDirection.Up;

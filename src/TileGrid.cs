@@ -161,13 +161,13 @@ public class TileGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Player side defers to the enemy-list overload; the other side picks any player slot and
-    /// claims nothing.
+    /// Enemy side defers to the enemy-list overload, as RemoveUnit frees it; the player side picks
+    /// any player slot and claims nothing.
     /// </summary>
     public Vector3 RandomTileGrid(GameObject unit, TileSide side)
     {
         int randomRoll = 0;
-        if (side == TileSide.Player)
+        if (side == TileSide.Enemy)
             return RandomTileGrid(unit);
 
         randomRoll = Random.Range(0, pGridList.Count);

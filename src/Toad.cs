@@ -69,6 +69,8 @@ public class Toad : Enemy, IHittable
         toadInstantAttack.AddTransition(new Transition(() => toadInstantAttack.PatternNext == BossNextState.Jump, jump));
         // Jump returns to idle once it has no destination left.
         jump.AddTransition(new Transition(() => !jump.HasDestination, idle));
+        // Enough spear hits while idling make the boss flinch.
+        idle.AddTransition(new Transition(() => damagedBoss.IsHitCountReached, damagedBoss));
 
         // Damage animation ending forces a jump; skipped when dead so it cannot pull the boss out
         // of the death state.

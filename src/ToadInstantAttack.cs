@@ -130,6 +130,7 @@ public class ToadInstantAttack : State
     public override void Exit(StateMachine stateController)
     {
         DebugMode.LogAI("EXIT Tongue");
+        shootAnimationEvent.PrepareShootKeyed -= OnPrepareShoot;
 		PatternNext = BossNextState.Null;
         isAttackComplete = false;
 		canAttack = true;
@@ -143,6 +144,10 @@ public class ToadInstantAttack : State
 
     private bool InitAnimKey()
     {
+        if (shootAnimationEvent.IsPrepareShootEmpty)
+        {
+            shootAnimationEvent.PrepareShootKeyed += OnPrepareShoot;
+        }
         if (toadAnimationEvent.IsInstantEmpty)
         {
             toadAnimationEvent.InstantAttackAnimKeyed += OnInstantKey;

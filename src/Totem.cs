@@ -287,8 +287,8 @@ public class Totem : Enemy, IHittable, IBuffable
     private void OnDestroy()
     {
         LeanTween.cancel(gameObject);
-        // Destroys every tracked minion.
-        m_minionList.ForEach(t => Destroy(t.gameObject));
+        // Destroys every tracked minion still there.
+        m_minionList.ForEach(t => { if (t != null) Destroy(t.gameObject); });
         m_minionList.Clear();
     }
 

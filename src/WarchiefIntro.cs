@@ -88,7 +88,7 @@ public class WarchiefIntro : State
             bossAnimationEvent.LandedAnimKeyed += OnCompleteTeleport;
         if (animationEventHelper.IsCompleteEmpty)
             animationEventHelper.CompleteAnimKeyed += OnCompleteIntro;
-        if (animationEventHelper.IsEmpty)
+        if (animationEventHelper.IsEffectEmpty)
             animationEventHelper.EffectKeyed += OnSmokeEffects;
     }
 
@@ -105,7 +105,7 @@ public class WarchiefIntro : State
 
         if (!animationEventHelper.IsCompleteEmpty)
             animationEventHelper.CompleteAnimKeyed -= OnCompleteIntro;
-        if (!animationEventHelper.IsEmpty)
+        if (!animationEventHelper.IsEffectEmpty)
             animationEventHelper.EffectKeyed -= OnSmokeEffects;
     }
 

@@ -353,14 +353,17 @@ public class WarchiefSummon : State
 
     /// <summary>
     /// Tweens are cancelled first so their callbacks cannot run on a destroyed object. The
-    /// remaining minions are then killed and the spawner is told the boss has died.
+    /// remaining minions are then killed; if they outlived a dead boss, they kept the stage from
+    /// clearing at its death, so the spawner is asked again now that they are gone.
     /// </summary>
     private void OnDestroy()
     {
         LeanTween.cancel(gameObject);
+        bool heldStage = !GetComponentInParent<Health>().IsAlive && m_minionList.Exists(m => m != null && m.Health.IsAlive);
         OnRemoveAllMinion();
         m_minionList.Clear();       
-        Singleton<EnemySpawner>.Instance.OnSpawnedUnitDeath(transform.parent.GetComponentInParent<Enemy>());
+        if (heldStage)
+            Singleton<EnemySpawner>.Instance.OnSpawnedUnitDeath(transform.parent.GetComponentInParent<Enemy>());
     }
 
     /// <summary>
@@ -405,9 +408,7 @@ public class WarchiefSummon : State
             m_bossEvent.LandedAnimKeyed += OnCompleteTeleport;
         }
 
-        // This check runs after AnimationKeyed was set above, so EffectKeyed is added only if
-        // IsEmpty still holds at this point.
-        if (m_summonEvent.IsEmpty)
+        if (m_summonEvent.IsEffectEmpty)
         {
             m_summonEvent.EffectKeyed += OnSmokeEffects;
         }
@@ -434,7 +435,7 @@ public class WarchiefSummon : State
             m_bossEvent.LandedAnimKeyed -= OnCompleteTeleport;
         }
 
-        if (!m_summonEvent.IsEmpty)
+        if (!m_summonEvent.IsEffectEmpty)
         {
             m_summonEvent.EffectKeyed -= OnSmokeEffects;
         }

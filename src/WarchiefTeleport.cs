@@ -50,6 +50,7 @@ public class WarchiefTeleport : State
         int rows = 0;
         int cols = 0;
         isJumped = false;
+        stateController.Owner.GetComponentInChildren<WarchiefPatternSelector>().UsedTeleport = true;
 
         // isTop flips on every entry, so two teleports in a row never land in the same region.
         if (isTop)
@@ -112,6 +113,12 @@ public class WarchiefTeleport : State
         if (animEventBoss.IsLandedEmpty)
         {
             animEventBoss.LandedAnimKeyed += OnCompleteTeleport;
+            animEventBoss.LandedAnimKeyed += OnLand;
+        }
+
+        if (animEventComplete.IsEffectEmpty)
+        {
+            animEventComplete.EffectKeyed += OnSmokeEffects;
         }
 
         return animEventComplete.IsCompleteEmpty && animEventComplete.IsCompleteEmpty;
@@ -132,6 +139,12 @@ public class WarchiefTeleport : State
         if (!animEventBoss.IsLandedEmpty)
         {
             animEventBoss.LandedAnimKeyed -= OnCompleteTeleport;
+            animEventBoss.LandedAnimKeyed -= OnLand;
+        }
+
+        if (!animEventComplete.IsEffectEmpty)
+        {
+            animEventComplete.EffectKeyed -= OnSmokeEffects;
         }
 
         return !animEventComplete.IsCompleteEmpty && !animEventComplete.IsCompleteEmpty;

@@ -35,9 +35,14 @@ namespace UnityEngine
         /// <summary>Clears everything and builds scene 0 (as a fresh start of the program does).</summary>
         public static void Boot()
         {
-            foreach (GameObject root in s_roots.ToArray())
+            // Until none is left: what scripts make while the old objects go (a singleton looked up in an
+            // OnDisable) goes too, as nothing of a finished run outlives it.
+            while (s_roots.Any(r => !r.m_destroyed))
             {
-                DestroyNow(root);
+                foreach (GameObject root in s_roots.ToArray())
+                {
+                    DestroyNow(root);
+                }
             }
             s_roots.Clear();
             s_destroyQueue.Clear();
@@ -127,6 +132,13 @@ namespace UnityEngine
             {
                 return;
             }
+            if (arg is Collider other && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(Collision))
+            {
+                // A contact the host delivers with the other collider reaches OnCollisionEnter as a Collision, touching
+                // that collider at its point nearest the receiver.
+                Vector3 at = target is Component self ? self.transform.position : other.bounds.center;
+                arg = new Collision(other, WorldGeometry.Clamp(at, other.bounds.min, other.bounds.max));
+            }
             try
             {
                 object result = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
@@ -185,10 +197,10 @@ namespace UnityEngine
                 s_pendingLoads.Remove(load);
                 if (load.Value == LoadSceneMode.Single)
                 {
-                    foreach (GameObject root in s_roots.Where(r => r.transform.parent == null && !r.m_keepOnLoad).ToList())
-                    {
-                        DestroyNow(root);
-                    }
+                    // The old scene's objects are all disabled before any is destroyed, as the engine unloads a scene.
+                    List<GameObject> unload = s_roots.Where(r => r.transform.parent == null && !r.m_keepOnLoad).ToList();
+                    unload.ForEach(root => root.SetActive(false));
+                    unload.ForEach(DestroyNow);
                     SceneManager.s_loaded.Clear();
                 }
                 BuildScene(load.Key);

@@ -59,6 +59,7 @@ namespace GoogleMobileAds.Api
             if (m_loaded)
             {
                 s_onScreen = this;
+                UnityEngine.Debug.Log("[Ads] banner shown");
             }
         }
 
@@ -68,6 +69,7 @@ namespace GoogleMobileAds.Api
             if (s_onScreen == this)
             {
                 s_onScreen = null;
+                UnityEngine.Debug.Log("[Ads] banner hidden");
             }
         }
     }
@@ -102,6 +104,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             m_loaded = false;
+            UnityEngine.Debug.Log("[Ads] interstitial shown");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
@@ -156,6 +159,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             m_loaded = false;
+            UnityEngine.Debug.Log("[Ads] rewarded video shown");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdStarted?.Invoke(this, EventArgs.Empty);
             OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });

@@ -63,6 +63,7 @@ namespace GooglePlayGames
                 double old;
                 s_progress.TryGetValue(achievementId, out old);
                 s_progress[achievementId] = Math.Max(old, progress);
+                UnityEngine.Debug.Log("[Play Games] achievement " + achievementId + " " + progress + "%");
             }
             callback?.Invoke(signedIn);
         }
@@ -77,17 +78,20 @@ namespace GooglePlayGames
                 {
                     s_scores[board] = score;
                 }
+                UnityEngine.Debug.Log("[Play Games] leaderboard " + board + " " + score);
             }
             callback?.Invoke(signedIn);
         }
 
-        // There is no Play Games overlay here: the achievement and leaderboard screens show nothing.
+        // There is no Play Games overlay here: the achievement and leaderboard screens are only named in the log.
         internal void ShowAchievementsUI()
         {
+            UnityEngine.Debug.Log("[Play Games] achievements screen");
         }
 
         internal void ShowLeaderboardUI()
         {
+            UnityEngine.Debug.Log("[Play Games] leaderboard screen");
         }
 
         public void SignOut()

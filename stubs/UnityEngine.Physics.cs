@@ -113,18 +113,21 @@ namespace UnityEngine
 
     /// <summary>
     /// Moves its object as told. It stands on the ground: a downward move stops on the first solid collider below,
-    /// and with nothing below it does not go down at all.
+    /// and with nothing below it does not go down at all. A level move stops where it meets a solid collider.
     /// </summary>
     public class CharacterController : Collider
     {
         private const float Height = 2f;
         private const float Radius = 0.5f;
+        /// <summary>The capsule's centre in the object's space (a character's pivot is usually at its feet: (0, 1, 0)).</summary>
+        [SerializeField]
+        private Vector3 m_center;
         private Vector3 m_velocity;
 
         /// <summary>The speed of the last move.</summary>
         public Vector3 velocity => m_velocity;
 
-        internal override Bounds LocalShape => new Bounds(Vector3.zero, new Vector3(2f * Radius, Height, 2f * Radius));
+        internal override Bounds LocalShape => new Bounds(m_center, new Vector3(2f * Radius, Height, 2f * Radius));
 
         public void Move(Vector3 motion)
         {
@@ -138,8 +141,35 @@ namespace UnityEngine
                 Vector3 foot = new Vector3(box.center.x, box.min.y, box.center.z);
                 motion.y = Physics.GroundBelow(transform, foot, out float drop) ? -Math.Min(-motion.y, drop) : 0f;
             }
+            Vector3 center = bounds.center;
+            motion.x = Reach(center, new Vector3(motion.x, 0f, 0f)).x;
+            motion.z = Reach(center + new Vector3(motion.x, 0f, 0f), new Vector3(0f, 0f, motion.z)).z;
             transform.position = transform.position + motion;
             m_velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
+        }
+
+        /// <summary>
+        /// The part of a level move that the box (from center) makes before a solid collider other than its own
+        /// stops it. Its height is cut by a skin so the ground it stands on does not stop it; a box it already
+        /// overlaps does not either.
+        /// </summary>
+        private Vector3 Reach(Vector3 center, Vector3 move)
+        {
+            float length = move.magnitude;
+            if (length == 0f)
+            {
+                return move;
+            }
+            Vector3 half = bounds.extents - new Vector3(0f, 0.05f, 0f);
+            foreach (Collider c in FindObjectsOfType<Collider>())
+            {
+                if (c.IsLive && !c.isTrigger && !c.IsUnder(transform)
+                    && WorldGeometry.RayEntersBox(center, move / move.magnitude, new Bounds(c.bounds.center, c.bounds.size + half * 2f), out float t) && t < length)
+                {
+                    length = t;
+                }
+            }
+            return move.normalized * length;
         }
 
         /// <summary>Moves at speed (per second) over the ground, falling under gravity onto what is below.</summary>

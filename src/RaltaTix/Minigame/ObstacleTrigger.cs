@@ -27,7 +27,7 @@ namespace RaltaTix.Minigame
             m_trigger.TriggerEntered += OnCollide;
         }
 
-        void OnDestroyed()
+        void OnDestroy()
         {
             if (m_trigger.TriggerEntered != null)
             {
