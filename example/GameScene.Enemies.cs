@@ -18,8 +18,8 @@ public static partial class GameScene
     public const int EnemyAimLayer = 13;
     /// <summary>Layer of the spears the enemies throw.</summary>
     public const int EnemyProjectileLayer = 14;
-    /// <summary>Layers the enemies look for and hurt (the player's). Read from the player prefab by BuildRun when it differs.</summary>
-    public static int PlayerMask = 1 << 0;
+    /// <summary>Layers the enemies look for and hurt: the player's.</summary>
+    public const int PlayerMask = 1 << PlayerLayer;
 
     /// <summary>Enemy prefabs by the preset minion type the totem summons (PresetMinionData).</summary>
     public static readonly Dictionary<MinionType, Enemy> MinionPrefabs = new Dictionary<MinionType, Enemy>();
@@ -235,6 +235,8 @@ public static partial class GameScene
     private static Enemy RoamerPrefab<T>(string name, EnemyType type, GameObject score, GameObject hit) where T : Enemy
     {
         T enemy = EnemyBody<T>(name, type, EnemyCategory.Normal, 2, score);
+        // The spawner sets a grid action on every minion it places; these ones have no grid states to follow it.
+        enemy.gameObject.AddComponent<GridActionData>();
         DetectTarget_Sphere detector = enemy.gameObject.AddComponent<DetectTarget_Sphere>();
         Set(detector, "detectableLayers", (LayerMask)PlayerMask);
         DodgeArea(enemy);

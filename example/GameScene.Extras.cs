@@ -269,7 +269,9 @@ public static partial class GameScene
         GameObject go = Prefab(name, typeof(SpriteRenderer));
         var zone = go.AddComponent<ObstacleTrigger>();
         Set(zone, "m_trigger", ExtrasTrigger(Obj("Zone", go), Vector3.zero));
-        Set(zone, "m_spawnPoint", At(Obj("SpawnPoint", go), instant ? Vector3.zero : new Vector3(0f, 0f, -6f)));
+        // The zone lies turned face down (TileMinigame places it so): local z -6 is six above, local x ahead
+        // (five, where a runner is a second after entering the zone, when the warning is over).
+        Set(zone, "m_spawnPoint", At(Obj("SpawnPoint", go), instant ? Vector3.zero : new Vector3(5f, 0f, -6f)));
         Set(zone, "m_minigameObstacle", obstacle);
         Set(zone, "m_instaDrop", instant);
         if (warning)

@@ -14,8 +14,8 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class GameScene
 {
-    /// <summary>Layers of the run's objects: the player's body is on Default (the enemies' PlayerMask), the player's covers on 15.</summary>
-    public const int PlayerLayer = 0, PlayerCoverLayer = 15;
+    /// <summary>Layers of the run's objects: the player's body on its own layer (the enemies' PlayerMask; Default has the walls), the player's covers on 15.</summary>
+    public const int PlayerLayer = 16, PlayerCoverLayer = 15;
     public const int GroundLayer = 8, EnemyCoverLayer = 10;
     /// <summary>What the player's bomb damages: the enemies and their covers.</summary>
     public const int BombTargets = 1 << EnemyLayer | 1 << EnemyCoverLayer;

@@ -533,7 +533,7 @@ public class AchievementMgr : Singleton<AchievementMgr>
                 break;
             case AchievementType.KillBatWithSpear:
                 m_achievementDataList.ForEach(x => {
-                    if (x.achievementType == AchievementType.KillBatWithSpear || x.achievementType == AchievementType.KillAllBoss)
+                    if (x.achievementType == AchievementType.KillBatWithSpear)
                         killAchievementIDs.Add(x.achievementId);
                 });
 

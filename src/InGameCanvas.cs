@@ -120,6 +120,7 @@ public class InGameCanvas : MenuCanvas
 		UpdateInGameCanvas(IsBossAlive);
 
 		// Init runs on every enable, so the handler is taken off before it is added.
+		player.GetComponent<Shooter>().ThrowWeapon -= UpdateWeaponText;
 		player.GetComponent<Shooter>().ThrowWeapon += UpdateWeaponText;
 
 

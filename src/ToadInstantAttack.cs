@@ -144,10 +144,6 @@ public class ToadInstantAttack : State
 
     private bool InitAnimKey()
     {
-        if (shootAnimationEvent.IsPrepareShootEmpty)
-        {
-            shootAnimationEvent.PrepareShootKeyed += OnPrepareShoot;
-        }
         if (toadAnimationEvent.IsInstantEmpty)
         {
             toadAnimationEvent.InstantAttackAnimKeyed += OnInstantKey;

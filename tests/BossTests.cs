@@ -14,14 +14,14 @@ public class BossTests : GameTest
     /// <summary>The animation events of the bosses' clips, by the trigger that plays the clip.</summary>
     private static readonly Dictionary<string, string[]> s_clips = new Dictionary<string, string[]>
     {
-        { "IsJumping", new[] { "OnStartAnimKey", "OnJumping", "OnLand", "OnStompEffect", "OnCompleteAnimKey" } },
+        { "IsJumping", new[] { "OnStartAnimKey", "OnJumping", "OnLand", "OnShockwave", "OnStompEffect", "OnCompleteAnimKey" } },
         { "ShootAttack", new[] { "OnStartAnimKey", "OnPrepareShoot", "OnAnimationKey", "OnCompleteAnimKey" } },
         { "SweepAttack", new[] { "OnPrepareShoot", "OnAnimationKey", "OnAnimationKey", "OnAnimationKey", "OnAnimationKey", "OnCompleteAnimKey" } },
         { "IsIntroPattern", new[] { "OnIntro" } },
         { "TriggerPattern", new[] { "OnStartAnimKey", "OnAnimationKey", "OnAnimationKey", "OnAnimationKey", "OnAnimationKey", "OnCompleteAnimKey" } },
         { "ThrowSpear", new[] { "OnStartAnimKey", "OnPrepareShoot", "OnAnimationKey", "OnCompleteAnimKey" } },
         { "ThrowRapid", new[] { "OnPrepareShoot", "OnStartAnimKey", "OnAnimationKey", "OnAnimationKey", "OnAnimationKey", "OnAnimationKey", "OnCompleteAnimKey" } },
-        { "InstantAttack", new[] { "OnPrepareShoot", "OnInstant", "OnInstantComplete" } },
+        { "InstantAttack", new[] { "OnPrepareShoot", "frames 30", "OnInstant", "OnInstantComplete" } },
         { "Teleport", new[] { "OnStartAnimKey", "OnEffect", "OnTeleporting", "OnLand", "OnCompleteAnimKey" } },
         { "Summon", new[] { "OnEffect", "OnJumping", "OnLand", "OnAnimationKey" } },
         { "SummonWOTele", new[] { "OnAnimationKey" } },
@@ -30,6 +30,7 @@ public class BossTests : GameTest
     };
 
     private readonly HashSet<string> m_seen = new HashSet<string>();
+    private readonly Queue<string> m_keys = new Queue<string>();
     private Enemy m_boss;
 
     private static string StateOf(Enemy boss) => ((StateMachine)typeof(Enemy).GetField("stateMachine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(boss)).CurrentState.GetType().Name;
@@ -54,33 +55,39 @@ public class BossTests : GameTest
         Run(intro.Select(key => "send Boss " + key).ToArray());
     }
 
-    /// <summary>Runs frames with the boss's animator playing, until done says so (or the frames run out); notes the states and clones seen.</summary>
+    /// <summary>
+    /// Runs frames with the boss's animator playing (a clip's events four frames apart), until done says so or the
+    /// frames run out; notes the states, clips and clones seen.
+    /// </summary>
     private void Play(int frames, Func<bool> done = null)
     {
+        Queue<string> keys = m_keys;
         for (int f = 0; f < frames && m_boss != null && !(done?.Invoke() ?? false); f++)
         {
             m_seen.Add(StateOf(m_boss));
             Animator animator = m_boss.Animator;
-            string trigger = s_clips.Keys.FirstOrDefault(animator.GetBool);
-            if (trigger == null)
+            string trigger = keys.Count == 0 ? s_clips.Keys.FirstOrDefault(animator.GetBool) : null;
+            if (trigger != null)
             {
-                m_host.Frames(1);
-                if (animator.GetBool("Damaged"))
-                {
-                    // The Damaged state plays out and is left.
-                    animator.ResetTrigger("Damaged");
-                    Run("frames 10");
-                    animator.GetBehaviours<StateMachineEventReceiver>()[0].OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
-                }
+                animator.ResetTrigger(trigger);
+                m_seen.Add(trigger);
+                s_clips[trigger].ToList().ForEach(keys.Enqueue);
+            }
+            if (keys.Count > 0 && f % 4 == 0)
+            {
+                string key = keys.Dequeue();
+                Run(key.StartsWith("frames") ? key : "send Boss " + key);
+                m_seen.UnionWith(EngineHost.AllObjects(true).Select(o => o.name).Where(n => n.EndsWith("(Clone)")));
                 continue;
             }
-            animator.ResetTrigger(trigger);
-            m_seen.Add(trigger);
-            foreach (string key in s_clips[trigger])
+            if (animator.GetBool("Damaged"))
             {
-                Run("frames 4", "send Boss " + key);
-                m_seen.UnionWith(EngineHost.AllObjects(true).Select(o => o.name).Where(n => n.EndsWith("(Clone)")));
+                // The Damaged state plays and is left.
+                animator.ResetTrigger("Damaged");
+                m_seen.Add("Damaged");
+                animator.GetBehaviours<StateMachineEventReceiver>()[0].OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
             }
+            m_host.Frames(1);
         }
     }
 
@@ -118,16 +125,76 @@ public class BossTests : GameTest
         Assert.Contains("BossBarCount=2", m_host.Screen());
 
         Play(4000, () => m_seen.IsSupersetOf(new[] { "BatAttack", "BatSweep", "BatAttackPattern", "JumpBoss" }));
-        Assert.Subset(m_seen, new HashSet<string> { "IdleBoss", "BatAttack", "BatSweep", "BatAttackPattern", "JumpBoss", "WingSlash(Clone)", "SonicWave(Clone)" });
+        Assert.Empty(new[] { "IdleBoss", "BatAttack", "BatSweep", "BatAttackPattern", "JumpBoss", "WingSlash(Clone)", "SonicWave(Clone)" }.Except(m_seen));
 
         KillWithSpears();
-        Assert.True(!m_boss.Health.IsAlive, m_boss.Health.Current + " " + m_host.Screen() + string.Join("\n", m_log.ToString().Split((char)10).Where(l => l.Contains("Error")).Take(10)));
-        Assert.Contains("BossBarCount=0", m_host.Screen());
+        Assert.False(m_boss.Health.IsAlive);
+        Assert.DoesNotContain("BossBarCount", m_host.Screen());
         Play(300);
         Assert.True(m_boss == null);
         Assert.Equal(1, Progress(Boss("1_bat")));
         Assert.Equal(1, Progress(Boss("bat_using_spear_only")));
         Assert.True(Host.Find("NextLevelPointer").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void GorillaThrowsAtThePatternTilesThenAtOnceOnHardAndItsLandingBreaksCovers()
+    {
+        StartBoss(EnemyType.Gorilla_N, GameDifficulty.Hard);
+        var pattern = m_boss.GetComponentInChildren<GorillaAtkPattern>();
+        var tiles = TileMgr.Instance.CurrentTile.GetPoints().BossHitPattern.GetComponentsInChildren<Transform>().Select(t => (t.position.x, t.position.z)).ToList();
+        Func<ProjectileMarker[]> wide = () => UnityEngine.Object.FindObjectsOfType<ProjectileMarker>().Where(m => m.GetComponent<Projector>().material.name == "RedWide").ToArray();
+
+        Play(3000, () => wide().Length > 0);
+        Assert.All(wide(), m => Assert.Contains((m.transform.position.x, m.transform.position.z), tiles));
+        Play(3000, () => StateOf(m_boss) == "GorillaInstantShoot");
+        Play(50);
+        Assert.Equal(BossNextState.Null, pattern.PatternNext);
+
+        int covers = GameObject.FindGameObjectsWithTag("EnemyCovers").Length;
+        Play(4000, () => GameObject.FindGameObjectsWithTag("EnemyCovers").Length < covers && m_seen.Contains("GorillaAttack"));
+        Assert.Empty(new[] { "GorillaAtkPattern", "GorillaInstantShoot", "GorillaAttack", "JumpBoss", "GorillaRockWide(Clone)", "GorillaRock(Clone)" }.Except(m_seen));
+        Assert.True(GameObject.FindGameObjectsWithTag("EnemyCovers").Length < covers);
+
+        KillWithSpears();
+        Play(300);
+        Assert.Equal(1, Progress(Boss("1_gorilla")));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void ToadBlowsBubblesSweepsAndLashesItsTongueAlongAWarnedLane()
+    {
+        StartBoss(EnemyType.Toad_N, GameDifficulty.Hard);
+        Func<bool> tongueSound = () => AudioMgr.Instance.AudioSources.Any(a => a.clip != null && a.clip.name == "sfx_toad_tongue");
+
+        Play(3000, tongueSound);
+        Play(100, () => Host.Find("Toad(Clone)").transform.Find("Tongue").gameObject.activeSelf);
+        Run("send Tongue OnTriggerEnter Player(Clone)");
+        Assert.Equal(2, GameController.Instance.Player.GetComponent<Health>().Current);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<ChargerLaneIndicator>());
+
+        Play(4000, () => m_seen.IsSupersetOf(new[] { "ToadAttack", "ToadSweep", "JumpBoss" }));
+        Assert.Empty(new[] { "ToadSweep", "ToadAttack", "ToadInstantAttack", "JumpBoss", "Bubble(Clone)" }.Except(m_seen));
+
+        KillWithSpears();
+        Play(300);
+        Assert.Equal(1, Progress(Boss("1_toad")));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void ToadFlinchesAtTheTenthSpearWhenIdleAndJumpsAway()
+    {
+        StartBoss(EnemyType.Toad_N);
+        for (int i = 0; i < 10; i++)
+        {
+            Spear();
+        }
+        Play(1000, () => m_seen.Contains("Damaged"));
+        Play(300, () => StateOf(m_boss) == "JumpBoss");
+        Assert.Equal("JumpBoss", StateOf(m_boss));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

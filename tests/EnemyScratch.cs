@@ -17,10 +17,38 @@ public class EnemyScratch : GameTest
         m_o.WriteLine("== " + label + " t=" + Time.time + " errors=" + EngineHost.ErrorCount + " mode=" + GameManager.Instance.GameType + " level " + LevelManager.Instance.CurLevel);
         var p = GameController.Instance.Player;
         if (p != null) m_o.WriteLine("player " + p.transform.position + " hp " + p.GetComponent<Health>().Current);
-        foreach (var e in UnityEngine.Object.FindObjectsOfType<Enemy>()) m_o.WriteLine("enemy " + e.name + " " + e.transform.position + " hp " + e.Health.Current + " inv " + e.Health.Invulnerable + " state " + StateOf(e)?.GetType().Name + " act " + e.GetComponent<GridActionData>()?.CurActionType + " throw " + e.Animator.GetBool("ThrowSpear"));
+        foreach (var e in UnityEngine.Object.FindObjectsOfType<Enemy>()) m_o.WriteLine("enemy " + e.name + " " + e.transform.position + " hp " + e.Health.Current + " inv " + e.Health.Invulnerable + " state " + StateOf(e)?.GetType().Name + " act " + e.GetComponent<GridActionData>()?.CurActionType + " throw " + e.Animator.GetBool("ThrowSpear") + " target " + e.Detector?.Target?.name);
     }
 
     private void Errors() => m_o.WriteLine(string.Join("\n", m_log.ToString().Split('\n').Where(l => l.Contains("Error") || l.Contains("Exception") || l.Contains("   at ")).Take(40)));
+
+    private static GameObject Player => GameController.Instance.Player;
+    private void Kill(Enemy e) { ((IHittable)e).OnHit(Player, new HitEventArgs(e.Health.Current, e.transform.position)); }
+
+    private void ClearWave()
+    {
+        for (int i = 0; i < 200 && EnemySpawner.Instance.SpawnEnemiesIsAlive; i++)
+        {
+            Enemy target = EnemySpawner.Instance.SpawnedEnemiesInTile.FirstOrDefault(e => e.Health.IsAlive && !e.Health.Invulnerable);
+            if (target == null) { Run("frames 25"); continue; }
+            Kill(target);
+            Run("frames 1");
+        }
+        Run("frames 60");
+    }
+    private void RunTo(string name) { var t = Host.Find(name).transform; for (int i = 0; i < 1000 && Player.transform.position.x < t.position.x - 1f; i++) Run("frames 1"); }
+    private void NextLevel()
+    {
+        Run("axis Horizontal 1");
+        for (int i = 0; i < 100 && Player.transform.position.x < 28f; i++) Run("frames 5");
+        Run("axis Horizontal 0", "send NextTileTrigger OnTriggerEnter Player(Clone)");
+        Dump("next tile " + TileMgr.Instance.CurrentTile.name + " wall " + TileMgr.Instance.PreviousTile.GetPoints().TileBoundary.transform.localPosition);
+        Run("send MinigameStart OnTriggerEnter Player(Clone)", "frames 30");
+        RunTo("MinigameTileTrigger");
+        Run("send MinigameTileTrigger OnTriggerEnter Player(Clone)");
+        RunTo("MinigameFinish");
+        Run("send MinigameFinish OnTriggerEnter Player(Clone)", "frames 300");
+    }
 
     [Fact]
     public void Scratch()
@@ -29,7 +57,17 @@ public class EnemyScratch : GameTest
         Restart();
         Run("frames 400", "tap Tap", "frames 200", "tap StartBtn", "frames 150");
         Dump("started");
-        for (int i = 0; i < 10; i++) { Run("frames 50"); Dump("t" + i); }
+        ClearWave();
+        Dump("cleared 1 pointer " + Host.Find("NextLevelPointer").activeSelf);
+        NextLevel();
+        Dump("level 2 tile " + TileMgr.Instance.CurrentTile.name + " wall " + TileMgr.Instance.CurrentTile.GetPoints().TileBoundary.transform.localPosition);
+        m_o.WriteLine("quantity " + typeof(EventMgr).GetField("m_spawnQuantity", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(EventMgr.Instance) + " interval " + typeof(EventMgr).GetField("m_spawnInterval", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(EventMgr.Instance));
+        for (int k = 0; k < 10; k++) { Run("frames 100"); m_o.WriteLine("t " + Time.time + " chargers " + string.Join(",", UnityEngine.Object.FindObjectsOfType<AutoCharge>().Select(a => a.transform.position.ToString()))); }
+        Dump("level 2 later; events " + EnemySpawner.Instance.CurrentDifficulty);
+        ClearWave();
+        NextLevel();
+        Dump("level 3 " + EnemySpawner.Instance.IsBossStage + " boss " + EnemySpawner.Instance.CurBoss?.name + " tile " + TileMgr.Instance.CurrentTile.name+ " wall " + TileMgr.Instance.CurrentTile.GetPoints().TileBoundary.transform.localPosition);
+        m_o.WriteLine(m_host.Screen());
         Errors();
     }
 }

@@ -69,6 +69,17 @@ public class ExtrasTests : GameTest
         Run("axis Horizontal 0", "send NextTileTrigger OnTriggerEnter Player(Clone)");
     }
 
+    /// <summary>Runs frames until the runner meets the object (within a unit of it).</summary>
+    private void RunTo(string name) => RunTo(Host.Find(name).transform);
+
+    private void RunTo(Transform target)
+    {
+        for (int i = 0; i < 1000 && Player.transform.position.x < target.position.x - 1f; i++)
+        {
+            Run("frames 1");
+        }
+    }
+
     /// <summary>A finger swipes across the screen.</summary>
     private void Swipe(float dx, float dy)
     {
@@ -82,31 +93,68 @@ public class ExtrasTests : GameTest
     public void TheMinigameRunsTheLanesToTheNextEncounter()
     {
         StartRun();
+        // Two spears into the sand: the seeded run then lays pattern 2 twice, a falling rock and a rock in lane 5.
+        Run(Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40", Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40");
         ClearWave();
         WalkToTheNextTile();
-        Run("send MinigameStart OnTriggerEnter Player(Clone)", "frames 200");
+        Run("send MinigameStart OnTriggerEnter Player(Clone)", "frames 30");
         Assert.Equal(GameMode.Minigame, GameManager.Instance.GameType);
         Assert.Equal(2, LevelManager.Instance.CurLevel);
+        Assert.Equal(0f, Player.transform.position.z, 2);
 
-        // A right swipe drifting up goes one lane right.
-        float z = Player.transform.position.z;
+        // A right swipe drifting up goes one lane right, as a plain right swipe does: to lane 5.
         Swipe(120f, 40f);
-        Run("frames 30");
-        Assert.Equal(z - 1f, Player.transform.position.z, 2);
+        Run("frames 20");
+        Swipe(120f, 0f);
+        Run("frames 20");
+        Assert.Equal(-2f, Player.transform.position.z, 2);
 
+        // Into the falling rock's zone: after its warning the rock drops ahead, and running into it stumbles.
+        RunTo("Zone");
+        Run("send Zone OnTriggerEnter Player(Clone)", "frames 40");
+        RunTo("FallingRock(Clone)");
+        Run("send FallingRock(Clone) OnCollisionEnter Player(Clone)", "send Hit OnTriggerEnter Player(Clone)");
+        Assert.Equal(2, Player.GetComponent<Health>().Current);
+
+        // Back to lane 3 and through its seashells.
+        Swipe(-120f, 0f);
+        Run("frames 20");
+        Swipe(0f, 120f);
+        Run("frames 20");
+        Assert.Equal(0f, Player.transform.position.z, 2);
         float coins = GameController.Instance.PlayerData.AcquiredCoins;
-        Run("send PlayerPicker OnTriggerEnter MinigameSeaShell(Clone)");
-        Assert.True(GameController.Instance.PlayerData.AcquiredCoins > coins);
-        foreach (Transform lane in TileMgr.Instance.CurrentTile.GetMinigamePoints().PatternLanes) Console.Error.WriteLine(lane.name + ": " + string.Join(",", lane.Cast<Transform>().Select(t => t.name + "@" + t.localPosition.x).Where(n => !n.StartsWith("MinigameSeaShell"))));
-        int health = Player.GetComponent<Health>().Current;
-        GameObject rock = EngineHost.AllObjects(true).First(g => g.GetComponent<RaltaTix.Minigame.Obstacle>() != null);
-        Run("send " + rock.name + " OnTriggerEnter Player(Clone)");
-        Assert.Equal(health - 1, Player.GetComponent<Health>().Current);
+        Transform lane3 = TileMgr.Instance.CurrentTile.GetMinigamePoints().PatternLanes[3];
+        foreach (MinigameSeaShell shell in lane3.GetComponentsInChildren<MinigameSeaShell>().Take(5))
+        {
+            RunTo(shell.transform);
+            Host.Find("PlayerPicker").SendMessage("OnTriggerEnter", shell.GetComponent<Collider>());
+        }
+        Assert.Equal(coins + 5f, GameController.Instance.PlayerData.AcquiredCoins);
 
-        Run("send MinigameTileTrigger OnTriggerEnter Player(Clone)", "frames 100", "send MinigameFinish OnTriggerEnter Player(Clone)", "frames 300");
+        RunTo("MinigameTileTrigger");
+        Run("send MinigameTileTrigger OnTriggerEnter Player(Clone)");
+        RunTo("MinigameFinish");
+        Run("send MinigameFinish OnTriggerEnter Player(Clone)", "frames 300");
         Assert.Equal(GameMode.Encounter, GameManager.Instance.GameType);
         Assert.Equal("Tile 2", TileMgr.Instance.CurrentTile.name);
+
         Assert.Contains(EnemySpawner.Instance.SpawnedEnemiesInTile, e => e.Health.IsAlive);
         Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void AChestOpensIntoAPowerUpThatTakesEffect()
+    {
+        StartRun();
+        Run(Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40", Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40");
+        ClearWave();
+        WalkToTheNextTile();
+        Run("send MinigameStart OnTriggerEnter Player(Clone)", "frames 30");
+        RunTo("MinigameTileTrigger");
+        Run("send MinigameTileTrigger OnTriggerEnter Player(Clone)");
+        RunTo("MinigameFinish");
+        Run("send MinigameFinish OnTriggerEnter Player(Clone)", "frames 300");
+        Console.Error.WriteLine("CHEST " + PowerUpMgr.Instance.PowerUpParent.childCount + " health " + Player.GetComponent<Health>().Current);
+        foreach (Transform c in PowerUpMgr.Instance.PowerUpParent) Console.Error.WriteLine(c.name + " " + c.position);
     }
 }

@@ -336,4 +336,23 @@ public class RunTests : GameTest
         }
         Assert.Equal(1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
     }
+
+    [Fact]
+    public void ABossBarTakesHealthThatIsNotWholeTens()
+    {
+        // A boss of 25 health on the first stage (the spawner's debug switch, its test boss and its health, as set in the scene).
+        StartRun(() =>
+        {
+            GameScene.Set(EnemySpawner.Instance, "isDebugBoss", true);
+            GameScene.Set(EnemySpawner.Instance, "m_testBoss", GameScene.EnemyPrefabs[EnemyType.Gorilla_N]);
+            GameScene.EnemyPrefabs[EnemyType.Gorilla_N].Health.UpdateMaxHP(25);
+        });
+        Assert.Contains("BossBarCount=2", m_host.Screen());
+        Health health = EnemySpawner.Instance.CurBoss.Health;
+        while (health.IsAlive)
+        {
+            Run(Touch(health.transform.position), "send PlayerModel OnAnimationKey", "send Spear(Clone) OnCollisionEnter Gorilla(Clone)");
+        }
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
 }
