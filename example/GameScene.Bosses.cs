@@ -194,6 +194,7 @@ public static partial class GameScene
         GameObject magicBall = BossProjectile<MagicBall>("MagicBall", 1f, "sfx_warchief_magic");
         GameObject smoke = Prefab("TeleportSmoke", typeof(ParticleSystem));
         Transform smokeRef = Obj("SmokeRef", model).transform;
+        smokeRef.localPosition = new Vector3(0f, 1f, 0f);
         Transform staff = Obj("Staff", model).transform;
         staff.localPosition = new Vector3(0.5f, 2f, 0.5f);
 
@@ -205,7 +206,8 @@ public static partial class GameScene
         Set(intro, "m_sfxIntro", Clip("sfx_warchief_intro"));
         Set(intro, "m_sfxTaunt", Clip("sfx_warchief_taunt"));
         Set(intro, "m_smokePrefab", smoke);
-        Set(intro, "m_smokeRef", smokeRef);
+        // He rises out of the smoke at his feet; teleports and summons wrap him in it.
+        Set(intro, "m_smokeRef", Obj("IntroSmokeRef", model).transform);
         Set(intro, "animationEventHelper", helper);
         Set(intro, "bossAnimationEvent", relay);
         Set(warchief, "intro", intro);

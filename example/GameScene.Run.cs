@@ -22,9 +22,6 @@ public static partial class GameScene
 
     /// <summary>The spawner's minion table (by EnemyType), from src/Data.</summary>
     public static MinionDataPoll MinionPoll { get { LoadRunData(); return s_minionPoll; } }
-    /// <summary>The tile table: terrain prefabs by map type, minigame tile map types and map transitions.</summary>
-    public static TileDataList TileData { get { LoadRunData(); return s_tileData; } }
-
     private static GameObject s_runDataOwner;
     private static MinionDataPoll s_minionPoll;
     private static TileDataList s_tileData;
@@ -64,12 +61,6 @@ public static partial class GameScene
         var spawnPoint = Obj("PlayerSpawnPoint");
         spawnPoint.transform.position = new Vector3(-4f, 0f, 0f);
         Set(controller, "m_playerChar", PlayerPrefab());
-        // Each tiki of the character list (the shop part's) is played with its player prefab.
-        var characters = UnityEngine.Object.FindObjectOfType<CharacterMgr>();
-        if (characters != null)
-        {
-            characters.TikiDataList.ForEach(tiki => tiki.characterObj = tiki.characterObj ?? PlayerPrefab(tiki.type));
-        }
         Set(controller, "m_playerSpawnPoint", spawnPoint.transform);
         Set(controller, "m_playerParent", playerParent.transform);
 
@@ -472,7 +463,8 @@ public static partial class GameScene
                 m_difficulty = d,
                 spawnQuantity = new List<int> { 1 + n / 2, 2 + n / 2 },
                 objectSpawnQuantity = new List<int> { 2 + n / 2, 3 + n / 2 },
-                m_spawnChance = 0.3f + 0.15f * n,
+                // Every encounter tile rolls charger events (they run from level 2).
+                m_spawnChance = 1f,
                 m_minSpawnInterval = 8f - n,
                 m_maxSpawnInterval = 12f - n,
             });

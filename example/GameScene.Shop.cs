@@ -45,9 +45,11 @@ public static partial class GameScene
         GameObject shopPage = MainMenuPages[0];
         shopPage.AddComponent<ShopSlider>();
         GameObject panel = ShopHolderOn(shopPage, slotPrefab, shopMgr.ShopItemList);
-        foreach (string name in new[] { "ShopCoin", "ShopGem", "ShopSpecialSkill", "ShopGameItem", "ShopRemoveAd", "ShopBundle" })
+        string[] labels = { "Coins", "Gems", "Special Skills", "Game Items", "Remove Ads", "Bundles" };
+        string[] names = { "ShopCoin", "ShopGem", "ShopSpecialSkill", "ShopGameItem", "ShopRemoveAd", "ShopBundle" };
+        for (int i = 0; i < names.Length; i++)
         {
-            Button(panel, name);
+            Text(Button(panel, names[i]).gameObject, names[i] + "Label", labels[i]);
         }
 
         BuildCharacterPage(MainMenuPages[2]);

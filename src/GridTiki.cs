@@ -25,8 +25,9 @@ public class GridTiki : Enemy, IHittable, IBuffable
         base.Awake ();
 
         SetTransitions ();
-        // Starts in grid idle.
-        stateMachine = new StateMachine (gameObject, new State[] { gridIntro, gridMovement, gridIdle, gridShoot, damaged, death, stun }, gridIdle);
+        // Starts in grid idle; stun is not in this state list, though the damage handler below
+        // switches to it.
+        stateMachine = new StateMachine (gameObject, new State[] { gridIntro, gridMovement, gridIdle, gridShoot, damaged, death }, gridIdle);
     }
 
     private void Update ()
@@ -45,7 +46,6 @@ public class GridTiki : Enemy, IHittable, IBuffable
         gridIdle.AddTransition (new Transition (() => gridEnemyData.CurActionType == GridActionType.Move, gridMovement));
         gridMovement.AddTransition (new Transition (() => gridEnemyData.CurActionType == GridActionType.Idle, gridIdle));
         gridShoot.AddTransition (new Transition (() => gridEnemyData.CurActionType == GridActionType.Idle, gridIdle));
-        stun.AddTransition (new Transition (() => !GetComponentInChildren<StunEffect> (), gridIdle));
 
         damaged.DamageAnimStateExited += () =>
         {
@@ -55,10 +55,11 @@ public class GridTiki : Enemy, IHittable, IBuffable
             }
         };
 
-        // Runs after the stun handler and sends a living enemy that was not stunned to grid idle.
+        // Runs after the stun handler and sends a living enemy to grid idle, so a stun change made
+        // just before is replaced.
         damaged.DamageAnimStateExited += () =>
         {
-            if (health.IsAlive && stateMachine.CurrentState != stun)
+            if (health.IsAlive)
             {
                 stateMachine.ChangeState (gridIdle);
             }

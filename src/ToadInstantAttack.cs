@@ -144,6 +144,10 @@ public class ToadInstantAttack : State
 
     private bool InitAnimKey()
     {
+        if (shootAnimationEvent.IsPrepareShootEmpty)
+        {
+            shootAnimationEvent.PrepareShootKeyed += OnPrepareShoot;
+        }
         if (toadAnimationEvent.IsInstantEmpty)
         {
             toadAnimationEvent.InstantAttackAnimKeyed += OnInstantKey;

@@ -35,15 +35,7 @@ namespace UnityEngine
         /// <summary>Clears everything and builds scene 0 (as a fresh start of the program does).</summary>
         public static void Boot()
         {
-            // Until none is left: what scripts make while the old objects go (a singleton looked up in an
-            // OnDisable) goes too, as nothing of a finished run outlives it.
-            while (s_roots.Any(r => !r.m_destroyed))
-            {
-                foreach (GameObject root in s_roots.ToArray())
-                {
-                    DestroyNow(root);
-                }
-            }
+            Unload(s_roots.Where(r => r.transform.parent == null).ToList());
             s_roots.Clear();
             s_destroyQueue.Clear();
             s_invokes.Clear();
@@ -57,6 +49,7 @@ namespace UnityEngine
             ErrorCount = 0;
             Random.s_rng = new System.Random(1);
             PlayerPrefs.Reload();
+            GoogleMobileAds.Api.MobileAds.Reset();
             ClearInput();
             BuildScene(0);
         }
@@ -197,15 +190,32 @@ namespace UnityEngine
                 s_pendingLoads.Remove(load);
                 if (load.Value == LoadSceneMode.Single)
                 {
-                    // The old scene's objects are all disabled before any is destroyed, as the engine unloads a scene.
-                    List<GameObject> unload = s_roots.Where(r => r.transform.parent == null && !r.m_keepOnLoad).ToList();
-                    unload.ForEach(root => root.SetActive(false));
-                    unload.ForEach(DestroyNow);
+                    Unload(s_roots.Where(r => r.transform.parent == null && !r.m_keepOnLoad).ToList());
                     SceneManager.s_loaded.Clear();
                 }
                 BuildScene(load.Key);
             }
             ClearInput();
+        }
+
+        /// <summary>While a scene goes, what its scripts make (a singleton looked up in an OnDisable) does not wake and goes too.</summary>
+        internal static bool s_unloading;
+
+        /// <summary>The old scene's objects are all disabled before any is destroyed, as the engine unloads a scene.</summary>
+        private static void Unload(List<GameObject> unload)
+        {
+            var before = new HashSet<GameObject>(s_roots);
+            s_unloading = true;
+            try
+            {
+                unload.ForEach(root => root.SetActive(false));
+                unload.ForEach(DestroyNow);
+                s_roots.Where(r => !before.Contains(r) && r.transform.parent == null).ToList().ForEach(DestroyNow);
+            }
+            finally
+            {
+                s_unloading = false;
+            }
         }
 
         private static bool IsRunning(Behaviour b) => !b.m_destroyed && b.m_enabled && b.gameObject != null && b.gameObject.activeInHierarchy;
@@ -257,7 +267,8 @@ namespace UnityEngine
                 {
                     DestroyNow(child.gameObject);
                 }
-                foreach (Component c in go.m_components.ToList())
+                // The transform goes last: scripts' OnDestroy still reach their parents through it.
+                foreach (Component c in go.m_components.OrderBy(c => c is Transform).ToList())
                 {
                     DestroyComponent(c, active);
                 }

@@ -8,6 +8,13 @@ namespace GoogleMobileAds.Api
         public static void Initialize(string appId)
         {
         }
+
+        /// <summary>For the host: a fresh start of the program has no banner up and a fresh rewarded video ad.</summary>
+        internal static void Reset()
+        {
+            BannerView.s_onScreen = null;
+            RewardBasedVideoAd.s_instance = new RewardBasedVideoAd();
+        }
     }
 
     public class AdRequest
@@ -33,7 +40,7 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        private static BannerView s_onScreen;
+        internal static BannerView s_onScreen;
 
         private bool m_loaded;
 
@@ -126,11 +133,11 @@ namespace GoogleMobileAds.Api
     /// </summary>
     public class RewardBasedVideoAd
     {
-        private static readonly RewardBasedVideoAd s_instance = new RewardBasedVideoAd();
+        internal static RewardBasedVideoAd s_instance = new RewardBasedVideoAd();
 
         private bool m_loaded;
 
-        private RewardBasedVideoAd()
+        internal RewardBasedVideoAd()
         {
         }
 

@@ -61,8 +61,8 @@ namespace UnityEngine.AI
 
         public Vector3 velocity => m_velocity;
 
-        /// <summary>Straight-line distance left to the destination; 0 without a path.</summary>
-        public float remainingDistance => m_hasPath ? (m_destination - transform.position).magnitude : 0f;
+        /// <summary>Straight-line distance left to the destination; 0 without a path or once there (within the arrival tolerance).</summary>
+        public float remainingDistance => m_hasPath && (m_destination - transform.position).magnitude > 1e-4f ? (m_destination - transform.position).magnitude : 0f;
 
         public bool SetDestination(Vector3 target)
         {

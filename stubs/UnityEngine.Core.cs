@@ -235,7 +235,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type);
             AttachComponent(c);
             Serialization.FillSerialized(c);
-            if (c is Behaviour b && activeInHierarchy && !EngineHost.s_loading)
+            if (c is Behaviour b && activeInHierarchy && !EngineHost.s_loading && !EngineHost.s_unloading)
             {
                 b.Activate();
             }

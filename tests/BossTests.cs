@@ -48,8 +48,13 @@ public class BossTests : GameTest
         {
             Run("key KeypadPlus");
         }
+        Intro();
+    }
+
+    /// <summary>The boss's intro clip, played as it appears.</summary>
+    private void Intro()
+    {
         m_boss = EnemySpawner.Instance.CurBoss;
-        // Its intro clip plays as it appears.
         m_boss.Animator.gameObject.SendMessage("OnShowBossHP", 1);
         string[] intro = m_boss is WarchiefShaman ? new[] { "OnIntro", "OnTaunt", "OnEffect", "OnJumping", "OnLand", "OnCompleteAnimKey" } : new[] { "OnIntro", "OnTaunt" };
         Run(intro.Select(key => "send Boss " + key).ToArray());
@@ -93,24 +98,30 @@ public class BossTests : GameTest
 
     private static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
-    /// <summary>A spear thrown at the boss (a touch on the ground under it), landing on it while the fight goes on.</summary>
-    private void Spear()
+    /// <summary>A spear thrown at an enemy (a touch on the ground under it), landing on it while the fight goes on.</summary>
+    private void Spear(Enemy target = null)
     {
+        target = target ?? m_boss;
         Transform cam = Camera.main.transform;
-        Vector3 v = m_boss.transform.position - cam.position;
+        Vector3 v = target.transform.position - cam.position;
         float halfHeight = (float)Math.Tan(Math.PI / 6) * Dot(v, cam.forward);
         float halfWidth = halfHeight * Screen.width / Screen.height;
         float x = (Dot(v, cam.right) / halfWidth * 0.5f + 0.5f) * Screen.width, y = (Dot(v, cam.up) / halfHeight * 0.5f + 0.5f) * Screen.height;
         Run(FormattableString.Invariant($"touch {x} {y}"), "send PlayerModel OnAnimationKey");
         Play(29);
-        Run("send Spear(Clone) OnCollisionEnter " + m_boss.name);
+        Host.Find("Spear(Clone)").SendMessage("OnCollisionEnter", target.GetComponent<Collider>());
+        m_host.Frames(1);
     }
 
+    /// <summary>The warchief's summoned minions still alive.</summary>
+    private static Enemy[] Minions() => EnemySpawner.Instance.SpawnedEnemiesInTile.Where(e => e != null && e.Health.IsAlive && (e.EnemyStat.enemyType == EnemyType.LFT_L || e.EnemyStat.enemyType == EnemyType.Charger_H)).ToArray();
+
+    /// <summary>Spears until the boss is dead (first the minions that shield it).</summary>
     private void KillWithSpears()
     {
         for (int i = 0; i < 200 && m_boss.Health.IsAlive; i++)
         {
-            Spear();
+            Spear(Minions().FirstOrDefault());
         }
     }
 
@@ -193,8 +204,63 @@ public class BossTests : GameTest
             Spear();
         }
         Play(1000, () => m_seen.Contains("Damaged"));
-        Play(300, () => StateOf(m_boss) == "JumpBoss");
+        Assert.Contains("DamagedBoss", m_seen);
         Assert.Equal("JumpBoss", StateOf(m_boss));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    private GameObject[] Smokes() => EngineHost.AllObjects(true).Where(o => o.name == "TeleportSmoke(Clone)").ToArray();
+
+    [Fact]
+    public void WarchiefSummonsBehindABarrierTeleportsAndHisDeathFreesTheCompanion()
+    {
+        StartBoss(EnemyType.WarchiefShaman_N, GameDifficulty.Hard);
+        Transform smoke = m_boss.transform.Find("Boss/SmokeRef");
+
+        // The summon: smoke, sparks to the cells, minions behind his barrier; chargers on Hard.
+        Play(4000, () => m_seen.Contains("Summon") && Smokes().Length > 0);
+        Assert.All(Smokes(), s => Assert.Equal(smoke.position, s.transform.position));
+        Play(600, () => m_boss.transform.Find("Barrier").gameObject.activeSelf && Minions().Any(e => e.EnemyStat.enemyType == EnemyType.Charger_H));
+        Assert.True(m_boss.Health.Invulnerable);
+        Assert.Contains(Minions(), e => e.EnemyStat.enemyType == EnemyType.Charger_H);
+        Assert.Contains(Minions(), e => e.EnemyStat.enemyType == EnemyType.LFT_L);
+        for (int i = 0; i < 50 && Minions().Length > 0; i++)
+        {
+            Spear(Minions()[0]);
+        }
+        Play(50);
+        Assert.False(m_boss.transform.Find("Barrier").gameObject.activeSelf);
+        Assert.False(m_boss.Health.Invulnerable);
+
+        // A teleport lands with its sound.
+        Func<bool> landed = () => AudioMgr.Instance.AudioSources.Any(a => a.clip != null && a.clip.name == "sfx_warchief_appear");
+        Play(4000, landed);
+        Assert.True(landed());
+
+        KillWithSpears();
+        Play(300);
+        Run("frames 500");
+        Assert.True(Host.Find("MsgThank").activeSelf);
+        Assert.Equal(1, Progress(Boss("1_warchief_shaman")));
+        Assert.True(0 == EngineHost.ErrorCount, string.Join("\n", m_log.ToString().Split('\n').Where(l => l.Contains("Error") || l.Contains("   at ")).Take(20)));
+    }
+
+    [Fact]
+    public void WarchiefStageClearsOnceAtHisDeathAndNotWhenTheFightIsLeft()
+    {
+        StartBoss(EnemyType.WarchiefShaman_N);
+        int cleared = 0;
+        EnemySpawner.Instance.BossDefeated += () => cleared++;
+        Play(200);
+        Run("tap PauseBtn", "tap MainMenuBtn", "tap PromptYes", "frames 300");
+        Assert.Equal(0, cleared);
+        Run("tap StartBtn", "frames 150");
+
+        Intro();
+        KillWithSpears();
+        Play(300);
+        Assert.True(m_boss == null);
+        Assert.Equal(1, cleared);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

@@ -17,7 +17,7 @@ public class EnemyScratch : GameTest
         m_o.WriteLine("== " + label + " t=" + Time.time + " errors=" + EngineHost.ErrorCount + " mode=" + GameManager.Instance.GameType + " level " + LevelManager.Instance.CurLevel);
         var p = GameController.Instance.Player;
         if (p != null) m_o.WriteLine("player " + p.transform.position + " hp " + p.GetComponent<Health>().Current);
-        foreach (var e in UnityEngine.Object.FindObjectsOfType<Enemy>()) m_o.WriteLine("enemy " + e.name + " " + e.transform.position + " hp " + e.Health.Current + " inv " + e.Health.Invulnerable + " state " + StateOf(e)?.GetType().Name + " act " + e.GetComponent<GridActionData>()?.CurActionType + " throw " + e.Animator.GetBool("ThrowSpear") + " target " + e.Detector?.Target?.name);
+        foreach (var e in UnityEngine.Object.FindObjectsOfType<Enemy>()) m_o.WriteLine("enemy " + e.name + " " + e.transform.position + " hp " + e.Health.Current + " inv " + e.Health.Invulnerable + " state " + StateOf(e)?.GetType().Name + " act " + e.GetComponent<GridActionData>()?.CurActionType + " throw " + e.Animator.GetBool("ThrowSpear") + " target " + e.Detector?.Target?.name + " agent " + e.Agent.enabled + "/" + e.Agent.isStopped + "/" + e.Agent.hasPath + "/" + e.Agent.speed + "/" + e.Agent.remainingDistance + " en " + e.enabled + " act " + e.gameObject.activeInHierarchy);
     }
 
     private void Errors() => m_o.WriteLine(string.Join("\n", m_log.ToString().Split('\n').Where(l => l.Contains("Error") || l.Contains("Exception") || l.Contains("   at ")).Take(40)));
@@ -50,24 +50,30 @@ public class EnemyScratch : GameTest
         Run("send MinigameFinish OnTriggerEnter Player(Clone)", "frames 300");
     }
 
+    private static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+    private static string Touch(Vector3 world)
+    {
+        Transform cam = Camera.main.transform;
+        Vector3 v = world - cam.position;
+        float halfHeight = (float)Math.Tan(Math.PI / 6) * Dot(v, cam.forward);
+        float halfWidth = halfHeight * Screen.width / Screen.height;
+        float x = (Dot(v, cam.right) / halfWidth * 0.5f + 0.5f) * Screen.width;
+        float y = (Dot(v, cam.up) / halfHeight * 0.5f + 0.5f) * Screen.height;
+        return FormattableString.Invariant($"touch {x} {y}");
+    }
     [Fact]
     public void Scratch()
     {
         PlayerPrefs.SetInt("IsDoneTutorial", 1);
         Restart();
         Run("frames 400", "tap Tap", "frames 200", "tap StartBtn", "frames 150");
-        Dump("started");
-        ClearWave();
-        Dump("cleared 1 pointer " + Host.Find("NextLevelPointer").activeSelf);
-        NextLevel();
-        Dump("level 2 tile " + TileMgr.Instance.CurrentTile.name + " wall " + TileMgr.Instance.CurrentTile.GetPoints().TileBoundary.transform.localPosition);
-        m_o.WriteLine("quantity " + typeof(EventMgr).GetField("m_spawnQuantity", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(EventMgr.Instance) + " interval " + typeof(EventMgr).GetField("m_spawnInterval", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(EventMgr.Instance));
-        for (int k = 0; k < 10; k++) { Run("frames 100"); m_o.WriteLine("t " + Time.time + " chargers " + string.Join(",", UnityEngine.Object.FindObjectsOfType<AutoCharge>().Select(a => a.transform.position.ToString()))); }
-        Dump("level 2 later; events " + EnemySpawner.Instance.CurrentDifficulty);
-        ClearWave();
-        NextLevel();
-        Dump("level 3 " + EnemySpawner.Instance.IsBossStage + " boss " + EnemySpawner.Instance.CurBoss?.name + " tile " + TileMgr.Instance.CurrentTile.name+ " wall " + TileMgr.Instance.CurrentTile.GetPoints().TileBoundary.transform.localPosition);
-        m_o.WriteLine(m_host.Screen());
+        for (int lvl = 1; lvl <= 13; lvl++)
+        {
+            m_o.WriteLine("level " + LevelManager.Instance.CurLevel + " boss " + EnemySpawner.Instance.CurBoss?.name + " diff " + EnemySpawner.Instance.CurrentDifficulty + " t " + Time.time + " err " + EngineHost.ErrorCount + " tile " + TileMgr.Instance.CurrentTile.name + " " + TileMgr.Instance.CurrentTile.GetComponent<Game.TileEncounter>().MapType + " hp " + Player.GetComponent<Health>().Current);
+            ClearWave();
+            if (EnemySpawner.Instance.SpawnEnemiesIsAlive) { Dump("stuck"); break; }
+            NextLevel();
+        }
         Errors();
     }
 }

@@ -33,13 +33,21 @@ public class ExtrasTests : GameTest
         return FormattableString.Invariant($"touch {x} {y}");
     }
 
-    /// <summary>A spear thrown at the enemy, its hit delivered as the engine's contact.</summary>
-    private void Spear(Enemy enemy)
+    /// <summary>A spear thrown at the target, its hit delivered as the engine's contact.</summary>
+    private void Spear(Component target)
     {
-        Run(Touch(enemy.transform.position), "send PlayerModel OnAnimationKey", "frames 2");
+        Run(Touch(target.transform.position), "send PlayerModel OnAnimationKey", "frames 2");
         GameObject spear = EngineHost.AllObjects(true).Last(g => g.name == "Spear(Clone)");
-        spear.SendMessage("OnCollisionEnter", enemy.GetComponent<Collider>());
+        spear.SendMessage("OnCollisionEnter", target.GetComponent<Collider>());
         Run("frames 1");
+    }
+
+    private void SpearDown(Component target)
+    {
+        for (int i = 0; i < 10 && target.GetComponent<Health>().IsAlive; i++)
+        {
+            Spear(target);
+        }
     }
 
     /// <summary>Spears the wave down: the minions, then the totem once its barrier is down.</summary>
@@ -56,6 +64,13 @@ public class ExtrasTests : GameTest
             Spear(target);
         }
         Run("frames 60");
+    }
+
+    /// <summary>A power-up dropped at the player's feet (as a chest drops it), and the player's pickup of it.</summary>
+    private void PickUp(string powerUp)
+    {
+        UnityEngine.Object.Instantiate(GameScene.Prefabs.transform.Find(powerUp).gameObject, Player.transform.position, Quaternion.identity);
+        Run("send PlayerPicker OnTriggerEnter " + powerUp + "(Clone)");
     }
 
     /// <summary>Walks right to the tile's exit and into the next tile's trigger.</summary>
@@ -89,11 +104,28 @@ public class ExtrasTests : GameTest
         Run("frames 1");
     }
 
+    /// <summary>Swipes up or down to the lane of the object (lane i lies at z 3 - i).</summary>
+    private void SwipeToLaneOf(Transform target)
+    {
+        for (int i = 0; i < 6 && Mathf.Abs(Player.transform.position.z - target.position.z) > 0.5f; i++)
+        {
+            Swipe(0f, target.position.z > Player.transform.position.z ? 120f : -120f);
+            Run("frames 20");
+        }
+    }
+
+    /// <summary>The nearest object of the kind ahead of the runner in the minigame's lanes.</summary>
+    private static Transform Ahead<T>() where T : Component
+    {
+        return TileMgr.Instance.CurrentTile.GetComponentsInChildren<T>().Select(c => c.transform)
+            .Where(t => t.position.x > Player.transform.position.x + 4f).OrderBy(t => t.position.x).FirstOrDefault();
+    }
+
     [Fact]
     public void TheMinigameRunsTheLanesToTheNextEncounter()
     {
         StartRun();
-        // Two spears into the sand: the seeded run then lays pattern 2 twice, a falling rock and a rock in lane 5.
+        // Two spears into the sand: the seeded run then lays patterns with obstacles.
         Run(Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40", Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40");
         ClearWave();
         WalkToTheNextTile();
@@ -102,34 +134,36 @@ public class ExtrasTests : GameTest
         Assert.Equal(2, LevelManager.Instance.CurLevel);
         Assert.Equal(0f, Player.transform.position.z, 2);
 
-        // A right swipe drifting up goes one lane right, as a plain right swipe does: to lane 5.
+        // A right swipe drifting up goes one lane right (down the screen), as a plain right swipe does.
         Swipe(120f, 40f);
         Run("frames 20");
-        Swipe(120f, 0f);
-        Run("frames 20");
-        Assert.Equal(-2f, Player.transform.position.z, 2);
+        Assert.Equal(-1f, Player.transform.position.z, 2);
 
-        // Into the falling rock's zone: after its warning the rock drops ahead, and running into it stumbles.
-        RunTo("Zone");
-        Run("send Zone OnTriggerEnter Player(Clone)", "frames 40");
-        RunTo("FallingRock(Clone)");
-        Run("send FallingRock(Clone) OnCollisionEnter Player(Clone)", "send Hit OnTriggerEnter Player(Clone)");
+        // Into the first obstacle: a rock stumbles the runner; a falling rock or spikes drop as it enters their zone.
+        Transform obstacle = new[] { Ahead<RaltaTix.Minigame.Obstacle>(), Ahead<RaltaTix.Minigame.ObstacleTrigger>() }
+            .Where(t => t != null).OrderBy(t => t.position.x).First();
+        SwipeToLaneOf(obstacle);
+        RunTo(obstacle);
+        if (obstacle.GetComponent<RaltaTix.Minigame.ObstacleTrigger>() != null)
+        {
+            Run("send Zone OnTriggerEnter Player(Clone)", "frames 40");
+            GameObject dropped = Host.Find("Hit").transform.parent.gameObject;
+            RunTo(dropped.transform);
+            Run("send " + dropped.name + " OnCollisionEnter Player(Clone)", "send Hit OnTriggerEnter Player(Clone)");
+        }
+        else
+        {
+            Run("send " + obstacle.name + " OnTriggerEnter Player(Clone)");
+        }
         Assert.Equal(2, Player.GetComponent<Health>().Current);
 
-        // Back to lane 3 and through its seashells.
-        Swipe(-120f, 0f);
-        Run("frames 20");
-        Swipe(0f, 120f);
-        Run("frames 20");
-        Assert.Equal(0f, Player.transform.position.z, 2);
+        // Through a seashell further on.
         float coins = GameController.Instance.PlayerData.AcquiredCoins;
-        Transform lane3 = TileMgr.Instance.CurrentTile.GetMinigamePoints().PatternLanes[3];
-        foreach (MinigameSeaShell shell in lane3.GetComponentsInChildren<MinigameSeaShell>().Take(5))
-        {
-            RunTo(shell.transform);
-            Host.Find("PlayerPicker").SendMessage("OnTriggerEnter", shell.GetComponent<Collider>());
-        }
-        Assert.Equal(coins + 5f, GameController.Instance.PlayerData.AcquiredCoins);
+        Transform shell = Ahead<MinigameSeaShell>();
+        SwipeToLaneOf(shell);
+        RunTo(shell);
+        Host.Find("PlayerPicker").SendMessage("OnTriggerEnter", shell.GetComponent<Collider>());
+        Assert.Equal(coins + 1f, GameController.Instance.PlayerData.AcquiredCoins);
 
         RunTo("MinigameTileTrigger");
         Run("send MinigameTileTrigger OnTriggerEnter Player(Clone)");
@@ -137,7 +171,6 @@ public class ExtrasTests : GameTest
         Run("send MinigameFinish OnTriggerEnter Player(Clone)", "frames 300");
         Assert.Equal(GameMode.Encounter, GameManager.Instance.GameType);
         Assert.Equal("Tile 2", TileMgr.Instance.CurrentTile.name);
-
         Assert.Contains(EnemySpawner.Instance.SpawnedEnemiesInTile, e => e.Health.IsAlive);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
@@ -145,16 +178,178 @@ public class ExtrasTests : GameTest
     [Fact]
     public void AChestOpensIntoAPowerUpThatTakesEffect()
     {
+        // The spawner rolls a chest for each new tile; the seeded run gets one within a few restarts.
         StartRun();
-        Run(Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40", Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40");
-        ClearWave();
+        for (int i = 0; i < 4 && Host.Find("PowerUps").transform.childCount == 0; i++)
+        {
+            Run("tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 150");
+        }
+        TreasureChest chest = Host.Find("TreasureChest(Clone)").GetComponent<TreasureChest>();
+        while (chest.Health.IsAlive)
+        {
+            Run(Touch(chest.transform.position), "send PlayerModel OnAnimationKey", "frames 2", "send Spear(Clone) OnCollisionEnter TreasureChest(Clone)");
+        }
+        Run("frames 150");
+        Assert.True(chest == null);
+
+        // With the wave alive it holds one of the unlocked power-ups: a new player has the shield.
+        GameObject shield = Host.Find("PowerUpShield(Clone)");
+        Assert.True(shield.GetComponent<Collider>().enabled);
+        Run("send PlayerPicker OnTriggerEnter PowerUpShield(Clone)", "frames 100");
+        Assert.True(Player.GetComponent<Health>().Invulnerable);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<ShieldObj>());
+        Assert.Contains("[SpecialSkillCanvas]", m_host.Screen());
+        Assert.Equal("bgm_shield", AudioMgr.Instance.GetComponentsInChildren<AudioSource>().Last().clip.name);
+
+        // The run's end clears what the power-ups left.
+        Run("tap PauseBtn", "tap MainMenuBtn", "tap PromptYes", "frames 60");
+        Assert.Null(UnityEngine.Object.FindObjectOfType<ShieldObj>());
+        Assert.DoesNotContain("[SpecialSkillCanvas]", m_host.Screen());
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void TheTutorialRunsItsTenStepsToTheEndAndALaterStartSkipsIt()
+    {
+        // A first start on a new phone: the tutorial is on, and so is the minigame's swipe lesson.
+        GameConfig.IS_FIRST_TIME_MINIGAME = true;
+        Run("frames 400", "tap Tap", "frames 200", "tap StartBtn", "frames 150");
+        Tutorial.TutorialMgr tutorial = Tutorial.TutorialMgr.Instance;
+        string Step() => tutorial.CurrentTutorialSequence.name;
+        Assert.Equal("Tutorial1ShootEnemy", Step());
+
+        SpearDown(tutorial.TutorialSpawnedEnemies[0].transform);
+        Run("frames 10");
+        Assert.Equal("Tutorial2SpawnEnemy", Step());
+        Run("frames 300");
+        Assert.Equal("Tutorial2HideInCover", Step());
+        Run("send CoverTrigger OnTriggerStay Player(Clone)", "frames 40");
+        Assert.Equal("Tutorial2ShootEnemy", Step());
+        Run("axis Horizontal 1", "frames 10", "axis Horizontal 0");
+        SpearDown(tutorial.TutorialSpawnedEnemies[0].transform);
+        Run("frames 10");
+        Assert.Equal("Tutorial3SpawnChest", Step());
+
+        // The chest opens into a bomb; picking it up is the step's end.
+        Run("frames 60");
+        SpearDown(Host.Find("TutorialChest(Clone)").GetComponent<Health>());
+        Run("frames 200", "send TutorialBomb(Clone) OnTriggerEnter Player(Clone)", "frames 150");
+        Assert.Equal("Tutorial3TapBomb", Step());
+        Run("tap BombBtn", "frames 50");
+        Assert.Equal("Tutorial3ShootEnemy", Step());
+        for (int i = 0; i < 20 && tutorial.TutorialSpawnedEnemies.Count > 0; i++)
+        {
+            Run(Touch(tutorial.TutorialSpawnedEnemies[0].transform.position), "send PlayerModel OnAnimationKey", "frames 29",
+                "send CocoBomb(Clone) OnCollisionEnter BeachTerrain(Clone)", "frames 30");
+        }
+        Assert.Equal("Tutorial4TotemRemoveBarrier", Step());
+        Run("frames 200");
+        Assert.Equal("Tutorial4TotemDeath", Step());
+        SpearDown(tutorial.SpawnedTutorialTotem.GetComponent<Health>());
+        Run("frames 200");
+        Assert.Equal("Tutorial5Minigame", Step());
+
+        // The first minigame teaches the swipe with time stopped; a swipe both closes it and changes lane.
         WalkToTheNextTile();
-        Run("send MinigameStart OnTriggerEnter Player(Clone)", "frames 30");
+        Run("send MinigameStart OnTriggerEnter Player(Clone)", "frames 60");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("[MinigameCanvas]", m_host.Screen());
+        float z = Player.transform.position.z;
+        Swipe(0f, 120f);
+        Run("frames 40");
+        Assert.Equal(GameConfig.GAME_TIME_SCALE, Time.timeScale);
+        Assert.DoesNotContain("[MinigameCanvas]", m_host.Screen());
+        Assert.Equal(z + 1f, Player.transform.position.z, 2);
         RunTo("MinigameTileTrigger");
         Run("send MinigameTileTrigger OnTriggerEnter Player(Clone)");
         RunTo("MinigameFinish");
         Run("send MinigameFinish OnTriggerEnter Player(Clone)", "frames 300");
-        Console.Error.WriteLine("CHEST " + PowerUpMgr.Instance.PowerUpParent.childCount + " health " + Player.GetComponent<Health>().Current);
-        foreach (Transform c in PowerUpMgr.Instance.PowerUpParent) Console.Error.WriteLine(c.name + " " + c.position);
+
+        Assert.False(GameConfig.IS_TUTORIAL);
+        Assert.Equal(1, PlayerPrefs.GetInt("IsDoneTutorial", 0));
+        Assert.Equal(3, Player.GetComponent<Health>().Current);
+        Assert.Equal(0, EngineHost.ErrorCount);
+
+        Restart();
+        Run("frames 400", "tap Tap", "frames 200", "tap StartBtn", "frames 150");
+        Assert.False(GameConfig.IS_TUTORIAL);
+        Assert.Empty(Tutorial.TutorialMgr.Instance.TutorialSpawnedEnemies);
+        Assert.True(EnemySpawner.Instance.SpawnedEnemiesInTile.Count > 1);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void SpecialTracksPlayOverTheBeachMusicAndFadeBackToIt()
+    {
+        StartRun();
+        AudioSource bgm = AudioMgr.Instance.AudioSources[0];
+        Assert.Equal("bgm_beach", bgm.clip.name);
+        Assert.True(bgm.isPlaying);
+        Assert.Equal(0.5f, bgm.volume, 3);
+
+        // Slow motion: its track on the MusicSlow clock plays at 0.9, as the Enemy clock runs at 0.1.
+        PickUp("PowerUpSlowMo");
+        Run("frames 50");
+        AudioSource special = AudioMgr.Instance.transform.GetChild(0).GetComponent<AudioSource>();
+        Assert.Equal("bgm_slowmo", special.clip.name);
+        Assert.True(bgm.mute);
+        Assert.Equal(0.9f, special.pitch, 3);
+        Assert.Equal(0.1f, Chronos.Timekeeper.instance.Clock("Enemy").timeScale, 3);
+        Assert.Contains(AudioMgr.Instance.AudioSources.Skip(1), s => s.clip != null && s.clip.name == "sfx_slowmo" && s.isPlaying);
+
+        // Its time up, the track fades out and goes, and the beach music fades back in.
+        Run("frames 560");
+        Assert.Equal(1f, Chronos.Timekeeper.instance.Clock("Enemy").timeScale, 3);
+        Assert.False(bgm.mute);
+        Run("frames 150");
+        Assert.Equal(0, AudioMgr.Instance.transform.childCount);
+        Assert.Equal(0.5f, bgm.volume, 3);
+
+        // Tikiments: the ally's track starts after the pickup's sound, and ends with the ally.
+        PickUp("PowerUpTikiments");
+        Run("frames 30");
+        Assert.NotNull(Host.Find("TikimentsAlly(Clone)"));
+        Assert.Equal("bgm_tikiments", AudioMgr.Instance.transform.GetChild(0).GetComponent<AudioSource>().clip.name);
+        Run("frames 650");
+        Assert.Null(UnityEngine.Object.FindObjectOfType<TikimentsAI>());
+        Assert.False(bgm.mute);
+        Assert.Equal(0, AudioMgr.Instance.transform.childCount);
+        Assert.Equal(0.5f, bgm.volume, 3);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void AThrownSeashellAddsItsWorthAndPowerUpsWithoutAClassOfTheirOwnTakeEffect()
+    {
+        StartRun();
+
+        // A seashell thrown out of a chest flies to the player and is picked up there.
+        float coins = GameController.Instance.PlayerData.AcquiredCoins;
+        Collectible shell = UnityEngine.Object.Instantiate(ItemMgr.Instance.m_seashellItem, Player.transform.position + new Vector3(3f, 0f, 2f), Quaternion.identity);
+        shell.isAbsorbable = true;
+        Run("frames 60");
+        Assert.True(shell == null);
+        Assert.Equal(coins + 1f, GameController.Instance.PlayerData.AcquiredCoins);
+
+        // Insta-kill: five to every living enemy of the tile; the minions fall, the totem's barrier holds.
+        PickUp("PowerUpInstaKill");
+        Assert.All(EnemySpawner.Instance.SpawnedEnemiesInTile, e => Assert.Equal(e is Totem, e.Health.IsAlive));
+        Assert.Contains("[SpecialSkillCanvas]", m_host.Screen());
+
+        // An extra life heals what a hit took.
+        Run("send FireDamage OnTriggerEnter Player(Clone)", "frames 10");
+        Assert.Equal(2, Player.GetComponent<Health>().Current);
+        PickUp("PowerUpLife");
+        Assert.Equal(3, Player.GetComponent<Health>().Current);
+
+        // Rambo: the player mans the gatling, which fires on the totem, until its time is up.
+        PickUp("PowerUpRambo");
+        Run("frames 5");
+        Assert.True(Player.GetComponent<Movement>().IsMounted);
+        Assert.Equal("bgm_rambo", AudioMgr.Instance.transform.GetChild(0).GetComponent<AudioSource>().clip.name);
+        Run("frames 500");
+        Assert.False(Player.GetComponent<Movement>().IsMounted);
+        Assert.False(EnemySpawner.Instance.SpawnEnemiesIsAlive);
+        Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

@@ -24,20 +24,15 @@ public class RunTests : GameTest
 
     private static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
-    /// <summary>Where a point of the world is on the screen (the main camera's 60 degree view): where a finger touches it.</summary>
-    private static Vector2 ScreenPoint(Vector3 world)
+    /// <summary>A touch on the screen where it shows a point of the world (the main camera's 60 degree view).</summary>
+    private static string Touch(Vector3 world)
     {
         Transform cam = Camera.main.transform;
         Vector3 v = world - cam.position;
         float halfHeight = (float)Math.Tan(Math.PI / 6) * Dot(v, cam.forward);
         float halfWidth = halfHeight * Screen.width / Screen.height;
-        return new Vector2((Dot(v, cam.right) / halfWidth * 0.5f + 0.5f) * Screen.width, (Dot(v, cam.up) / halfHeight * 0.5f + 0.5f) * Screen.height);
-    }
-
-    private string Touch(Vector3 world)
-    {
-        Vector2 at = ScreenPoint(world);
-        return FormattableString.Invariant($"touch {at.x} {at.y}");
+        float x = (Dot(v, cam.right) / halfWidth * 0.5f + 0.5f) * Screen.width, y = (Dot(v, cam.up) / halfHeight * 0.5f + 0.5f) * Screen.height;
+        return FormattableString.Invariant($"touch {x} {y}");
     }
 
     [Fact]

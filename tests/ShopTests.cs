@@ -18,6 +18,25 @@ public class ShopTests : GameTest
     /// <summary>Taps the character page's slot of that tiki (slots are listed in the tiki list's order).</summary>
     private void TapTiki(TikiType type) => m_host.Tap(UnityEngine.Object.FindObjectsOfType<CharacterUISlot>()[CharacterMgr.Instance.TikiDataList.FindIndex(t => t.type == type)].gameObject);
 
+    /// <summary>A returning player (the tutorial done) on the main menu.</summary>
+    private void ReturningPlayerToMainMenu()
+    {
+        PlayerPrefs.SetInt("IsDoneTutorial", 1);
+        Restart();
+        ToMainMenu();
+    }
+
+    /// <summary>Three times into the fire wall's flames (two seconds apart, past the blinking), then the game over.</summary>
+    private void Die()
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            Run("send FireDamage OnTriggerEnter Player(Clone)", "frames 120");
+        }
+    }
+
+    private static float Progress(string id) => AchievementMgr.Instance.GetAchievementSaveDataList().SaveDataList.Find(a => a.achievementId == id).currentCount;
+
     [Fact]
     public void CharacterSelectBuysATikiAndTheNextRunSpawnsIt()
     {
@@ -107,7 +126,7 @@ public class ShopTests : GameTest
     {
         ToMainMenu();
         Run("tap CharacterBtn", "frames 30", "tap EquipmentBtn", "frames 2");
-        CharacterSlotData tiki = CharacterHandlerOnScreen().GetCurrentCharacter();
+        CharacterSlotData tiki = UnityEngine.Object.FindObjectOfType<CharacterHandler>().GetCurrentCharacter();
         Assert.Contains("MaskSlotName=Wooden Mask", m_host.Screen());
 
         // Tap a slot to select, tap it again to equip: the bone mask goes on, the wooden one back in the bag.
@@ -131,8 +150,6 @@ public class ShopTests : GameTest
         Assert.Contains("CharacterName=Tiki", m_host.Screen());
         Assert.Equal(0, EngineHost.ErrorCount);
     }
-
-    private static CharacterHandler CharacterHandlerOnScreen() => UnityEngine.Object.FindObjectOfType<CharacterHandler>();
 
     [Fact]
     public void ASaveOfAnotherVersionLoadsAndSaves()
@@ -160,23 +177,6 @@ public class ShopTests : GameTest
         Assert.Equal(70, GameController.Instance.PlayerData.TotalGems);
         Assert.True(AchievementMgr.Instance.GetAchievementSaveDataList().SaveDataList.Find(a => a.achievementId == GPGSIds.achievement_died_1_times).isDone);
     }
-
-    /// <summary>A returning player (the tutorial done) on the main menu.</summary>
-    private void ReturningPlayerToMainMenu()
-    {
-        PlayerPrefs.SetInt("IsDoneTutorial", 1);
-        Restart();
-        ToMainMenu();
-    }
-
-    /// <summary>A blow the player does not survive, and the second until game over.</summary>
-    private void Die()
-    {
-        GameController.Instance.Player.GetComponent<Player>().OnHit(null, new HitEventArgs(3));
-        Run("frames 100");
-    }
-
-    private static float Progress(string id) => AchievementMgr.Instance.GetAchievementSaveDataList().SaveDataList.Find(a => a.achievementId == id).currentCount;
 
     [Fact]
     public void AchievementsFromPlayAreReportedAndPaidAtGameOver()
@@ -233,7 +233,7 @@ public class ShopTests : GameTest
         Assert.Contains("[Ads] rewarded video shown", m_log.ToString());
         Assert.Equal(3, GameController.Instance.Player.GetComponent<Health>().Current);
         Die();
-        Run("frames 250", "tap RetryBtn", "tap PromptYes", "frames 150");
+        Run("frames 200", "tap RetryBtn", "tap PromptYes", "frames 150");
         Assert.DoesNotContain("[Ads] interstitial shown", m_log.ToString());
         Die();
         Assert.Contains("[Ads] interstitial shown", m_log.ToString());

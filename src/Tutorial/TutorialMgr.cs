@@ -324,6 +324,8 @@ namespace Tutorial
                 // ToggleTutorialPanelBlocker is called once in the TapBomb step and once here, so
                 // the two calls pair up.
                 temp.ToggleTutorialPanelBlocker();
+                // The tikis of the bomb step came in durable; now the bomb is to take them.
+                m_spawnedEnemies.ForEach(x => x.GetComponent<Health>().Durable = false);
                 ExecuteTutorial += WaitForEnemyWipeOut;
             }
         }
