@@ -25,9 +25,8 @@ public class GridTiki : Enemy, IHittable, IBuffable
         base.Awake ();
 
         SetTransitions ();
-        // Starts in grid idle; stun is not in this state list, though the damage handler below
-        // switches to it.
-        stateMachine = new StateMachine (gameObject, new State[] { gridIntro, gridMovement, gridIdle, gridShoot, damaged, death }, gridIdle);
+        // Starts in grid idle.
+        stateMachine = new StateMachine (gameObject, new State[] { gridIntro, gridMovement, gridIdle, gridShoot, damaged, death, stun }, gridIdle);
     }
 
     private void Update ()
@@ -46,6 +45,7 @@ public class GridTiki : Enemy, IHittable, IBuffable
         gridIdle.AddTransition (new Transition (() => gridEnemyData.CurActionType == GridActionType.Move, gridMovement));
         gridMovement.AddTransition (new Transition (() => gridEnemyData.CurActionType == GridActionType.Idle, gridIdle));
         gridShoot.AddTransition (new Transition (() => gridEnemyData.CurActionType == GridActionType.Idle, gridIdle));
+        stun.AddTransition (new Transition (() => !GetComponentInChildren<StunEffect> (), gridIdle));
 
         damaged.DamageAnimStateExited += () =>
         {
@@ -55,11 +55,10 @@ public class GridTiki : Enemy, IHittable, IBuffable
             }
         };
 
-        // Runs after the stun handler and sends a living enemy to grid idle, so a stun change made
-        // just before is replaced.
+        // Runs after the stun handler and sends a living enemy that was not stunned to grid idle.
         damaged.DamageAnimStateExited += () =>
         {
-            if (health.IsAlive)
+            if (health.IsAlive && stateMachine.CurrentState != stun)
             {
                 stateMachine.ChangeState (gridIdle);
             }

@@ -23,7 +23,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; set; }
         /// <summary>Exceptions thrown by scripts' messages and coroutines, logged and counted as the engine does.</summary>
         public static int ErrorCount { get; private set; }
-        public static float FrameStep { get => Time.s_step; set => Time.s_step = value; }
 
         internal sealed class PendingInvoke
         {
