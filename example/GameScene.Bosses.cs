@@ -31,7 +31,7 @@ public static partial class GameScene
 
     // ---- Bat ----
 
-    private static Enemy BuildBat()
+    private static void BuildBat()
     {
         GameObject root = BossBody("Bat", EnemyType.Bat_N, 20, typeof(AnimationEventBat), out GameObject states, out GameObject model);
         var helper = model.GetComponent<AnimationEventHelper>();
@@ -68,12 +68,12 @@ public static partial class GameScene
         BossTier(selector, GameDifficulty.Normal, BossPatternState.BatAttack, BossPatternState.BatSweep, BossPatternState.BatAttackPattern);
         BossTier(selector, GameDifficulty.Hard, BossPatternState.BatSweep, BossPatternState.BatAttackPattern);
         Set(bat, "bossPatternSelector", selector);
-        return BossRegister(bat, EnemyType.Bat_N);
+        BossRegister(bat, EnemyType.Bat_N);
     }
 
     // ---- Gorilla ----
 
-    private static Enemy BuildGorilla()
+    private static void BuildGorilla()
     {
         GameObject root = BossBody("Gorilla", EnemyType.Gorilla_N, 30, typeof(AnimationEventGorilla), out GameObject states, out GameObject model);
         var helper = model.GetComponent<AnimationEventHelper>();
@@ -127,12 +127,12 @@ public static partial class GameScene
         BossTier(selector, GameDifficulty.Normal, BossPatternState.ConsecutiveThrow, BossPatternState.PatternThrow);
         BossTier(selector, GameDifficulty.Hard, BossPatternState.ConsecutiveThrow, BossPatternState.PatternThrow);
         Set(gorilla, "bossPatternSelector", selector);
-        return BossRegister(gorilla, EnemyType.Gorilla_N);
+        BossRegister(gorilla, EnemyType.Gorilla_N);
     }
 
     // ---- Toad ----
 
-    private static Enemy BuildToad()
+    private static void BuildToad()
     {
         GameObject root = BossBody("Toad", EnemyType.Toad_N, 30, typeof(AnimationEventToad), out GameObject states, out GameObject model);
         var helper = model.GetComponent<AnimationEventHelper>();
@@ -178,12 +178,12 @@ public static partial class GameScene
         BossTier(selector, GameDifficulty.Normal, BossPatternState.ToadAttack, BossPatternState.SweepAttack);
         BossTier(selector, GameDifficulty.Hard, BossPatternState.ToadAttack, BossPatternState.SweepAttack);
         Set(toad, "bossPatternSelector", selector);
-        return BossRegister(toad, EnemyType.Toad_N);
+        BossRegister(toad, EnemyType.Toad_N);
     }
 
     // ---- Warchief ----
 
-    private static Enemy BuildWarchief()
+    private static void BuildWarchief()
     {
         GameObject root = BossBody("WarchiefShaman", EnemyType.WarchiefShaman_N, 30, typeof(AnimationEventWarchief), out GameObject states, out GameObject model);
         var helper = model.GetComponent<AnimationEventHelper>();
@@ -265,7 +265,7 @@ public static partial class GameScene
         BossTier(patterns, GameDifficulty.Hard, shoot, BossPatternState.WarchiefScatter, BossPatternState.WarchiefHoming, call, call);
         Set(warchief, "warchiefPatternSelector", patterns);
         Set(warchief, "bossPatternSelector", states.AddComponent<BossPatternSelector>());
-        return BossRegister(warchief, EnemyType.WarchiefShaman_N);
+        BossRegister(warchief, EnemyType.WarchiefShaman_N);
     }
 
     // ---- Shared parts ----
@@ -282,6 +282,7 @@ public static partial class GameScene
         var health = root.GetComponent<Health>();
         health.Max = hp;
         health.Current = hp;
+        Set(health, "m_sfxDeath", new[] { Clip("sfx_" + name.ToLowerInvariant() + "_death") });
         var stats = root.GetComponent<Stats>();
         stats.idleMinTime = 2f;
         stats.idleMaxTime = 3f;
@@ -375,7 +376,7 @@ public static partial class GameScene
     }
 
     /// <summary>Names the boss's type, puts the shots of its states on the enemies' projectile layer and registers it.</summary>
-    private static Enemy BossRegister(Enemy boss, EnemyType type)
+    private static void BossRegister(Enemy boss, EnemyType type)
     {
         foreach (State state in boss.transform.Find("States").GetComponents<State>())
         {
@@ -386,6 +387,5 @@ public static partial class GameScene
         boss.EnemyStat.enemyType = type;
         boss.EnemyStat.enemyCategory = EnemyCategory.Boss;
         EnemyPrefabs[type] = boss;
-        return boss;
     }
 }

@@ -17,9 +17,6 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class GameScene
 {
-    /// <summary>The minigame tile prefab, added to TileMgr's minigame list.</summary>
-    public static TileMinigame MinigameTilePrefab { get; private set; }
-
     static partial void BuildExtras()
     {
         BuildClocks();
@@ -37,7 +34,7 @@ public static partial class GameScene
         Obj("MusicSlowClock", keeper, typeof(GlobalClock)).GetComponent<GlobalClock>().key = "MusicSlow";
     }
 
-    // ---- Power-ups, chests and the special-skill banner ----
+    // ---- Power-ups and chests ----
 
     [Serializable]
     private class PrefabNames
@@ -90,10 +87,13 @@ public static partial class GameScene
         Set(spawner, "powerupParent", mgr.PowerUpParent);
     }
 
-    /// <summary>A power-up lying on the field: its collider comes on when it has landed; Model spins.</summary>
+    /// <summary>
+    /// A power-up: out of a chest it rises, is moved high over its landing point and falls there (its body),
+    /// and only then can be picked up (its collider comes on). Model spins.
+    /// </summary>
     private static T PowerUpPrefab<T>(string name, PowerUpType type, string title) where T : PowerUp
     {
-        GameObject go = Prefab(name, typeof(BoxCollider));
+        GameObject go = Prefab(name, typeof(BoxCollider), typeof(Rigidbody));
         go.GetComponent<BoxCollider>().enabled = false;
         var powerUp = go.AddComponent<T>();
         Set(powerUp, "m_model", Obj("Model", go, typeof(Animator)));
@@ -156,17 +156,15 @@ public static partial class GameScene
         instructions.text = "Swipe up or down to change lanes";
         Set(canvas, "instructions", instructions);
 
-        MinigameTilePrefab = MinigameTile();
-        Set(Host.Find("TileMgr").GetComponent<TileMgr>(), "m_tileMinigameList", new List<TileMinigame> { MinigameTilePrefab });
+        Set(Host.Find("TileMgr").GetComponent<TileMgr>(), "m_tileMinigameList", new List<TileMinigame> { MinigameTile() });
     }
 
-    /// <summary>What the lanes and chests hand out: seashells, a life, a bomb.</summary>
+    /// <summary>What the lanes, chests and enemies hand out: seashells, a life, a bomb.</summary>
     private static void BuildPickups()
     {
-        ItemMgr items = EngineHost.AllObjects(false).Select(g => g.GetComponent<ItemMgr>()).FirstOrDefault(i => i != null)
-            ?? Obj("ItemMgr").AddComponent<ItemMgr>();
+        var items = Obj("ItemMgr").AddComponent<ItemMgr>();
         items.m_minigameSeaShell = Shell<MinigameSeaShell>("MinigameSeaShell", false);
-        items.m_seashellItem = items.m_seashellItem ?? Shell<SeaShell>("SeaShell", true);
+        items.m_seashellItem = Shell<SeaShell>("SeaShell", true);
 
         GameObject life = Prefab("MinigameLife", typeof(BoxCollider));
         var lifeUp = life.AddComponent<PowerUp>();
@@ -354,11 +352,13 @@ public static partial class GameScene
         Set(mgr, "tutorialSequenceList", data.tutorialSequenceList);
         mgr.IntroTileGridPos = data.IntroTileGridPos;
 
+        // The tutorial tiki's child 4, after the States, Body, Buffs and ThrowingPoint of the enemies' part.
         GameObject tiki = EnemyPrefabs[EnemyType.TutorialTiki].gameObject;
         Obj("TutorialTarget", tiki);
         Set(mgr, "m_tutorialTiki", tiki);
         Set(mgr, "m_tutorialTotem", EnemyPrefabs[EnemyType.Totem].gameObject);
 
+        // A cover as the run's part makes it, with its child 4 (the hint whose child 1 glows) after its four.
         GameObject cover = CoverPrefab();
         cover.name = "TutorialCover";
         GameObject hint = Obj("CoverHint", cover);
@@ -367,11 +367,13 @@ public static partial class GameScene
         hint.SetActive(false);
         Set(mgr, "m_tutorialCover", cover);
 
-        GameObject bomb = Prefab("TutorialBomb", typeof(BoxCollider), typeof(Rigidbody), typeof(Trigger), typeof(TutorialBomb));
+        // The chest's bomb rises, is moved high over its landing point and falls there (its body, whose collider
+        // comes on then); the player picks it up in the zone around it.
+        GameObject bomb = Prefab("TutorialBomb", typeof(BoxCollider), typeof(Rigidbody), typeof(TutorialBomb));
         bomb.GetComponent<BoxCollider>().enabled = false;
-        bomb.GetComponent<Rigidbody>().isKinematic = true;
-        bomb.GetComponent<Trigger>().LayerMask = PlayerLayers;
-        bomb.GetComponent<Trigger>().isTriggerOnce = true;
+        GameObject zone = Obj("BombPickupZone", bomb, typeof(SphereCollider), typeof(Trigger));
+        zone.GetComponent<Trigger>().LayerMask = PlayerLayers;
+        zone.GetComponent<Trigger>().isTriggerOnce = true;
         Set(mgr, "m_tutorialBomb", bomb);
 
         GameObject chest = Prefab("TutorialChest", typeof(BoxCollider), typeof(Trigger), typeof(Health));

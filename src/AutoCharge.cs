@@ -158,7 +158,7 @@ public class AutoCharge : MonoBehaviour
         {
             if (!isInstaCharge)
             {
-                LeanTween.alpha(gameObject, 0f, m_chargingTime * 0.3f / 6).setLoopPingPong(3).setOnComplete(() =>
+                LeanTween.alpha(indicator.gameObject, 0f, m_chargingTime * 0.3f / 6).setLoopPingPong(3).setOnComplete(() =>
                 {
                     Destroy(indicator.gameObject);
                 });

@@ -96,7 +96,7 @@ public class MinigameCanvas : MenuCanvas
 			Singleton<MenuMgr>.Instance.HideAllCanvas();
 			// Stops further dimmer taps from starting another restore tween while the canvas
 			// hides.
-			GetComponentInChildren<MButton>().IsInteractable = false;
+			GetComponentInChildren<MButton>(true).IsInteractable = false;
 		}
 	}
 

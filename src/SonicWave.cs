@@ -1,26 +1,7 @@
-using UnityEngine;
-
 /// <summary>
-/// The bat's sonic wave, sent from each wing in a sweep: flies straight ahead at Speed, striking
-/// what it meets.
+/// The bat's sonic wave, sent from each wing in a sweep: flies straight ahead at Speed like the
+/// wing slash, striking what it meets.
 /// </summary>
-public class SonicWave : Projectile
+public class SonicWave : WingSlash
 {
-    public float Speed { get; set; }
-
-    protected override void Start()
-    {
-        base.Start();
-        // Moved by hand, so physics must not pull it down.
-        if (rigidbody != null)
-        {
-            rigidbody.isKinematic = true;
-        }
-    }
-    
-    protected override void Update()
-    {
-        base.Update();
-        transform.position += transform.forward * Speed * Time.deltaTime;
-    }
 }

@@ -6,7 +6,7 @@ public class TutorialBomb : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        GetComponent<Trigger>().TriggerEntered += CollectItem;
+        GetComponentInChildren<Trigger>().TriggerEntered += CollectItem;
     }
 
     // Update is called once per frame

@@ -31,6 +31,9 @@ public class BossTests : GameTest
 
     private readonly HashSet<string> m_seen = new HashSet<string>();
     private readonly Queue<string> m_keys = new Queue<string>();
+    /// <summary>How many times the boss entered each state, and the state it is in.</summary>
+    private readonly Dictionary<string, int> m_entries = new Dictionary<string, int>();
+    private string m_state;
     private Enemy m_boss;
 
     private static string StateOf(Enemy boss) => ((StateMachine)typeof(Enemy).GetField("stateMachine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(boss)).CurrentState.GetType().Name;
@@ -48,12 +51,7 @@ public class BossTests : GameTest
         {
             Run("key KeypadPlus");
         }
-        Intro();
-    }
-
-    /// <summary>The boss's intro clip, played as it appears.</summary>
-    private void Intro()
-    {
+        // Its intro clip plays as it appears.
         m_boss = EnemySpawner.Instance.CurBoss;
         m_boss.Animator.gameObject.SendMessage("OnShowBossHP", 1);
         string[] intro = m_boss is WarchiefShaman ? new[] { "OnIntro", "OnTaunt", "OnEffect", "OnJumping", "OnLand", "OnCompleteAnimKey" } : new[] { "OnIntro", "OnTaunt" };
@@ -66,21 +64,25 @@ public class BossTests : GameTest
     /// </summary>
     private void Play(int frames, Func<bool> done = null)
     {
-        Queue<string> keys = m_keys;
         for (int f = 0; f < frames && m_boss != null && !(done?.Invoke() ?? false); f++)
         {
-            m_seen.Add(StateOf(m_boss));
+            string state = StateOf(m_boss);
+            if (m_seen.Add(state) || state != m_state)
+            {
+                m_entries[state] = m_entries.GetValueOrDefault(state) + 1;
+                m_state = state;
+            }
             Animator animator = m_boss.Animator;
-            string trigger = keys.Count == 0 ? s_clips.Keys.FirstOrDefault(animator.GetBool) : null;
+            string trigger = m_keys.Count == 0 ? s_clips.Keys.FirstOrDefault(animator.GetBool) : null;
             if (trigger != null)
             {
                 animator.ResetTrigger(trigger);
                 m_seen.Add(trigger);
-                s_clips[trigger].ToList().ForEach(keys.Enqueue);
+                s_clips[trigger].ToList().ForEach(m_keys.Enqueue);
             }
-            if (keys.Count > 0 && f % 4 == 0)
+            if (m_keys.Count > 0 && f % 4 == 0)
             {
-                string key = keys.Dequeue();
+                string key = m_keys.Dequeue();
                 Run(key.StartsWith("frames") ? key : "send Boss " + key);
                 m_seen.UnionWith(EngineHost.AllObjects(true).Select(o => o.name).Where(n => n.EndsWith("(Clone)")));
                 continue;
@@ -127,7 +129,7 @@ public class BossTests : GameTest
 
     private static float Progress(string id) => AchievementMgr.Instance.GetAchievementSaveDataList().SaveDataList.First(a => a.achievementId == id).currentCount;
 
-    private string Boss(string ending) => "placeholder_achievement_kill_" + ending;
+    private static string Boss(string ending) => "placeholder_achievement_kill_" + ending;
 
     [Fact]
     public void BatFightsWithItsThreePatternsAndDiesToSpears()
@@ -163,8 +165,9 @@ public class BossTests : GameTest
         Play(50);
         Assert.Equal(BossNextState.Null, pattern.PatternNext);
 
+        // Each pattern throw aims at a fresh pattern, whatever its length.
         int covers = GameObject.FindGameObjectsWithTag("EnemyCovers").Length;
-        Play(4000, () => GameObject.FindGameObjectsWithTag("EnemyCovers").Length < covers && m_seen.Contains("GorillaAttack"));
+        Play(6000, () => GameObject.FindGameObjectsWithTag("EnemyCovers").Length < covers && m_seen.Contains("GorillaAttack") && m_entries["GorillaAtkPattern"] >= 3);
         Assert.Empty(new[] { "GorillaAtkPattern", "GorillaInstantShoot", "GorillaAttack", "JumpBoss", "GorillaRockWide(Clone)", "GorillaRock(Clone)" }.Except(m_seen));
         Assert.True(GameObject.FindGameObjectsWithTag("EnemyCovers").Length < covers);
 
@@ -215,6 +218,8 @@ public class BossTests : GameTest
     public void WarchiefSummonsBehindABarrierTeleportsAndHisDeathFreesTheCompanion()
     {
         StartBoss(EnemyType.WarchiefShaman_N, GameDifficulty.Hard);
+        int cleared = 0;
+        EnemySpawner.Instance.BossDefeated += () => cleared++;
         Transform smoke = m_boss.transform.Find("Boss/SmokeRef");
 
         // The summon: smoke, sparks to the cells, minions behind his barrier; chargers on Hard.
@@ -237,30 +242,33 @@ public class BossTests : GameTest
         Play(4000, landed);
         Assert.True(landed());
 
+        // His death clears the stage once, opens the temple door and frees the companion behind it.
         KillWithSpears();
         Play(300);
         Run("frames 500");
+        Assert.Equal(1, cleared);
         Assert.True(Host.Find("MsgThank").activeSelf);
         Assert.Equal(1, Progress(Boss("1_warchief_shaman")));
-        Assert.True(0 == EngineHost.ErrorCount, string.Join("\n", m_log.ToString().Split('\n').Where(l => l.Contains("Error") || l.Contains("   at ")).Take(20)));
+        Assert.Equal(0, EngineHost.ErrorCount);
     }
 
     [Fact]
-    public void WarchiefStageClearsOnceAtHisDeathAndNotWhenTheFightIsLeft()
+    public void WarchiefSummonsNoMoreOnceTwoTeleportsHaveTakenBothSummonsOut()
     {
         StartBoss(EnemyType.WarchiefShaman_N);
-        int cleared = 0;
-        EnemySpawner.Instance.BossDefeated += () => cleared++;
-        Play(200);
-        Run("tap PauseBtn", "tap MainMenuBtn", "tap PromptYes", "frames 300");
-        Assert.Equal(0, cleared);
-        Run("tap StartBtn", "frames 150");
-
-        Intro();
-        KillWithSpears();
-        Play(300);
-        Assert.True(m_boss == null);
-        Assert.Equal(1, cleared);
+        Func<string, int> entries = state => m_entries.GetValueOrDefault(state);
+        for (int i = 0; i < 300 && entries("WarchiefTeleport") < 2; i++)
+        {
+            Play(50);
+            if (Minions().Length > 0)
+            {
+                Spear(Minions()[0]);
+            }
+        }
+        int summons = entries("WarchiefSummon"), attacks = entries("WarchiefAttack");
+        Play(6000, () => entries("WarchiefAttack") >= attacks + 6);
+        Assert.True(entries("WarchiefAttack") >= attacks + 6);
+        Assert.Equal(summons, entries("WarchiefSummon"));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

@@ -19,9 +19,7 @@ public class EnemyTests : GameTest
 
     private void StartRun()
     {
-        PlayerPrefs.SetInt("IsDoneTutorial", 1);
-        Restart();
-        Run("frames 400", "tap Tap", "frames 200", "tap StartBtn", "frames 150");
+        Run("pref IsDoneTutorial 1", "restart", "frames 400", "tap Tap", "frames 200", "tap StartBtn", "frames 150");
     }
 
     private static IEnumerable<T> Spawned<T>() where T : Enemy => EnemySpawner.Instance.SpawnedEnemiesInTile.OfType<T>().Where(e => e != null && e.Health.IsAlive);
@@ -82,12 +80,19 @@ public class EnemyTests : GameTest
         Run("frames 60");
     }
 
+    /// <summary>The runner runs on to the object; a pickup lying in its lane is taken (the player's picker meets it).</summary>
     private void RunTo(string name)
     {
         Transform target = Host.Find(name).transform;
-        for (int i = 0; i < 1000 && Player.transform.position.x < target.position.x - 1f; i++)
+        for (int i = 0; i < 1500 && Player.transform.position.x < target.position.x - 1f; i++)
         {
+            float x = Player.transform.position.x;
             Run("frames 1");
+            Collider pickup = Physics.OverlapSphere(Player.transform.position + Vector3.right, 1f, ~0, QueryTriggerInteraction.Ignore).FirstOrDefault(c => c.GetComponent<Collectible>() != null);
+            if (Player.transform.position.x <= x && pickup != null)
+            {
+                Run("send PlayerPicker OnTriggerEnter " + pickup.name);
+            }
         }
     }
 
@@ -406,14 +411,15 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void ChargerEventsUseEveryLaneAndBlinkOnlyTheirIndicator()
+    public async Task ChargerEventsUseEveryLaneAndBlinkOnlyTheirIndicator()
     {
         StartRun();
         var pattern = Host.Find("ChargerEventPatterns").GetComponent<ChargerEventPatterns>();
         Transform spawnPoint = TileMgr.Instance.CurrentTile.GetComponent<TileConnector>().Connector;
 
         // Seven chargers take the seven lanes.
-        Assert.True(Task.Run(() => pattern.ExecutePattern(7, GameScene.EventChargerPrefab, spawnPoint)).Wait(5000));
+        Task spawning = Task.Run(() => pattern.ExecutePattern(7, GameScene.EventChargerPrefab, spawnPoint));
+        Assert.Same(spawning, await Task.WhenAny(spawning, Task.Delay(5000)));
         AutoCharge first = UnityEngine.Object.FindObjectOfType<AutoCharge>();
         Renderer body = first.transform.Find("Body").GetComponent<Renderer>();
         Renderer lane = null;

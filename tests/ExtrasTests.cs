@@ -233,7 +233,7 @@ public class ExtrasTests : GameTest
         // The chest opens into a bomb; picking it up is the step's end.
         Run("frames 60");
         SpearDown(Host.Find("TutorialChest(Clone)").GetComponent<Health>());
-        Run("frames 200", "send TutorialBomb(Clone) OnTriggerEnter Player(Clone)", "frames 150");
+        Run("frames 200", "send BombPickupZone OnTriggerEnter Player(Clone)", "frames 150");
         Assert.Equal("Tutorial3TapBomb", Step());
         Run("tap BombBtn", "frames 50");
         Assert.Equal("Tutorial3ShootEnemy", Step());
