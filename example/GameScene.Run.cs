@@ -652,6 +652,8 @@ public static partial class GameScene
         RunButton(retry, "RetryBtn");
         RunButton(retry, "MainMenuBtn");
         Set(over, "m_retryBtn", retry);
+        RunButton(go, "AchievementsBtn").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(over.ShowAchievementsUI);
+        RunButton(go, "LeaderboardBtn").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(over.ShowLeaderboardUI);
         Set(over, "m_acquiredCoinIcon", RunImage(go, "AcquiredCoinIcon").gameObject);
         Set(over, "m_acquiredGemIcon", RunImage(go, "AcquiredGemIcon").gameObject);
         Set(over, "m_coinParticleSystem", Obj("CoinParticles", go, typeof(ParticleSystem)).GetComponent<ParticleSystem>());

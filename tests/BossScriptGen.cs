@@ -141,6 +141,8 @@ public class BossScriptGen : GameTest
             if (animator.GetBool("Damaged"))
             {
                 animator.ResetTrigger("Damaged");
+                L("# The Damaged state plays and is left.", "state Boss Damaged exit");
+                continue;
             }
             L("frames 1");
         }

@@ -92,7 +92,8 @@ public class BossTests : GameTest
                 // The Damaged state plays and is left.
                 animator.ResetTrigger("Damaged");
                 m_seen.Add("Damaged");
-                animator.GetBehaviours<StateMachineEventReceiver>()[0].OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+                Run("state Boss Damaged exit");
+                continue;
             }
             m_host.Frames(1);
         }
