@@ -99,18 +99,11 @@ public class BossTests : GameTest
         }
     }
 
-    private static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-
     /// <summary>A spear thrown at an enemy (a touch on the ground under it), landing on it while the fight goes on.</summary>
     private void Spear(Enemy target = null)
     {
         target = target ?? m_boss;
-        Transform cam = Camera.main.transform;
-        Vector3 v = target.transform.position - cam.position;
-        float halfHeight = (float)Math.Tan(Math.PI / 6) * Dot(v, cam.forward);
-        float halfWidth = halfHeight * Screen.width / Screen.height;
-        float x = (Dot(v, cam.right) / halfWidth * 0.5f + 0.5f) * Screen.width, y = (Dot(v, cam.up) / halfHeight * 0.5f + 0.5f) * Screen.height;
-        Run(FormattableString.Invariant($"touch {x} {y}"), "send PlayerModel OnAnimationKey");
+        Run(Touch(target.transform.position), "send PlayerModel OnAnimationKey");
         Play(29);
         Host.Find("Spear(Clone)").SendMessage("OnCollisionEnter", target.GetComponent<Collider>());
         m_host.Frames(1);

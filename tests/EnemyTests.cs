@@ -17,11 +17,6 @@ public class EnemyTests : GameTest
     private static GameObject Player => GameController.Instance.Player;
     private static TileEncounterPoints Points => TileMgr.Instance.CurrentTile.GetPoints();
 
-    private void StartRun()
-    {
-        Run("pref IsDoneTutorial 1", "restart", "frames 400", "tap Tap", "frames 200", "tap StartBtn", "frames 150");
-    }
-
     private static IEnumerable<T> Spawned<T>() where T : Enemy => EnemySpawner.Instance.SpawnedEnemiesInTile.OfType<T>().Where(e => e != null && e.Health.IsAlive);
 
     private static State StateOf(Enemy enemy) => ((StateMachine)typeof(Enemy).GetField("stateMachine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(enemy)).CurrentState;
@@ -39,29 +34,6 @@ public class EnemyTests : GameTest
             Run("frames 1");
         }
         Assert.True(done());
-    }
-
-    private static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-
-    /// <summary>A touch where a point of the world is on the screen (the main camera's 60 degree view).</summary>
-    private static string Touch(Vector3 world)
-    {
-        Transform cam = Camera.main.transform;
-        Vector3 v = world - cam.position;
-        float halfHeight = (float)Math.Tan(Math.PI / 6) * Dot(v, cam.forward);
-        float halfWidth = halfHeight * Screen.width / Screen.height;
-        float x = (Dot(v, cam.right) / halfWidth * 0.5f + 0.5f) * Screen.width;
-        float y = (Dot(v, cam.up) / halfHeight * 0.5f + 0.5f) * Screen.height;
-        return FormattableString.Invariant($"touch {x} {y}");
-    }
-
-    /// <summary>A spear thrown at the enemy, its hit delivered as the engine's contact.</summary>
-    private void Spear(Enemy enemy)
-    {
-        Run(Touch(enemy.transform.position), "send PlayerModel OnAnimationKey", "frames 2");
-        GameObject spear = EngineHost.AllObjects(true).Last(g => g.name == "Spear(Clone)");
-        spear.SendMessage("OnCollisionEnter", enemy.GetComponent<Collider>());
-        Run("frames 1");
     }
 
     /// <summary>Spears the wave down: the minions, then the totem or boss once hittable.</summary>

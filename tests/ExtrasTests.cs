@@ -12,36 +12,6 @@ public class ExtrasTests : GameTest
     private static GameObject Player => GameController.Instance.Player;
 
     /// <summary>A returning player (the tutorial done) starts a run.</summary>
-    private void StartRun()
-    {
-        PlayerPrefs.SetInt("IsDoneTutorial", 1);
-        Restart();
-        Run("frames 400", "tap Tap", "frames 200", "tap StartBtn", "frames 150");
-    }
-
-    private static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-
-    /// <summary>Where a point of the world is on the screen (the main camera's 60 degree view).</summary>
-    private static string Touch(Vector3 world)
-    {
-        Transform cam = Camera.main.transform;
-        Vector3 v = world - cam.position;
-        float halfHeight = (float)Math.Tan(Math.PI / 6) * Dot(v, cam.forward);
-        float halfWidth = halfHeight * Screen.width / Screen.height;
-        float x = (Dot(v, cam.right) / halfWidth * 0.5f + 0.5f) * Screen.width;
-        float y = (Dot(v, cam.up) / halfHeight * 0.5f + 0.5f) * Screen.height;
-        return FormattableString.Invariant($"touch {x} {y}");
-    }
-
-    /// <summary>A spear thrown at the target, its hit delivered as the engine's contact.</summary>
-    private void Spear(Component target)
-    {
-        Run(Touch(target.transform.position), "send PlayerModel OnAnimationKey", "frames 2");
-        GameObject spear = EngineHost.AllObjects(true).Last(g => g.name == "Spear(Clone)");
-        spear.SendMessage("OnCollisionEnter", target.GetComponent<Collider>());
-        Run("frames 1");
-    }
-
     private void SpearDown(Component target)
     {
         for (int i = 0; i < 10 && target.GetComponent<Health>().IsAlive; i++)

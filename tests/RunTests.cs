@@ -13,28 +13,6 @@ public class RunTests : GameTest
 {
     private static GameObject Player => GameController.Instance.Player;
 
-    private void StartRun(Action atMainMenu = null)
-    {
-        PlayerPrefs.SetInt("IsDoneTutorial", 1);
-        Restart();
-        Run("frames 400", "tap Tap", "frames 200");
-        atMainMenu?.Invoke();
-        Run("tap StartBtn", "frames 150");
-    }
-
-    private static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-
-    /// <summary>A touch on the screen where it shows a point of the world (the main camera's 60 degree view).</summary>
-    private static string Touch(Vector3 world)
-    {
-        Transform cam = Camera.main.transform;
-        Vector3 v = world - cam.position;
-        float halfHeight = (float)Math.Tan(Math.PI / 6) * Dot(v, cam.forward);
-        float halfWidth = halfHeight * Screen.width / Screen.height;
-        float x = (Dot(v, cam.right) / halfWidth * 0.5f + 0.5f) * Screen.width, y = (Dot(v, cam.up) / halfHeight * 0.5f + 0.5f) * Screen.height;
-        return FormattableString.Invariant($"touch {x} {y}");
-    }
-
     [Fact]
     public void StartSpendsEnergyWalksInAndSpawnsTheFirstWave()
     {
