@@ -42,11 +42,7 @@ public static partial class GameScene
         var bat = root.AddComponent<Bat>();
         BossCommon(bat, states, model, relay, "sfx_bat", "jump");
 
-        var attack = states.AddComponent<BatAttack>();
-        Set(attack, "projectilePrefab", wingSlash);
-        Set(attack, "shootAnimationEvent", helper);
-        Set(attack, "shootingPoint", Obj("ShootPoint", model).transform);
-        Set(bat, "batAttack", attack);
+        BossShooter<BatAttack>(bat, "batAttack", states, wingSlash, helper, Obj("ShootPoint", model).transform);
 
         var sweep = states.AddComponent<BatSweep>();
         Set(sweep, "projectilePrefab", sonicWave);
@@ -63,11 +59,10 @@ public static partial class GameScene
         Set(pattern, "m_rightTrail", Obj("RightTrail", model, typeof(TrailRenderer)).GetComponent<TrailRenderer>());
         Set(bat, "batAttackPattern", pattern);
 
-        var selector = states.AddComponent<BossPatternSelector>();
-        BossTier(selector, GameDifficulty.Easy, BossPatternState.BatAttack, BossPatternState.BatSweep);
-        BossTier(selector, GameDifficulty.Normal, BossPatternState.BatAttack, BossPatternState.BatSweep, BossPatternState.BatAttackPattern);
-        BossTier(selector, GameDifficulty.Hard, BossPatternState.BatSweep, BossPatternState.BatAttackPattern);
-        Set(bat, "bossPatternSelector", selector);
+        BossSelector(bat, states,
+            new[] { BossPatternState.BatAttack, BossPatternState.BatSweep },
+            new[] { BossPatternState.BatAttack, BossPatternState.BatSweep, BossPatternState.BatAttackPattern },
+            new[] { BossPatternState.BatSweep, BossPatternState.BatAttackPattern });
         BossRegister(bat, EnemyType.Bat_N);
     }
 
@@ -89,44 +84,28 @@ public static partial class GameScene
         var gorilla = root.AddComponent<Gorilla>();
         BossCommon(gorilla, states, model, relay, "sfx_gorilla", "gorillaJump");
 
-        var patrol = states.AddComponent<PatrolBoss>();
-        Set(patrol, "agent", root.GetComponent<NavMeshAgent>());
-        Set(patrol, "animEventBoss", relay);
-        Set(patrol, "animEventComplete", helper);
-        Set(gorilla, "patrolBoss", patrol);
+        Set(gorilla, "patrolBoss", BossMover<PatrolBoss>(states, root.GetComponent<NavMeshAgent>(), relay, helper));
 
-        var attack = states.AddComponent<GorillaAttack>();
-        Set(attack, "projectilePrefab", rock);
-        Set(attack, "shootAnimationEvent", helper);
-        Set(attack, "throwingPoint", throwPoint);
+        // The three throws leave from the hand, after the warning mark over the head.
+        var attack = BossShooter<GorillaAttack>(gorilla, "gorillaAttack", states, rock, helper, throwPoint, "throwingPoint");
         Set(attack, "exclamationAnchor", anchor);
         Set(attack, "exclamationMarker", exclamation);
-        Set(gorilla, "gorillaAttack", attack);
 
-        var pattern = states.AddComponent<GorillaAtkPattern>();
+        var pattern = BossShooter<GorillaAtkPattern>(gorilla, "gorillaAtkPattern", states, rock, helper, throwPoint, "throwingPoint");
         Set(pattern, "projectilePatternPrefab", patternRock);
-        Set(pattern, "projectilePrefab", rock);
-        Set(pattern, "shootAnimationEvent", helper);
-        Set(pattern, "throwingPoint", throwPoint);
         Set(pattern, "exclamationAnchor", anchor);
         Set(pattern, "exclamationMarker", exclamation);
         Set(pattern, "m_sfxThrows", new[] { Clip("sfx_gorilla_grunt") });
-        Set(gorilla, "gorillaAtkPattern", pattern);
 
-        var instant = states.AddComponent<GorillaInstantShoot>();
+        var instant = BossShooter<GorillaInstantShoot>(gorilla, "gorillaInstantShoot", states, rock, helper, throwPoint, "throwingPoint");
         Set(instant, "projectilePatternPrefab", patternRock);
-        Set(instant, "projectilePrefab", rock);
-        Set(instant, "shootAnimationEvent", helper);
-        Set(instant, "throwingPoint", throwPoint);
         Set(instant, "exclamationAnchor", anchor);
         Set(instant, "exclamationMarker", exclamation);
-        Set(gorilla, "gorillaInstantShoot", instant);
 
-        var selector = states.AddComponent<BossPatternSelector>();
-        BossTier(selector, GameDifficulty.Easy, BossPatternState.ConsecutiveThrow);
-        BossTier(selector, GameDifficulty.Normal, BossPatternState.ConsecutiveThrow, BossPatternState.PatternThrow);
-        BossTier(selector, GameDifficulty.Hard, BossPatternState.ConsecutiveThrow, BossPatternState.PatternThrow);
-        Set(gorilla, "bossPatternSelector", selector);
+        BossSelector(gorilla, states,
+            new[] { BossPatternState.ConsecutiveThrow },
+            new[] { BossPatternState.ConsecutiveThrow, BossPatternState.PatternThrow },
+            new[] { BossPatternState.ConsecutiveThrow, BossPatternState.PatternThrow });
         BossRegister(gorilla, EnemyType.Gorilla_N);
     }
 
@@ -144,18 +123,9 @@ public static partial class GameScene
         var toad = root.AddComponent<Toad>();
         BossCommon(toad, states, model, relay, "sfx_toad", "jump");
 
-        var attack = states.AddComponent<ToadAttack>();
-        Set(attack, "projectilePrefab", bubble);
-        Set(attack, "shootAnimationEvent", helper);
-        Set(attack, "shootingPoint", mouth);
-        Set(toad, "toadAttack", attack);
-
-        var sweep = states.AddComponent<ToadSweep>();
-        Set(sweep, "projectilePrefab", bubble);
-        Set(sweep, "shootAnimationEvent", helper);
-        Set(sweep, "shootingPoint", mouth);
+        BossShooter<ToadAttack>(toad, "toadAttack", states, bubble, helper, mouth);
+        var sweep = BossShooter<ToadSweep>(toad, "toadSweep", states, bubble, helper, mouth);
         Set(sweep, "m_sfx_sweep", Clip("sfx_toad_sweep"));
-        Set(toad, "toadSweep", sweep);
 
         // The tongue: a trigger that the tongue attack's keys switch on and off.
         GameObject tongue = Obj("Tongue", root, typeof(BoxCollider));
@@ -173,11 +143,10 @@ public static partial class GameScene
         instant.laneIndicator = lane.AddComponent<ChargerLaneIndicator>();
         Set(toad, "toadInstantAttack", instant);
 
-        var selector = states.AddComponent<BossPatternSelector>();
-        BossTier(selector, GameDifficulty.Easy, BossPatternState.ToadAttack);
-        BossTier(selector, GameDifficulty.Normal, BossPatternState.ToadAttack, BossPatternState.SweepAttack);
-        BossTier(selector, GameDifficulty.Hard, BossPatternState.ToadAttack, BossPatternState.SweepAttack);
-        Set(toad, "bossPatternSelector", selector);
+        BossSelector(toad, states,
+            new[] { BossPatternState.ToadAttack },
+            new[] { BossPatternState.ToadAttack, BossPatternState.SweepAttack },
+            new[] { BossPatternState.ToadAttack, BossPatternState.SweepAttack });
         BossRegister(toad, EnemyType.Toad_N);
     }
 
@@ -212,23 +181,9 @@ public static partial class GameScene
         Set(intro, "bossAnimationEvent", relay);
         Set(warchief, "intro", intro);
 
-        var attack = states.AddComponent<WarchiefAttack>();
-        Set(attack, "projectilePrefab", orb);
-        Set(attack, "shootAnimationEvent", helper);
-        Set(attack, "shootingPoint", staff);
-        Set(warchief, "warchiefAttack", attack);
-
-        var spread = states.AddComponent<WarchiefSpread>();
-        Set(spread, "projectilePrefab", orb);
-        Set(spread, "shootAnimationEvent", helper);
-        Set(spread, "shootingPoint", staff);
-        Set(warchief, "warchiefSpread", spread);
-
-        var homing = states.AddComponent<WarchiefHoming>();
-        Set(homing, "projectilePrefab", magicBall);
-        Set(homing, "shootAnimationEvent", helper);
-        Set(homing, "shootingPoint", staff);
-        Set(warchief, "warchiefHoming", homing);
+        BossShooter<WarchiefAttack>(warchief, "warchiefAttack", states, orb, helper, staff);
+        BossShooter<WarchiefSpread>(warchief, "warchiefSpread", states, orb, helper, staff);
+        BossShooter<WarchiefHoming>(warchief, "warchiefHoming", states, magicBall, helper, staff);
 
         GameObject barrier = Obj("Barrier", root, typeof(MeshRenderer));
         barrier.SetActive(false);
@@ -247,10 +202,7 @@ public static partial class GameScene
         Set(summon, "m_smokeRef", smokeRef);
         Set(warchief, "warchiefSummon", summon);
 
-        var teleport = states.AddComponent<WarchiefTeleport>();
-        Set(teleport, "agent", agent);
-        Set(teleport, "animEventBoss", relay);
-        Set(teleport, "animEventComplete", helper);
+        var teleport = BossMover<WarchiefTeleport>(states, agent, relay, helper);
         Set(teleport, "m_sfxMove", Clip("sfx_warchief_vanish"));
         Set(teleport, "m_sfxLand", Clip("sfx_warchief_appear"));
         Set(teleport, "m_smokePrefab", smoke);
@@ -322,15 +274,34 @@ public static partial class GameScene
             Set(boss, "intro", intro);
         }
         Set(boss, "idle", states.AddComponent<IdleBoss>());
-        var jump = states.AddComponent<JumpBoss>();
-        Set(jump, "agent", agent);
-        Set(jump, "animEventBoss", relay);
-        Set(jump, "animEventComplete", helper);
+        var jump = BossMover<JumpBoss>(states, agent, relay, helper);
         Set(jump, "m_sfxMove", Clip("sfx_boss_jump"));
         Set(jump, "m_sfxLand", Clip("sfx_boss_land"));
         Set(boss, jumpField, jump);
         Set(boss, "damagedBoss", states.AddComponent<DamagedBoss>());
         Set(boss, "death", states.AddComponent<Death>());
+    }
+
+    /// <summary>A state that moves the boss: its agent and the relays of its move's keys.</summary>
+    private static T BossMover<T>(GameObject states, NavMeshAgent agent, AnimationEventBoss relay, AnimationEventHelper helper) where T : State
+    {
+        var state = states.AddComponent<T>();
+        Set(state, "agent", agent);
+        Set(state, "animEventBoss", relay);
+        Set(state, "animEventComplete", helper);
+        return state;
+    }
+
+    /// <summary>A state that shoots the projectile from the point on the shoot key; the boss's field holds it.</summary>
+    private static T BossShooter<T>(Enemy boss, string field, GameObject states, GameObject projectile, AnimationEventHelper helper,
+        Transform point, string pointField = "shootingPoint") where T : State
+    {
+        var state = states.AddComponent<T>();
+        Set(state, "projectilePrefab", projectile);
+        Set(state, "shootAnimationEvent", helper);
+        Set(state, pointField, point);
+        Set(boss, field, state);
+        return state;
     }
 
     /// <summary>A thrown or fired boss projectile: a trigger with a body (moved by hand where the class says so).</summary>
@@ -373,6 +344,16 @@ public static partial class GameScene
         string json = "{\"name\":\"" + difficulty + "\",\"difficultyLevel\":" + (int)difficulty
             + ",\"bossPatternBehaviour\":[" + string.Join(",", patterns.Select(p => ((int)p).ToString())) + "]}";
         tiers.Add(JsonUtility.FromJson(json, field.FieldType.GetGenericArguments()[0]));
+    }
+
+    /// <summary>The boss's pattern selector with its patterns for each difficulty.</summary>
+    private static void BossSelector(Enemy boss, GameObject states, BossPatternState[] easy, BossPatternState[] normal, BossPatternState[] hard)
+    {
+        var selector = states.AddComponent<BossPatternSelector>();
+        BossTier(selector, GameDifficulty.Easy, easy);
+        BossTier(selector, GameDifficulty.Normal, normal);
+        BossTier(selector, GameDifficulty.Hard, hard);
+        Set(boss, "bossPatternSelector", selector);
     }
 
     /// <summary>Names the boss's type, puts the shots of its states on the enemies' projectile layer and registers it.</summary>

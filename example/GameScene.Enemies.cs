@@ -41,8 +41,8 @@ public static partial class GameScene
         Set(score.GetComponent<TextMeshFader>(), "m_scoreTMP", Text(score, "ScoreText"));
         GameObject hit = Prefab("HitFx", typeof(DestroyObject));
 
-        Enemy gridTiki = GridTikiPrefab(score, hit);
-        Enemy spreadShot = SpreadShotPrefab(score, hit);
+        Enemy gridTiki = GridTikiPrefab<GridTiki, GridShoot>("GridTiki", EnemyType.LFT_N, 2, "gridShoot", score, hit);
+        Enemy spreadShot = GridTikiPrefab<GridSpreadShotTiki, GridSpreadShoot>("SpreadShotTiki", EnemyType.SpreadShot_N, 3, "gridSpreadShoot", score, hit);
         Enemy tutorialTiki = TutorialTikiPrefab(score, hit);
         Enemy charger = ChargerPrefab(score);
         Enemy lieutenant = RoamerPrefab<Lieutenant>("Lieutenant", EnemyType.Lieutenant_N, score, hit);
@@ -126,6 +126,24 @@ public static partial class GameScene
 
     private static S State<S>(Enemy enemy) where S : State => enemy.transform.Find("States").gameObject.AddComponent<S>();
 
+    /// <summary>A state that moves the enemy by its agent.</summary>
+    private static S AgentState<S>(Enemy enemy) where S : State
+    {
+        S state = State<S>(enemy);
+        Set(state, "agent", enemy.Agent);
+        return state;
+    }
+
+    /// <summary>The grid tikis' last states (damaged, death, stun), hit effect and grid data.</summary>
+    private static void GridCommon(Enemy tiki, GameObject hit)
+    {
+        Set(tiki, "damaged", State<Damaged>(tiki));
+        Set(tiki, "death", State<Death>(tiki));
+        Set(tiki, "stun", State<Stun>(tiki));
+        Set(tiki, "hitPrefab", hit);
+        Set(tiki, "gridEnemyData", tiki.GetComponent<GridActionData>());
+    }
+
     private static Transform Point(GameObject parent, string name, Vector3 local)
     {
         GameObject go = Obj(name, parent);
@@ -164,70 +182,41 @@ public static partial class GameScene
 
     // ---- The enemies ----
 
-    private static Enemy GridTikiPrefab(GameObject score, GameObject hit)
+    /// <summary>A grid tiki (plain or spread-shot): intro, idle, movement, its shot, then the common states.</summary>
+    private static Enemy GridTikiPrefab<T, S>(string name, EnemyType type, int hp, string shootField, GameObject score, GameObject hit)
+        where T : Enemy where S : State
     {
-        GridTiki tiki = EnemyBody<GridTiki>("GridTiki", EnemyType.LFT_N, EnemyCategory.Normal, 2, score);
-        GridActionData data = tiki.gameObject.AddComponent<GridActionData>();
+        T tiki = EnemyBody<T>(name, type, EnemyCategory.Normal, hp, score);
+        tiki.gameObject.AddComponent<GridActionData>();
         Transform hand = Point(tiki.gameObject, "ThrowingPoint", new Vector3(0f, 1.5f, 0f));
-        var intro = State<GridIntro>(tiki);
-        Set(intro, "agent", tiki.Agent);
-        var move = State<GridMovement>(tiki);
-        Set(move, "agent", tiki.Agent);
-        var shoot = State<GridShoot>(tiki);
+        var intro = AgentState<GridIntro>(tiki);
+        var move = AgentState<GridMovement>(tiki);
+        var shoot = State<S>(tiki);
         Thrower(shoot, tiki, hand);
+        if (shoot is GridSpreadShoot)
+        {
+            Set(shoot, "agent", tiki.Agent);
+        }
         Set(tiki, "gridIntro", intro);
         Set(tiki, "gridIdle", State<GridIdle>(tiki));
         Set(tiki, "gridMovement", move);
-        Set(tiki, "gridShoot", shoot);
-        Set(tiki, "damaged", State<Damaged>(tiki));
-        Set(tiki, "death", State<Death>(tiki));
-        Set(tiki, "stun", State<Stun>(tiki));
-        Set(tiki, "hitPrefab", hit);
-        Set(tiki, "gridEnemyData", data);
-        return tiki;
-    }
-
-    private static Enemy SpreadShotPrefab(GameObject score, GameObject hit)
-    {
-        GridSpreadShotTiki tiki = EnemyBody<GridSpreadShotTiki>("SpreadShotTiki", EnemyType.SpreadShot_N, EnemyCategory.Normal, 3, score);
-        GridActionData data = tiki.gameObject.AddComponent<GridActionData>();
-        Transform hand = Point(tiki.gameObject, "ThrowingPoint", new Vector3(0f, 1.5f, 0f));
-        var intro = State<GridIntro>(tiki);
-        Set(intro, "agent", tiki.Agent);
-        var move = State<GridMovement>(tiki);
-        Set(move, "agent", tiki.Agent);
-        var spread = State<GridSpreadShoot>(tiki);
-        Thrower(spread, tiki, hand);
-        Set(spread, "agent", tiki.Agent);
-        Set(tiki, "gridIntro", intro);
-        Set(tiki, "gridIdle", State<GridIdle>(tiki));
-        Set(tiki, "gridMovement", move);
-        Set(tiki, "gridSpreadShoot", spread);
-        Set(tiki, "damaged", State<Damaged>(tiki));
-        Set(tiki, "death", State<Death>(tiki));
-        Set(tiki, "stun", State<Stun>(tiki));
-        Set(tiki, "hitPrefab", hit);
-        Set(tiki, "gridEnemyData", data);
+        Set(tiki, shootField, shoot);
+        GridCommon(tiki, hit);
         return tiki;
     }
 
     private static Enemy TutorialTikiPrefab(GameObject score, GameObject hit)
     {
         GridTutorialTiki tiki = EnemyBody<GridTutorialTiki>("TutorialTiki", EnemyType.TutorialTiki, EnemyCategory.Normal, 1, score);
-        GridActionData data = tiki.gameObject.AddComponent<GridActionData>();
+        tiki.gameObject.AddComponent<GridActionData>();
         Transform hand = Point(tiki.gameObject, "ThrowingPoint", new Vector3(0f, 1.5f, 0f));
-        var intro = State<GridTutorialIntro>(tiki);
-        Set(intro, "agent", tiki.Agent);
+        var intro = AgentState<GridTutorialIntro>(tiki);
         var shoot = State<GridTutorialShoot>(tiki);
         Thrower(shoot, tiki, hand);
         Set(tiki, "gridIntro", intro);
         Set(tiki, "gridIdle", State<GridTutorialIdle>(tiki));
         Set(tiki, "gridShoot", shoot);
-        Set(tiki, "damaged", State<Damaged>(tiki));
-        Set(tiki, "death", State<Death>(tiki));
-        Set(tiki, "stun", State<Stun>(tiki));
-        Set(tiki, "hitPrefab", hit);
-        Set(tiki, "gridEnemyData", data);
+        GridCommon(tiki, hit);
         return tiki;
     }
 
@@ -241,8 +230,7 @@ public static partial class GameScene
         Set(detector, "detectableLayers", (LayerMask)PlayerMask);
         DodgeArea(enemy);
         Transform hand = Point(enemy.gameObject, "ThrowingPoint", new Vector3(0f, 1.5f, 0f));
-        var patrol = State<Patrol>(enemy);
-        Set(patrol, "agent", enemy.Agent);
+        var patrol = AgentState<Patrol>(enemy);
         Set(patrol, "waypointCount", 2);
         var dodge = State<Dodge>(enemy);
         Set(dodge, "dodgeStats", new DodgeStats { minReactTime = 0.1f, maxReactTime = 0.3f, hitRadius = 1f, dodgeDistance = 2f });

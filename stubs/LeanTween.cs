@@ -305,7 +305,7 @@ public static class LeanTween
 
     public static LTDescr value(float from, float to, float time)
     {
-        return Add(new LTDescr(null, time, new Vector3(from, 0f, 0f), new Vector3(to, 0f, 0f), null, null));
+        return value(null, from, to, time);
     }
 
     public static LTDescr value(GameObject gameObject, float from, float to, float time)
@@ -320,7 +320,7 @@ public static class LeanTween
 
     public static LTDescr delayedCall(float delayTime, Action callback)
     {
-        return Add(new LTDescr(null, delayTime, Vector3.zero, Vector3.zero, null, null)).setOnComplete(callback);
+        return delayedCall(null, delayTime, callback);
     }
 
     public static LTDescr delayedCall(GameObject gameObject, float delayTime, Action callback)
@@ -501,9 +501,7 @@ public static class LeanTween
             {
                 foreach (Graphic graphic in gameObject.GetComponents<Graphic>())
                 {
-                    Color color = graphic.color;
-                    color.a = a;
-                    graphic.color = color;
+                    graphic.color = WithAlpha(graphic.color, a);
                 }
             });
     }
@@ -513,12 +511,7 @@ public static class LeanTween
         Text text = rectTransform.GetComponent<Text>();
         return Alpha(rectTransform.gameObject, to, time,
             () => text.color.a,
-            a =>
-            {
-                Color color = text.color;
-                color.a = a;
-                text.color = color;
-            });
+            a => text.color = WithAlpha(text.color, a));
     }
 
     public static LTDescr alphaCanvas(CanvasGroup canvasGroup, float to, float time)
@@ -535,16 +528,18 @@ public static class LeanTween
     {
         if (renderer is SpriteRenderer sprite)
         {
-            Color color = sprite.color;
-            color.a = a;
-            sprite.color = color;
+            sprite.color = WithAlpha(sprite.color, a);
         }
         else
         {
-            Color color = renderer.material.color;
-            color.a = a;
-            renderer.material.color = color;
+            renderer.material.color = WithAlpha(renderer.material.color, a);
         }
+    }
+
+    private static Color WithAlpha(Color color, float a)
+    {
+        color.a = a;
+        return color;
     }
 
     // ---- cancelling ----

@@ -36,8 +36,6 @@ public class BossTests : GameTest
     private string m_state;
     private Enemy m_boss;
 
-    private static string StateOf(Enemy boss) => ((StateMachine)typeof(Enemy).GetField("stateMachine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(boss)).CurrentState.GetType().Name;
-
     /// <summary>Starts a run on the boss's stage; the difficulty cheat key (KeypadPlus) raises it before the boss's first choice.</summary>
     private void StartBoss(EnemyType type, GameDifficulty difficulty = GameDifficulty.Easy)
     {
@@ -66,7 +64,7 @@ public class BossTests : GameTest
     {
         for (int f = 0; f < frames && m_boss != null && !(done?.Invoke() ?? false); f++)
         {
-            string state = StateOf(m_boss);
+            string state = StateOf(m_boss).GetType().Name;
             if (m_seen.Add(state) || state != m_state)
             {
                 m_entries[state] = m_entries.GetValueOrDefault(state) + 1;
@@ -121,8 +119,6 @@ public class BossTests : GameTest
         }
     }
 
-    private static float Progress(string id) => AchievementMgr.Instance.GetAchievementSaveDataList().SaveDataList.First(a => a.achievementId == id).currentCount;
-
     private static string Boss(string ending) => "placeholder_achievement_kill_" + ending;
 
     [Fact]
@@ -155,7 +151,7 @@ public class BossTests : GameTest
 
         Play(3000, () => wide().Length > 0);
         Assert.All(wide(), m => Assert.Contains((m.transform.position.x, m.transform.position.z), tiles));
-        Play(3000, () => StateOf(m_boss) == "GorillaInstantShoot");
+        Play(3000, () => StateOf(m_boss).GetType().Name == "GorillaInstantShoot");
         Play(50);
         Assert.Equal(BossNextState.Null, pattern.PatternNext);
 
@@ -202,7 +198,7 @@ public class BossTests : GameTest
         }
         Play(1000, () => m_seen.Contains("Damaged"));
         Assert.Contains("DamagedBoss", m_seen);
-        Assert.Equal("JumpBoss", StateOf(m_boss));
+        Assert.Equal("JumpBoss", StateOf(m_boss).GetType().Name);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Game;
 using UnityEngine;
@@ -14,12 +13,9 @@ using Xunit;
 /// </summary>
 public class EnemyTests : GameTest
 {
-    private static GameObject Player => GameController.Instance.Player;
     private static TileEncounterPoints Points => TileMgr.Instance.CurrentTile.GetPoints();
 
     private static IEnumerable<T> Spawned<T>() where T : Enemy => EnemySpawner.Instance.SpawnedEnemiesInTile.OfType<T>().Where(e => e != null && e.Health.IsAlive);
-
-    private static State StateOf(Enemy enemy) => ((StateMachine)typeof(Enemy).GetField("stateMachine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(enemy)).CurrentState;
 
     /// <summary>The engine's end of the enemy's "Damaged" animator state.</summary>
     private static void EndHurtAnimation(Enemy enemy)
@@ -34,22 +30,6 @@ public class EnemyTests : GameTest
             Run("frames 1");
         }
         Assert.True(done());
-    }
-
-    /// <summary>Spears the wave down: the minions, then the totem or boss once hittable.</summary>
-    private void ClearWave()
-    {
-        for (int i = 0; i < 300 && EnemySpawner.Instance.SpawnEnemiesIsAlive; i++)
-        {
-            Enemy target = EnemySpawner.Instance.SpawnedEnemiesInTile.FirstOrDefault(e => e.Health.IsAlive && !e.Health.Invulnerable);
-            if (target == null)
-            {
-                Run("frames 25");
-                continue;
-            }
-            Spear(target);
-        }
-        Run("frames 60");
     }
 
     /// <summary>The runner runs on to the object; a pickup lying in its lane is taken (the player's picker meets it).</summary>

@@ -9,38 +9,13 @@ using Xunit;
 /// </summary>
 public class ExtrasTests : GameTest
 {
-    private static GameObject Player => GameController.Instance.Player;
-
-    /// <summary>A returning player (the tutorial done) starts a run.</summary>
+    /// <summary>Spears the target until it dies.</summary>
     private void SpearDown(Component target)
     {
         for (int i = 0; i < 10 && target.GetComponent<Health>().IsAlive; i++)
         {
             Spear(target);
         }
-    }
-
-    /// <summary>Spears the wave down: the minions, then the totem once its barrier is down.</summary>
-    private void ClearWave()
-    {
-        for (int i = 0; i < 200 && EnemySpawner.Instance.SpawnEnemiesIsAlive; i++)
-        {
-            Enemy target = EnemySpawner.Instance.SpawnedEnemiesInTile.FirstOrDefault(e => e.Health.IsAlive && !e.Health.Invulnerable);
-            if (target == null)
-            {
-                Run("frames 25");
-                continue;
-            }
-            Spear(target);
-        }
-        Run("frames 60");
-    }
-
-    /// <summary>A power-up dropped at the player's feet (as a chest drops it), and the player's pickup of it.</summary>
-    private void PickUp(string powerUp)
-    {
-        UnityEngine.Object.Instantiate(GameScene.Prefabs.transform.Find(powerUp).gameObject, Player.transform.position, Quaternion.identity);
-        Run("send PlayerPicker OnTriggerEnter " + powerUp + "(Clone)");
     }
 
     /// <summary>Walks right to the tile's exit and into the next tile's trigger.</summary>

@@ -66,6 +66,49 @@ public abstract class GameTest : IDisposable
         Run("frames 1");
     }
 
+    protected static GameObject Player => GameController.Instance.Player;
+
+    /// <summary>Boots to the title and taps it (offline unless a test signs in).</summary>
+    protected void ToMainMenu() => Run("frames 400", "tap Tap", "frames 60");
+
+    /// <summary>Three times into the fire wall's flames (two seconds apart, past the blinking), then the game over.</summary>
+    protected void Die()
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            Run("send FireDamage OnTriggerEnter Player(Clone)", "frames 120");
+        }
+    }
+
+    /// <summary>A power-up dropped at the player's feet (as a chest drops it), and the player's pickup of it.</summary>
+    protected void PickUp(string powerUp)
+    {
+        UnityEngine.Object.Instantiate(GameScene.Prefabs.transform.Find(powerUp).gameObject, Player.transform.position, Quaternion.identity);
+        Run("send PlayerPicker OnTriggerEnter " + powerUp + "(Clone)");
+    }
+
+    /// <summary>Spears the wave down: the minions, then the totem or boss once hittable.</summary>
+    protected void ClearWave()
+    {
+        for (int i = 0; i < 300 && EnemySpawner.Instance.SpawnEnemiesIsAlive; i++)
+        {
+            Enemy target = EnemySpawner.Instance.SpawnedEnemiesInTile.FirstOrDefault(e => e.Health.IsAlive && !e.Health.Invulnerable);
+            if (target == null)
+            {
+                Run("frames 25");
+                continue;
+            }
+            Spear(target);
+        }
+        Run("frames 60");
+    }
+
+    /// <summary>The state the enemy's state machine is in.</summary>
+    protected static State StateOf(Enemy enemy) => ((StateMachine)typeof(Enemy).GetField("stateMachine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(enemy)).CurrentState;
+
+    /// <summary>The saved count of the achievement.</summary>
+    protected static float Progress(string id) => AchievementMgr.Instance.GetAchievementSaveDataList().SaveDataList.First(a => a.achievementId == id).currentCount;
+
     public void Dispose()
     {
         if (Directory.Exists(m_dataPath))

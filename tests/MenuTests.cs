@@ -6,9 +6,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    /// <summary>Boots to the title and taps it (offline unless a test signs in).</summary>
-    private void ToMainMenu() => Run("frames 400", "tap Tap", "frames 60");
-
     /// <summary>Rewrites the time file the game wrote (encrypted by the game's own data manager), as a clock would move.</summary>
     private void EditTimeFile(Action<TimeSaveData> edit)
     {

@@ -11,8 +11,6 @@ using Xunit;
 /// </summary>
 public class RunTests : GameTest
 {
-    private static GameObject Player => GameController.Instance.Player;
-
     [Fact]
     public void StartSpendsEnergyWalksInAndSpawnsTheFirstWave()
     {
@@ -175,14 +173,6 @@ public class RunTests : GameTest
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
-    private void Die()
-    {
-        for (int i = 0; i < 3; i++)
-        {
-            Run("send FireDamage OnTriggerEnter Player(Clone)", "frames 120");
-        }
-    }
-
     [Fact]
     public void GameOverBanksTheRunAndOffersReviveRetryAndMainMenu()
     {
@@ -268,12 +258,6 @@ public class RunTests : GameTest
         // The new run's first death banks the revive's 50 coins on top.
         Die();
         Assert.Equal(100f, GameController.Instance.PlayerData.TotalCoins);
-    }
-
-    private void PickUp(string powerUp)
-    {
-        UnityEngine.Object.Instantiate(GameScene.Prefabs.transform.Find(powerUp).gameObject, Player.transform.position, Quaternion.identity);
-        Run("send PlayerPicker OnTriggerEnter " + powerUp + "(Clone)");
     }
 
     [Fact]

@@ -10,8 +10,6 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-    private void ToMainMenu() => Run("frames 400", "tap Tap", "frames 60");
-
     /// <summary>Taps the shop slot of that item, as the player picks one of the listed slots.</summary>
     private void TapItem(string itemName) => m_host.Tap(UnityEngine.Object.FindObjectsOfType<ShopItemSlot>().First(s => s.CurrentItemData.name == itemName).gameObject);
 
@@ -25,17 +23,6 @@ public class ShopTests : GameTest
         Restart();
         ToMainMenu();
     }
-
-    /// <summary>Three times into the fire wall's flames (two seconds apart, past the blinking), then the game over.</summary>
-    private void Die()
-    {
-        for (int i = 0; i < 3; i++)
-        {
-            Run("send FireDamage OnTriggerEnter Player(Clone)", "frames 120");
-        }
-    }
-
-    private static float Progress(string id) => AchievementMgr.Instance.GetAchievementSaveDataList().SaveDataList.Find(a => a.achievementId == id).currentCount;
 
     [Fact]
     public void CharacterSelectBuysATikiAndTheNextRunSpawnsIt()
