@@ -53,8 +53,8 @@ public class AchievementMgr : Singleton<AchievementMgr>
         if (m_achievementSaveDataList.SaveDataList.Count <= 0)
             return null;
 
-        // Copies by index, which relies on the save list being at least as long as the data list, as
-        // SetUpAchievementData leaves it.
+        // Copies by index, which assumes the save list is at least as long as the data list and in
+        // the same order; a shorter save list throws.
         for (int i = 0; i < m_achievementDataList.Count; i++)
         {
             m_achievementSaveDataList.SaveDataList[i].achievementId = m_achievementDataList[i].achievementId;
@@ -166,9 +166,14 @@ public class AchievementMgr : Singleton<AchievementMgr>
             m_achievementDataList.Add(dataToAdd);
         }
 
-        // Saved entries are kept as loaded; the save list is filled up to the data list's length
-        // with one entry per further achievement in its order, so the index copies stay in range.
-        for (int i = m_achievementSaveDataList.SaveDataList.Count; i < m_achievementDataList.Count; i++)
+        // When saved data exists, the save list is kept as loaded. Its order and length may then
+        // differ from the data list, which the index copies rely on.
+        if (m_achievementSaveDataList.SaveDataList.Count > 0)
+            return;
+
+        // No saved data: seed one save entry per achievement in the same order, so the index
+        // copies line up.
+        for (int i = 0; i < m_achievementDataList.Count; i++)
         {
             AchievementSaveData completeSetting = new AchievementSaveData(
                 m_achievementDataList[i].achievementId,

@@ -77,9 +77,8 @@ public class AdsMgr : Singleton<AdsMgr>
 
     public void GetInterstitial(Action callback)
     {
-        // With ads disabled, or in debug mode where no ad is requested, the callback runs at once so
-        // the caller's flow continues.
-        if (Singleton<TestDataMgr>.Instance.SaveData.m_isAdsDisabled || m_isDebug)
+        // With ads disabled the callback runs at once so the caller's flow continues.
+        if (Singleton<TestDataMgr>.Instance.SaveData.m_isAdsDisabled)
         {
             callback();
             return;

@@ -25,7 +25,7 @@ public class CharacterMgr : Singleton<CharacterMgr>
       // if theres a data to load. then apply it to tiki datalist
       if (tikiSaveDataList != null)
          if (tikiSaveDataList.TikiDataList.Count > 0)
-            for (var i = 0; i < tikiSaveDataList.TikiDataList.Count && i < m_tikiDataList.Count; i++)
+            for (var i = 0; i < tikiSaveDataList.TikiDataList.Count; i++)
             {
                // The lookup reads the save data held by TestDataMgr, not the list passed in; the
                // argument only gates whether the loop runs and how far.

@@ -119,8 +119,6 @@ public class InGameCanvas : MenuCanvas
 		// With no boss assigned this fades the boss panel out rather than showing an empty bar.
 		UpdateInGameCanvas(IsBossAlive);
 
-		// Init runs on every enable, so the handler is taken off before it is added.
-		player.GetComponent<Shooter>().ThrowWeapon -= UpdateWeaponText;
 		player.GetComponent<Shooter>().ThrowWeapon += UpdateWeaponText;
 
 
@@ -357,8 +355,8 @@ public class InGameCanvas : MenuCanvas
 
 		do // SECTION UPDATE BOSS HP
 		{
-			// cannot pass last HP_BAR; health beyond the bars (not a whole 10) has none
-			if(m_barHPIndex >= m_barList.Count) { return; }
+			// cannot pass last HP_BAR
+			if(hpFill > 0 && m_currentBoss.Current <= 0 && m_barHPIndex >= m_barList.Count) { return; }
 
 			// UpdateHP returns the damage left over once this bar is drained, and the loop carries
 			// it on to the next bar.

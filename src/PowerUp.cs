@@ -78,10 +78,7 @@ public class PowerUp : Collectible
 
     private void MountGatling(Player player)
     {
-        // Without a gatling prefab a plain gun is made, so the mounted player still fires.
-        Gatling gatling = m_gatling != null
-            ? Instantiate(m_gatling, player.transform.position, player.transform.rotation)
-            : new GameObject("Gatling").AddComponent<Gatling>();
+        Gatling gatling = Instantiate(m_gatling, player.transform.position, player.transform.rotation);
         gatling.transform.position = player.transform.position;
         gatling.transform.SetParent(Singleton<PowerUpMgr>.Instance.PowerUpParent);
 

@@ -90,7 +90,7 @@ public class ShopMgr : Singleton<ShopMgr>, IStoreListener
 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
     {
-        string id = m_shopItemList.ShopItemDataList.Find(x => x.productId == args.purchasedProduct.definition.id)?.productId;
+        string id = m_shopItemList.ShopItemDataList.Find(x => x.productId == args.purchasedProduct.definition.id).productId;
 
         if (!string.IsNullOrEmpty(id))
         {

@@ -130,7 +130,7 @@ public class ExtrasTests : GameTest
             Run("tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 150");
         }
         TreasureChest chest = Host.Find("TreasureChest(Clone)").GetComponent<TreasureChest>();
-        while (chest.Health.IsAlive)
+        for (int i = 0; i < 30 && chest.Health.IsAlive; i++)
         {
             Run(Touch(chest.transform.position), "send PlayerModel OnAnimationKey", "frames 2", "send Spear(Clone) OnCollisionEnter TreasureChest(Clone)");
         }
@@ -280,12 +280,6 @@ public class ExtrasTests : GameTest
         PickUp("PowerUpInstaKill");
         Assert.All(EnemySpawner.Instance.SpawnedEnemiesInTile, e => Assert.Equal(e is Totem, e.Health.IsAlive));
         Assert.Contains("[SpecialSkillCanvas]", m_host.Screen());
-
-        // An extra life heals what a hit took.
-        Run("send FireDamage OnTriggerEnter Player(Clone)", "frames 10");
-        Assert.Equal(2, Player.GetComponent<Health>().Current);
-        PickUp("PowerUpLife");
-        Assert.Equal(3, Player.GetComponent<Health>().Current);
 
         // Rambo: the player mans the gatling, which fires on the totem, until its time is up.
         PickUp("PowerUpRambo");

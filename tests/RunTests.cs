@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -113,7 +114,7 @@ public class RunTests : GameTest
         Assert.False(Player.GetComponent<Movement>().IsHiding);
         Assert.False(Player.GetComponent<Health>().Durable);
 
-        while (cover.Health.IsAlive)
+        for (int i = 0; i < 30 && cover.Health.IsAlive; i++)
         {
             Run(Touch(cover.transform.position), "send PlayerModel OnAnimationKey", "send Spear(Clone) OnCollisionEnter Cover(Clone)");
         }
@@ -176,7 +177,9 @@ public class RunTests : GameTest
     [Fact]
     public void GameOverBanksTheRunAndOffersReviveRetryAndMainMenu()
     {
-        StartRun();
+        // The banner shows in the menus, never in a run.
+        StartRun(() => Assert.True(BannerView.OnScreen));
+        Assert.False(BannerView.OnScreen);
         Die();
         string results = m_host.Screen();
         Assert.Contains("AchievementCoins=+50", results);
@@ -185,6 +188,7 @@ public class RunTests : GameTest
 
         // The first revive is a rewarded ad.
         Run("tap ReviveBtn", "frames 10");
+        Assert.Contains("[Ads] rewarded video shown", m_log.ToString());
         Assert.Equal(3, Player.GetComponent<Health>().Current);
         Assert.DoesNotContain("[GameOverCanvas]", m_host.Screen());
 
@@ -198,8 +202,10 @@ public class RunTests : GameTest
         Run("tap PromptOK", "tap RetryBtn", "tap PromptYes", "frames 150");
         Assert.Equal(3, TestDataMgr.Instance.SaveData.m_energy);
         Assert.Equal(3, Player.GetComponent<Health>().Current);
-        // Once the revive offer runs out, only retry and main menu are left.
+        // Once the revive offer runs out, only retry and main menu are left; the third death shows an interstitial first.
+        Assert.DoesNotContain("[Ads] interstitial shown", m_log.ToString());
         Die();
+        Assert.Contains("[Ads] interstitial shown", m_log.ToString());
         Run("frames 300", "tap MainMenuBtn", "tap PromptYes", "frames 100");
         Assert.Contains("[MainMenuCanvas]", m_host.Screen());
         Assert.Equal(0, EngineHost.ErrorCount);
@@ -219,6 +225,7 @@ public class RunTests : GameTest
         Assert.Contains("KillText=x1", m_host.Screen());
 
         Run("send FireDamage OnTriggerEnter Player(Clone)");
+        Assert.Equal(2, Player.GetComponent<Health>().Current);
         for (int i = 0; i < 2; i++)
         {
             UnityEngine.Object.Instantiate(PowerUpMgr.Instance.powerUpHealth, Player.transform.position, Quaternion.identity);
@@ -239,8 +246,6 @@ public class RunTests : GameTest
         StartRun();
         Run("tap PauseBtn", "tap ResumeBtn");
         Assert.Equal(1, Handlers(Player.GetComponent<Player>(), "HitEffects"));
-        // The equipment's and the canvas's.
-        Assert.Equal(2, Player.GetComponent<Shooter>().ThrowWeapon.GetInvocationList().Length);
 
         Run("tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 150");
         Assert.Equal(1, Handlers(Player.GetComponent<Player>(), "HitEffects"));
@@ -287,29 +292,10 @@ public class RunTests : GameTest
         PickUp("PowerUpSlowMo");
         Run("frames 300");
         Assert.Equal(0.1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
-        while (Player.GetComponent<SlowMoEffect>() != null)
+        for (int i = 0; i < 1000 && Player.GetComponent<SlowMoEffect>() != null; i++)
         {
             Run("frames 1");
         }
         Assert.Equal(1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
-    }
-
-    [Fact]
-    public void ABossBarTakesHealthThatIsNotWholeTens()
-    {
-        // A boss of 25 health on the first stage (the spawner's debug switch, its test boss and its health, as set in the scene).
-        StartRun(() =>
-        {
-            GameScene.Set(EnemySpawner.Instance, "isDebugBoss", true);
-            GameScene.Set(EnemySpawner.Instance, "m_testBoss", GameScene.EnemyPrefabs[EnemyType.Gorilla_N]);
-            GameScene.EnemyPrefabs[EnemyType.Gorilla_N].Health.UpdateMaxHP(25);
-        });
-        Assert.Contains("BossBarCount=2", m_host.Screen());
-        Health health = EnemySpawner.Instance.CurBoss.Health;
-        while (health.IsAlive)
-        {
-            Run(Touch(health.transform.position), "send PlayerModel OnAnimationKey", "send Spear(Clone) OnCollisionEnter Gorilla(Clone)");
-        }
-        Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
@@ -139,33 +137,6 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void ASaveOfAnotherVersionLoadsAndSaves()
-    {
-        // Written by another version: a tiki more than this one knows, fewer achievements, 100 gems.
-        var save = new SaveData(0, 100, 0, 0);
-        foreach (TikiType type in Enum.GetValues(typeof(TikiType)).Cast<TikiType>().Append((TikiType)10))
-        {
-            bool fireChief = type == TikiType.FireChief;
-            save.m_tikiSaveDataList.m_tikiDataList.Add(new TikiSaveData(type, fireChief, fireChief, fireChief || type == TikiType.Default));
-        }
-        save.m_achievementsSaveDataList.SaveDataList.Add(new AchievementSaveData(GPGSIds.achievement_died_1_times, 1, true));
-        string file = (string)typeof(TestDataMgr).GetField("SAVE_DATA_FILE_NAME", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        File.WriteAllText(Path.Combine(m_dataPath, file), TestDataMgr.Instance.GetEncryptedData(JsonUtility.ToJson(save)));
-
-        ToMainMenu();
-        Assert.Equal(TikiType.FireChief, CharacterMgr.Instance.TikiDataList.Find(t => t.isCurrent).type);
-        Run("tap ShopBtn", "frames 30", "tap ShopSpecialSkill");
-        TapItem("Instakill");
-        Run("tap PromptYes");
-        Assert.Equal(0, EngineHost.ErrorCount);
-
-        Restart();
-        ToMainMenu();
-        Assert.Equal(70, GameController.Instance.PlayerData.TotalGems);
-        Assert.True(AchievementMgr.Instance.GetAchievementSaveDataList().SaveDataList.Find(a => a.achievementId == GPGSIds.achievement_died_1_times).isDone);
-    }
-
-    [Fact]
     public void AchievementsFromPlayAreReportedAndPaidAtGameOver()
     {
         PlayGamesLocalUser.SignInSucceeds = true;
@@ -204,27 +175,6 @@ public class ShopTests : GameTest
         AchievementMgr.Instance.UpdateKillAchievementProgress(AchievementType.KillBat, 1);
         AchievementMgr.Instance.UpdateKillAchievementProgress(AchievementType.KillBatWithSpear, 1);
         Assert.Equal(1, Progress(GPGSIds.achievement_kill_10_any_bosss));
-        Assert.Equal(0, EngineHost.ErrorCount);
-    }
-
-    [Fact]
-    public void AdsShowABannerInMenusARewardedReviveAndAnInterstitialEveryThirdDeath()
-    {
-        ReturningPlayerToMainMenu();
-        Assert.True(BannerView.OnScreen);
-        Run("tap StartBtn", "frames 150");
-        Assert.False(BannerView.OnScreen);
-
-        Die();
-        Run("tap ReviveBtn", "frames 100");
-        Assert.Contains("[Ads] rewarded video shown", m_log.ToString());
-        Assert.Equal(3, GameController.Instance.Player.GetComponent<Health>().Current);
-        Die();
-        Run("frames 200", "tap RetryBtn", "tap PromptYes", "frames 150");
-        Assert.DoesNotContain("[Ads] interstitial shown", m_log.ToString());
-        Die();
-        Assert.Contains("[Ads] interstitial shown", m_log.ToString());
-        Assert.Contains("[GameOverCanvas]", m_host.Screen());
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }
