@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Chronos;
 using TMPro;
 using UnityEngine;
 using UnityEngine.AI;
@@ -90,13 +91,16 @@ public static partial class GameScene
 
     /// <summary>
     /// An enemy's body: agent, animator (with the "Damaged" state's receiver), health, hit collider,
-    /// buffs, drops, the animation-event relay, its "States" child and the enemy class.
+    /// buffs, drops, the animation-event relay, its timeline on the "Enemy" clock (slow motion slows it), its
+    /// "States" child and the enemy class.
     /// </summary>
     private static T EnemyBody<T>(string name, EnemyType type, EnemyCategory category, int hp, GameObject score) where T : Enemy
     {
         GameObject go = Prefab(name, typeof(NavMeshAgent), typeof(Animator), typeof(Health), typeof(CapsuleCollider),
-            typeof(BuffHandler), typeof(CollectibleDropper), typeof(AnimationEventHelper));
+            typeof(BuffHandler), typeof(CollectibleDropper), typeof(AnimationEventHelper), typeof(Timeline));
         go.layer = EnemyLayer;
+        go.GetComponent<Timeline>().mode = TimelineMode.Global;
+        go.GetComponent<Timeline>().globalClockKey = "Enemy";
         Obj("States", go);
         Obj("Body", go, typeof(MeshRenderer));
         GameObject buffs = Obj("Buffs", go);
@@ -342,11 +346,13 @@ public static partial class GameScene
         return totem;
     }
 
-    /// <summary>The charger of charger events: warns down its lane, then runs it right to left.</summary>
+    /// <summary>The charger of charger events: warns down its lane, then runs it right to left; on the "Enemy" clock too.</summary>
     private static GameObject EventCharger()
     {
-        GameObject go = Prefab("EventCharger", typeof(Animator), typeof(AudioSource), typeof(AutoCharge));
+        GameObject go = Prefab("EventCharger", typeof(Animator), typeof(AudioSource), typeof(AutoCharge), typeof(Timeline));
         go.layer = EnemyLayer;
+        go.GetComponent<Timeline>().mode = TimelineMode.Global;
+        go.GetComponent<Timeline>().globalClockKey = "Enemy";
         Obj("Body", go, typeof(MeshRenderer));
         GameObject damage = Obj("DamageTrigger", go, typeof(CapsuleCollider), typeof(Trigger));
         damage.GetComponent<Trigger>().LayerMask = PlayerMask;

@@ -1,8 +1,9 @@
 // Stand-in for the Chronos time-control library (namespace Chronos): the Timekeeper with its keyed global
-// clocks, and the Timeline component whose clock scales its GameObject's AudioSource pitch.
+// clocks, and the Timeline component whose clock scales its GameObject's AudioSource pitch, Animator speed and NavMeshAgent speed.
 // src/Chronos/Sys.cs declares the library's enums and interfaces (TimelineMode, ClockBlend ...); they are not repeated here.
 using System;
 using UnityEngine;
+using UnityEngine.AI;
 
 namespace Chronos
 {
@@ -71,7 +72,8 @@ namespace Chronos
 
     /// <summary>
     /// Puts its GameObject on a clock: in Global mode, the Timekeeper's clock named globalClockKey.
-    /// The clock's time scale sets the pitch of the GameObject's AudioSource (its pitch at first use times the scale).
+    /// The clock's time scale sets the pitch of the GameObject's AudioSource, the speed of its Animator and the speed
+    /// of its NavMeshAgent (each its value at first use times the scale).
     /// </summary>
     public class Timeline : MonoBehaviour
     {
@@ -85,20 +87,37 @@ namespace Chronos
         private bool IsGlobal => mode == null || mode.ToString() == "Global";
 
         private float m_basePitch = -1f;
+        private float m_baseAnimatorSpeed = -1f;
+        private float m_baseAgentSpeed = -1f;
 
         private void Update()
         {
-            AudioSource source = GetComponent<AudioSource>();
-            if (source == null)
-            {
-                return;
-            }
-            if (m_basePitch < 0f)
-            {
-                m_basePitch = source.pitch;
-            }
             float scale = IsGlobal ? Timekeeper.instance.Clock(globalClockKey).timeScale : 1f;
-            source.pitch = m_basePitch * scale;
+            AudioSource source = GetComponent<AudioSource>();
+            if (source != null)
+            {
+                source.pitch = Scaled(source.pitch, ref m_basePitch, scale);
+            }
+            Animator animator = GetComponent<Animator>();
+            if (animator != null)
+            {
+                animator.speed = Scaled(animator.speed, ref m_baseAnimatorSpeed, scale);
+            }
+            NavMeshAgent agent = GetComponent<NavMeshAgent>();
+            if (agent != null)
+            {
+                agent.speed = Scaled(agent.speed, ref m_baseAgentSpeed, scale);
+            }
+        }
+
+        /// <summary>The value at first use (kept in baseValue) times the scale.</summary>
+        private static float Scaled(float value, ref float baseValue, float scale)
+        {
+            if (baseValue < 0f)
+            {
+                baseValue = value;
+            }
+            return baseValue * scale;
         }
     }
 }

@@ -286,6 +286,10 @@ public class RunTests : GameTest
         StartRun();
         PickUp("PowerUpSlowMo");
         Run("frames 300");
+        // A tiki's Timeline puts its animator and agent on the Enemy clock.
+        Enemy tiki = EnemySpawner.Instance.SpawnedEnemiesInTile.First(e => e is GridTiki);
+        Assert.Equal(0.1f, tiki.Animator.speed, 3);
+        Assert.Equal(0.1f * tiki.Stats.MoveSpeed.Value, tiki.Agent.speed, 3);
         Assert.Equal(0.1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
         while (Player.GetComponent<SlowMoEffect>() != null)
         {
