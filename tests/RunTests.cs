@@ -281,7 +281,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void SlowMotionEndsOnceWhenItsTimeIsUp()
+    public void SlowMotionSlowsTheEnemiesAndEndsOnceItsTimeIsUpOrTheRunIs()
     {
         StartRun();
         PickUp("PowerUpSlowMo");
@@ -296,6 +296,12 @@ public class RunTests : GameTest
             Run("frames 1");
         }
         Assert.Equal(1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
+
+        // Cut short by a restart, it leaves the new run at full speed and without its banner.
+        PickUp("PowerUpSlowMo");
+        Run("frames 100", "tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 150");
+        Assert.Equal(1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
+        Assert.DoesNotContain("[SpecialSkillCanvas]", m_host.Screen());
     }
 
     [Fact]
