@@ -175,12 +175,12 @@ public class ExtrasTests : GameTest
         Run("frames 10");
         Assert.Equal("Tutorial3SpawnChest", Step());
 
-        // The chest opens into a bomb; picking it up is the step's end.
+        // The chest opens into a bomb; picking it up is the step's end. A tap on the bomb at once ends the next once its tikis are in.
         Run("frames 60");
         SpearDown(Host.Find("TutorialChest(Clone)").GetComponent<Health>());
-        Run("frames 200", "send BombPickupZone OnTriggerEnter Player(Clone)", "frames 150");
+        Run("frames 200", "send BombPickupZone OnTriggerEnter Player(Clone)", "frames 1", "tap BombBtn", "frames 10");
         Assert.Equal("Tutorial3TapBomb", Step());
-        Run("tap BombBtn", "frames 50");
+        Run("frames 190");
         Assert.Equal("Tutorial3ShootEnemy", Step());
         for (int i = 0; i < 20 && tutorial.TutorialSpawnedEnemies.Count > 0; i++)
         {

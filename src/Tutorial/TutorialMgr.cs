@@ -312,10 +312,9 @@ namespace Tutorial
                         transform.GetChild(0).gameObject.SetActive(true);
                     });
 
-
+                    // The wait for the tap starts once the tikis are there, as in the other delayed steps.
+                    ExecuteTutorial += WaitForWaitDone;
                 });
-
-                ExecuteTutorial += WaitForWaitDone;
             }
             else if (curTutorialSequence.name == "Tutorial3ShootEnemy")
             {
