@@ -194,6 +194,7 @@ namespace UnityEngine
                 }
                 BuildScene(load.Key);
             }
+            GoogleMobileAds.Api.MobileAds.Answer();
             ClearInput();
         }
 

@@ -1,19 +1,33 @@
-// Stand-in for Google Mobile Ads (GoogleMobileAds.Api, the older API): banner, interstitial and rewarded video ads load at once and show at once, firing their events in order; nothing is fetched.
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api, the older API): a banner loads once the frame of its request is over, as a
+// network answers later; interstitial and rewarded video ads load at once and show at once, firing their events in order; nothing is fetched.
 using System;
+using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
+        /// <summary>Answers to the requests made in a frame (or by the host's input before it), given when it is over.</summary>
+        internal static readonly List<Action> s_answers = new List<Action>();
+
         public static void Initialize(string appId)
         {
         }
 
-        /// <summary>For the host: a fresh start of the program has no banner up and a fresh rewarded video ad.</summary>
+        /// <summary>For the host: a fresh start of the program has no banner up or on its way and a fresh rewarded video ad.</summary>
         internal static void Reset()
         {
             BannerView.s_onScreen = null;
+            s_answers.Clear();
             RewardBasedVideoAd.s_instance = new RewardBasedVideoAd();
+        }
+
+        /// <summary>For the host, at the end of a frame: answers the requests made until then.</summary>
+        internal static void Answer()
+        {
+            List<Action> due = new List<Action>(s_answers);
+            s_answers.Clear();
+            due.ForEach(answer => answer());
         }
     }
 
@@ -55,10 +69,14 @@ namespace GoogleMobileAds.Api
         /// </summary>
         public static bool OnScreen { get { return s_onScreen != null; } }
 
+        /// <summary>The banner loads, and says so, once this frame is over.</summary>
         public void LoadAd(AdRequest request)
         {
-            m_loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            MobileAds.s_answers.Add(() =>
+            {
+                m_loaded = true;
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            });
         }
 
         public void Show()

@@ -202,6 +202,7 @@ public class RunTests : GameTest
         Die();
         Run("frames 300", "tap MainMenuBtn", "tap PromptYes", "frames 100");
         Assert.Contains("[MainMenuCanvas]", m_host.Screen());
+        Assert.True(GoogleMobileAds.Api.BannerView.OnScreen);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
