@@ -324,7 +324,7 @@ public class TestTimeManager : Singleton<TestTimeManager>
     }
 
     /// <summary>
-    /// Returns whole units earned since the saved next-energy time, capped at max energy.
+    /// Returns the unit due at the saved next-energy time and the whole units earned since, capped at max energy.
     /// </summary>
     public int ComputeGatheredAp()
     {
@@ -373,6 +373,11 @@ public class TestTimeManager : Singleton<TestTimeManager>
             gainedEnergy = totalTimeDiff / RechargeInterval;
 
             gainedEnergy = Mathf.Abs((int)gainedEnergy);
+            // The unit due at the next-energy time itself, once that time has passed.
+            if (timeDif.Ticks <= 0)
+            {
+                gainedEnergy += 1;
+            }
         }
         else if (days >= 2)
         {

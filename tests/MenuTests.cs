@@ -94,10 +94,12 @@ public class MenuTests : GameTest
     public void EnergySpentCreditedForTimeAwayAndRefusedAtZero()
     {
         ToMainMenu();
-        Run("tap StartBtn", "frames 60");
+        Run("tap StartBtn", "frames 150");
         Assert.Equal(4, TestTimeManager.Instance.CurrentEnergy);
+        Run("tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 60");
+        Assert.Equal(3, TestTimeManager.Instance.CurrentEnergy);
 
-        // An hour away: the interval due half an hour after the start has passed.
+        // An hour away: the energy due half an hour after the start, and the one half an hour after that.
         Restart();
         EditTimeFile(t =>
         {
@@ -107,9 +109,9 @@ public class MenuTests : GameTest
         ToMainMenu();
         Assert.Contains("EnergyLabel=5/5", m_host.Screen());
 
-        // The clock turned back two hours: four intervals taken away, down to none.
+        // The clock turned back an hour and a half: three intervals taken away from the three saved, down to none.
         Restart();
-        EditTimeFile(t => t.exitDateTime = DateTime.UtcNow.AddMinutes(121).ToString());
+        EditTimeFile(t => t.exitDateTime = DateTime.UtcNow.AddMinutes(91).ToString());
         ToMainMenu();
         string screen = m_host.Screen();
         Assert.Contains("EnergyLabel=0/5", screen);
