@@ -48,7 +48,7 @@ public class LevelSelectCanvas : MenuCanvas
 		// Reopening from this same canvas leaves the blocker as it was.
 		if(Singleton<MenuMgr>.Instance.PrevMenuCanvas != m_menuType)
 		{
-			LeanTween.delayedCall(1.0f, delegate()
+			LeanTween.delayedCall(gameObject, 1.0f, delegate()
 			{
 				blocker.CrossFadeAlpha(0f, 0.5f, true);
 				Singleton<CameraMgr>.Instance.ShowLevelCamera();
@@ -58,6 +58,8 @@ public class LevelSelectCanvas : MenuCanvas
 
 	private void ReturnMainMenu()
 	{
+		// A quick back stops the canvas's fade-in and the level camera's delayed call, which would bring it back.
+		LeanTween.cancel(gameObject);
 		// The screen fades to opaque first. The camera and canvas swap happen after the same 0.5
 		// s, behind the blocker.
 		blocker.CrossFadeAlpha(1f, 0.5f, true);

@@ -194,6 +194,11 @@ public class MenuTests : GameTest
         Assert.Contains("[MainMenuCanvas]", screen);
         Assert.DoesNotContain("[LevelSelectCanvas]", screen);
         Assert.True(CameraMgr.Instance.IslandCamera.activeSelf);
+
+        // A quick back leaves nothing pending that would bring level select back.
+        Run("tap LevelBtn", "frames 10", "tap BackBtn", "frames 100");
+        Assert.DoesNotContain("[LevelSelectCanvas]", m_host.Screen());
+        Assert.True(CameraMgr.Instance.IslandCamera.activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }
