@@ -208,6 +208,7 @@ public class RunTests : GameTest
         Assert.Contains("[Ads] interstitial shown", m_log.ToString());
         Run("frames 300", "tap MainMenuBtn", "tap PromptYes", "frames 100");
         Assert.Contains("[MainMenuCanvas]", m_host.Screen());
+        Assert.True(GoogleMobileAds.Api.BannerView.OnScreen);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -286,16 +287,26 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void SlowMotionEndsOnceWhenItsTimeIsUp()
+    public void SlowMotionSlowsTheEnemiesAndEndsOnceItsTimeIsUpOrTheRunIs()
     {
         StartRun();
         PickUp("PowerUpSlowMo");
         Run("frames 300");
+        // A tiki's Timeline puts its animator and agent on the Enemy clock.
+        Enemy tiki = EnemySpawner.Instance.SpawnedEnemiesInTile.First(e => e is GridTiki);
+        Assert.Equal(0.1f, tiki.Animator.speed, 3);
+        Assert.Equal(0.1f * tiki.Stats.MoveSpeed.Value, tiki.Agent.speed, 3);
         Assert.Equal(0.1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
         for (int i = 0; i < 1000 && Player.GetComponent<SlowMoEffect>() != null; i++)
         {
             Run("frames 1");
         }
         Assert.Equal(1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
+
+        // Cut short by a restart, it leaves the new run at full speed and without its banner.
+        PickUp("PowerUpSlowMo");
+        Run("frames 100", "tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 150");
+        Assert.Equal(1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
+        Assert.DoesNotContain("[SpecialSkillCanvas]", m_host.Screen());
     }
 }
