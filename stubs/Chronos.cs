@@ -73,7 +73,7 @@ namespace Chronos
     /// <summary>
     /// Puts its GameObject on a clock: in Global mode, the Timekeeper's clock named globalClockKey.
     /// The clock's time scale sets the pitch of the GameObject's AudioSource, the speed of its Animator and the speed
-    /// of its NavMeshAgent (each its value at first use times the scale).
+    /// of its NavMeshAgent (each the value the game last set, times the scale).
     /// </summary>
     public class Timeline : MonoBehaviour
     {
@@ -86,9 +86,8 @@ namespace Chronos
 
         private bool IsGlobal => mode == null || mode.ToString() == "Global";
 
-        private float m_basePitch = -1f;
-        private float m_baseAnimatorSpeed = -1f;
-        private float m_baseAgentSpeed = -1f;
+        private float m_basePitch, m_baseAnimatorSpeed, m_baseAgentSpeed;
+        private float m_setPitch = float.NaN, m_setAnimatorSpeed = float.NaN, m_setAgentSpeed = float.NaN;
 
         private void Update()
         {
@@ -96,28 +95,29 @@ namespace Chronos
             AudioSource source = GetComponent<AudioSource>();
             if (source != null)
             {
-                source.pitch = Scaled(source.pitch, ref m_basePitch, scale);
+                source.pitch = Scaled(source.pitch, ref m_basePitch, ref m_setPitch, scale);
             }
             Animator animator = GetComponent<Animator>();
             if (animator != null)
             {
-                animator.speed = Scaled(animator.speed, ref m_baseAnimatorSpeed, scale);
+                animator.speed = Scaled(animator.speed, ref m_baseAnimatorSpeed, ref m_setAnimatorSpeed, scale);
             }
             NavMeshAgent agent = GetComponent<NavMeshAgent>();
             if (agent != null)
             {
-                agent.speed = Scaled(agent.speed, ref m_baseAgentSpeed, scale);
+                agent.speed = Scaled(agent.speed, ref m_baseAgentSpeed, ref m_setAgentSpeed, scale);
             }
         }
 
-        /// <summary>The value at first use (kept in baseValue) times the scale.</summary>
-        private static float Scaled(float value, ref float baseValue, float scale)
+        /// <summary>The game's own value (kept in baseValue, taken again when the game sets another) times the scale.</summary>
+        private static float Scaled(float value, ref float baseValue, ref float setValue, float scale)
         {
-            if (baseValue < 0f)
+            if (value != setValue)
             {
                 baseValue = value;
             }
-            return baseValue * scale;
+            setValue = baseValue * scale;
+            return setValue;
         }
     }
 }
