@@ -131,12 +131,11 @@ public class PowerUpMgr : Singleton<PowerUpMgr>
     
     public void Reset()
     {
-        // Slow motion spawns no child and its tweens go with the run, so its banner and clocks are put back here.
-        Singleton<MenuMgr>.Instance.HideCanvas(MenuCanvasType.SPECIALSKILL_CANVAS);
-        Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale = 1f;
-        Chronos.Timekeeper.instance.Clock("MusicSlow").localTimeScale = 1f;
         foreach (Transform child in m_powerupParent)
         {
+            // The special-skill canvas is hidden once per child, so with no spawned children it
+            // stays open.
+            Singleton<MenuMgr>.Instance.HideCanvas(MenuCanvasType.SPECIALSKILL_CANVAS);
             Destroy(child.gameObject);
         }
     }

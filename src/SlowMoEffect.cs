@@ -103,4 +103,12 @@ public class SlowMoEffect : BuffStats
                  });
         Singleton<AudioMgr>.Instance.ResumeBGM();
     }
+
+    private void OnDestroy()
+    {
+        // Gone with the player when the run ends first (its tweens go too): the clocks and the banner are put back.
+        Timekeeper.instance.Clock("Enemy").localTimeScale = 1f;
+        Timekeeper.instance.Clock("MusicSlow").localTimeScale = 1f;
+        Singleton<MenuMgr>.Instance.HideCanvas(MenuCanvasType.SPECIALSKILL_CANVAS);
+    }
 }
