@@ -178,6 +178,8 @@ public class GameController : Singleton<GameController>
         m_curPlayer.transform.localPosition = startingPosition.localPosition;
         m_playerData.ResetCharacterCurrency();
         m_curPlayer.GetComponent<Player>().ResetCharacter(m_curPlayer.GetComponent<Health>().Max, false);
+        // The new player holds the saved bombs, as on a start.
+        Singleton<TestDataMgr>.Instance.SetBombCountFromSaveData();
         Singleton<LevelManager>.Instance.ResetLevel();
         // Stops any unfinished walk-in so two sequences never drive the player at once.
         if (m_coroutineToStop != null)

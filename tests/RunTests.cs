@@ -147,7 +147,7 @@ public class RunTests : GameTest
     [Fact]
     public void PauseFreezesTheRunAndLeadsToResumeInfoSettingsRestartAndMainMenu()
     {
-        StartRun();
+        StartRun(() => TestDataMgr.Instance.SaveData.SetBombs(3));
         Run("tap PauseBtn");
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0.1f, AudioMgr.Instance.AudioSources[0].volume, 3);
@@ -162,10 +162,11 @@ public class RunTests : GameTest
         Assert.Equal(GameConfig.GAME_TIME_SCALE, Time.timeScale);
         Assert.Contains("[InGameCanvas]", m_host.Screen());
 
-        // Restart spends energy and walks a new tiki in.
+        // Restart spends energy and walks a new tiki in, holding the bombs held before.
         Run("tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 150");
         Assert.Equal(3, TestDataMgr.Instance.SaveData.m_energy);
         Assert.Equal(new Vector3(6f, 0f, 0f), Player.transform.position);
+        Assert.Contains("BombCount=3", m_host.Screen());
 
         // The main menu button gives up the run.
         Run("tap PauseBtn", "tap MainMenuBtn", "tap PromptYes", "frames 60");
