@@ -131,6 +131,8 @@ public static partial class GameScene
         Set(movement, "animator", animator);
         Set(movement, "shooter", player.GetComponent<Shooter>());
         Set(movement, "groundLayer", (LayerMask)(1 << GroundLayer));
+        // A knock-back's length in seconds: the fire wall's push takes 0.05 s.
+        Set(movement, "knockbackEffectDuration", 0.5f);
 
         var spear = SpearPrefab();
         var shooter = player.GetComponent<Shooter>();
@@ -348,12 +350,16 @@ public static partial class GameScene
         return encounter;
     }
 
-    /// <summary>The fire wall behind the player: a solid wall and a damage trigger that knocks the player back.</summary>
+    /// <summary>
+    /// The fire wall ahead of the player, at the front of the player's arena (x 14), between the player's side and the
+    /// enemies: a solid wall and, on the player's side, a damage trigger that knocks the player back (toward -X). It
+    /// moves on toward +X as minions die, on a boss stage at once to its far clamp (x 32, past the tile).
+    /// </summary>
     private static TileBoundary FireWall(GameObject tile)
     {
-        var wall = Obj("FireWall", tile).AddComponent<TileBoundary>();
+        var wall = RunPoint("FireWall", tile, 14f, 0f).AddComponent<TileBoundary>();
         var solid = RunBox("FireWallCollider", wall.gameObject, new Vector3(0.5f, 1f, 0f), new Vector3(1f, 4f, 16f));
-        var damage = RunBox("FireDamage", wall.gameObject, new Vector3(1.3f, 1f, 0f), new Vector3(0.6f, 4f, 16f), true);
+        var damage = RunBox("FireDamage", wall.gameObject, new Vector3(-0.3f, 1f, 0f), new Vector3(0.6f, 4f, 16f), true);
         damage.AddComponent<Trigger>().LayerMask = 1 << PlayerLayer;
         Set(damage.AddComponent<BoundaryCollider>(), "m_trigger", damage.GetComponent<Trigger>());
         solid.GetComponent<Collider>().enabled = false;

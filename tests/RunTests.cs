@@ -38,9 +38,16 @@ public class RunTests : GameTest
         Run("axis Vertical -1", "frames 100", "axis Vertical 0");
         Assert.Equal(-5.5f, Player.transform.position.z, 2);
 
+        // Stopped at the arena's front, the player stands in the fire wall's flames: the engine's contact knocks it
+        // back out of them, and half a second on it moves again.
+        float fire = Host.Find("FireDamage").GetComponent<Collider>().bounds.min.x;
+        Assert.True(Player.GetComponent<CharacterController>().bounds.max.x > fire);
         Run("send FireDamage OnTriggerEnter Player(Clone)", "frames 10");
         Assert.Equal(12f, Player.transform.position.x, 2);
+        Assert.True(Player.GetComponent<CharacterController>().bounds.max.x < fire);
         Assert.Equal(2, Player.GetComponent<Health>().Current);
+        Run("frames 25", "axis Horizontal -1", "frames 10", "axis Horizontal 0");
+        Assert.True(Player.transform.position.x < 11f);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
