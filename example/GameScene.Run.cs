@@ -448,6 +448,8 @@ public static partial class GameScene
             }
         }
         Set(spawner, "bossList", bosses);
+        // A boss stage every fourth level, the last of each map (the tiles change the map after every fourth encounter).
+        Set(spawner, "bossLevelMultiple", 4);
 
         // The minigame's swipe reader and tile are the extras'.
         var minigame = Obj("Minigame").AddComponent<RaltaTix.Minigame.Minigame>();

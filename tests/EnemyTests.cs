@@ -307,8 +307,13 @@ public class EnemyTests : GameTest
         Assert.Equal("Tile 2", TileMgr.Instance.CurrentTile.name);
         Assert.Null(GameObject.Find("Tile 0"));
 
-        // Every third level is a boss stage: the boss, its HP bar and theme; the wall stays back.
+        // Every fourth level, the last of the map, is a boss stage (the pointer shows its sign before it): the boss, its
+        // HP bar and theme; the wall stays back.
         ClearWave();
+        NextLevel();
+        Assert.False(EnemySpawner.Instance.IsBossStage);
+        ClearWave();
+        Assert.Equal("next_gorilla", Host.Find("NextLevelInfo").GetComponent<SpriteRenderer>().sprite.name);
         NextLevel();
         Assert.True(EnemySpawner.Instance.IsBossStage);
         Enemy boss = EnemySpawner.Instance.CurBoss;
@@ -321,8 +326,6 @@ public class EnemyTests : GameTest
         ClearWave();
         Assert.Null(EnemySpawner.Instance.CurBoss);
         Assert.Equal(GameDifficulty.Easy, EnemySpawner.Instance.CurrentDifficulty);
-        NextLevel();
-        ClearWave();
         NextLevel();
         Assert.Equal(TileMapType.Beace_Jungle, TileMgr.Instance.PreviousTile.GetComponent<TileMinigame>().TransitionMapType);
         Assert.Equal(TileMapType.Jungle, TileMgr.Instance.CurrentTile.GetComponent<TileEncounter>().MapType);
