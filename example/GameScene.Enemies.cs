@@ -27,8 +27,6 @@ public static partial class GameScene
     public static GameObject EventChargerPrefab { get; private set; }
     /// <summary>The warning mark of charger events (EventMgr's exclamation mark).</summary>
     public static GameObject ExclamationMarkPrefab { get; private set; }
-    /// <summary>A stun buff, as IBuffable.OnBuff takes it.</summary>
-    public static GameObject StunBuffPrefab { get; private set; }
     /// <summary>The spear the enemies throw.</summary>
     public static GameObject EnemySpearPrefab { get; private set; }
 
@@ -36,7 +34,6 @@ public static partial class GameScene
     {
         MinionPrefabs.Clear();
         EnemySpearPrefab = Spear("EnemySpear");
-        StunBuffPrefab = Prefab("StunBuff", typeof(StunEffect));
         GameObject score = Prefab("ScorePopup", typeof(TextMeshFader));
         Set(score.GetComponent<TextMeshFader>(), "m_scoreTMP", Text(score, "ScoreText"));
         GameObject hit = Prefab("HitFx", typeof(DestroyObject));

@@ -100,7 +100,7 @@ public static partial class GameScene
             return made;
         }
         var player = Prefab("Player", typeof(CharacterController), typeof(Health), typeof(PlayerState), typeof(Player),
-            typeof(PlayerEquipment), typeof(Movement), typeof(Shooter), typeof(Picker));
+            typeof(PlayerEquipment), typeof(Movement), typeof(Shooter), typeof(ChanceProjectile), typeof(Picker));
         s_playerPrefabs[type] = player;
         player.layer = PlayerLayer;
         player.tag = "Player";
@@ -144,6 +144,7 @@ public static partial class GameScene
         Set(shooter, "projectileSpeed", 0.6f);
         Set(shooter, "raycasterMask", (LayerMask)(1 << GroundLayer));
         Set(shooter, "targetedReceiverLayers", (LayerMask)(1 << EnemyAimLayer));
+        Set(player.GetComponent<ChanceProjectile>(), "m_spearChances", SpecialSpears());
 
         var spearData = new WeaponData { name = "Spear", weaponType = WeaponType.Spear, quantity = 0, maxQuantity = 0, projectile = spear, meshModel = spearModel };
         var bombData = new WeaponData { name = "Coco Bomb", weaponType = WeaponType.BombTimer, quantity = 0, maxQuantity = 3, projectile = BombPrefab(), meshModel = bombModel };
@@ -161,6 +162,7 @@ public static partial class GameScene
 
     private static Projectile s_spear;
     private static Bomb s_bomb;
+    private static List<ChanceProjectile.SpearChance> s_specialSpears;
 
     /// <summary>The thrown spear (named "Spear").</summary>
     public static Projectile SpearPrefab()
@@ -169,10 +171,39 @@ public static partial class GameScene
         {
             return s_spear;
         }
-        var spear = Prefab("Spear", typeof(Rigidbody), typeof(SphereCollider), typeof(Projectile));
+        return s_spear = PlayerSpear("Spear", null, 0f);
+    }
+
+    /// <summary>A spear of the player's, handing the buff (if any) for that many seconds to what it strikes.</summary>
+    private static Projectile PlayerSpear(string name, GameObject buff, float buffDuration)
+    {
+        var spear = Prefab(name, typeof(Rigidbody), typeof(SphereCollider), typeof(Projectile));
         spear.GetComponent<SphereCollider>().radius = 0.2f;
         Set(spear.GetComponent<Projectile>(), "m_sfxThrow", new[] { Clip("sfx_throw_spear") });
-        return s_spear = spear.GetComponent<Projectile>();
+        Set(spear.GetComponent<Projectile>(), "m_buff", buff);
+        Set(spear.GetComponent<Projectile>(), "m_buffDuration", buffDuration);
+        return spear.GetComponent<Projectile>();
+    }
+
+    /// <summary>
+    /// The special spears a throw may turn out to be (ChanceProjectile, one chance in twenty each, tried in this order):
+    /// "StunSpear" stuns for 2 s, "SlowSpear" slows for 3 s, "BurnSpear" burns for 4 s (1 damage every 2 s).
+    /// </summary>
+    private static List<ChanceProjectile.SpearChance> SpecialSpears()
+    {
+        if (s_specialSpears != null && s_specialSpears[0].spear.transform.parent == Prefabs.transform)
+        {
+            return s_specialSpears;
+        }
+        var burn = Prefab("BurnBuff", typeof(BurnEffect)).GetComponent<BurnEffect>();
+        burn.m_type = ElementType.Fire;
+        burn.m_value = 1;
+        return s_specialSpears = new List<ChanceProjectile.SpearChance>
+        {
+            new ChanceProjectile.SpearChance { spear = PlayerSpear("StunSpear", Prefab("StunBuff", typeof(StunEffect)), 2f).gameObject, chance = 0.05f },
+            new ChanceProjectile.SpearChance { spear = PlayerSpear("SlowSpear", Prefab("SlowBuff", typeof(SlowEffect)), 3f).gameObject, chance = 0.05f },
+            new ChanceProjectile.SpearChance { spear = PlayerSpear("BurnSpear", burn.gameObject, 4f).gameObject, chance = 0.05f },
+        };
     }
 
     /// <summary>The thrown coconut bomb (named "CocoBomb"): it goes off on its first contact.</summary>

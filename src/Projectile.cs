@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Anything thrown or fired. It strikes the first IHittable it touches other than its owner
-/// (raising Hit, then OnHit with the owner as hitter) and is gone; if it meets the ground first it
-/// lies there until removed.
+/// (raising Hit, handing its buff, if it carries one, to an IBuffable, then OnHit with the owner as
+/// hitter) and is gone; if it meets the ground first it lies there until removed.
 /// </summary>
 public class Projectile : MonoBehaviour
 {
@@ -21,6 +21,13 @@ public class Projectile : MonoBehaviour
     private float m_lifeTime = 10f;
     [SerializeField]
     private float m_timeOnGround = 1f;
+    /// <summary>
+    /// The buff prefab (a StunEffect, SlowEffect, BurnEffect ...) given to what it strikes, and for how many seconds.
+    /// </summary>
+    [SerializeField]
+    private GameObject m_buff;
+    [SerializeField]
+    private float m_buffDuration;
 
     protected Rigidbody rigidbody;
     protected bool touchingGround;
@@ -122,6 +129,11 @@ public class Projectile : MonoBehaviour
         // Spent at the first hit, so two contacts in one frame do not hit twice.
         m_spent = true;
         Hit?.Invoke(target);
+        IBuffable buffable = target.GetComponent<IBuffable>();
+        if (m_buff != null && buffable != null)
+        {
+            buffable.OnBuff(m_buff, new BuffEventArgs(m_buffDuration));
+        }
         hittable.OnHit(Owner, new HitEventArgs(m_damage, transform.position));
         Destroy(gameObject);
         return true;

@@ -103,7 +103,7 @@ public class BossTests : GameTest
         target = target ?? m_boss;
         Run(Touch(target.transform.position), "send PlayerModel OnAnimationKey");
         Play(29);
-        Host.Find("Spear(Clone)").SendMessage("OnCollisionEnter", target.GetComponent<Collider>());
+        ThrownSpear.SendMessage("OnCollisionEnter", target.GetComponent<Collider>());
         m_host.Frames(1);
     }
 

@@ -249,6 +249,21 @@ public class EnemyTests : GameTest
         ClearWave();
         NextLevel();
 
+        // From level 2 the charger events come: a warning mark and the lane blinking, then chargers run the lanes.
+        Until(() => UnityEngine.Object.FindObjectOfType<AutoCharge>() != null, 1000);
+        AutoCharge runner = UnityEngine.Object.FindObjectOfType<AutoCharge>();
+        Run("frames 1");
+        Assert.NotNull(GameObject.Find("ExclamationMark(Clone)"));
+        Assert.NotNull(runner.transform.Find("LaneIndicator(Clone)"));
+        float from = runner.transform.position.x;
+        Until(() => runner.transform.Find("LaneIndicator(Clone)") == null, 200);
+        Until(() => runner.transform.position.x < from - 1f, 100);
+        StepIntoLane(runner.transform.position.z);
+        Until(() => runner.transform.position.x < Player.transform.position.x + 1f, 300);
+        runner.damageTrigger.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+        Assert.Equal(2, Player.GetComponent<Health>().Current);
+        Until(() => runner == null, 300);
+
         // The second wave's charger holds a cell and waits for the player to come into its lane.
         Charger charger = Spawned<Charger>().Single();
         Vector3 cell = Assert.Single(CellsOf(charger.gameObject));
@@ -265,24 +280,9 @@ public class EnemyTests : GameTest
         Until(() => charger.transform.position.x < Player.transform.position.x, 200);
         Assert.Equal(cell.z, charger.transform.position.z, 3);
         charger.transform.Find("DamageTrigger").SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
-        Assert.Equal(2, Player.GetComponent<Health>().Current);
+        Assert.Equal(1, Player.GetComponent<Health>().Current);
         Until(() => !charger.Health.IsAlive, 300);
         Assert.Null(GameObject.Find("ChargerLaneIndicator(Clone)"));
-
-        // From level 2 the charger events come: a warning mark and the lane blinking, then chargers run the lanes.
-        Until(() => UnityEngine.Object.FindObjectOfType<AutoCharge>() != null, 1000);
-        AutoCharge runner = UnityEngine.Object.FindObjectOfType<AutoCharge>();
-        Run("frames 1");
-        Assert.NotNull(GameObject.Find("ExclamationMark(Clone)"));
-        Assert.NotNull(runner.transform.Find("LaneIndicator(Clone)"));
-        float from = runner.transform.position.x;
-        Until(() => runner.transform.Find("LaneIndicator(Clone)") == null, 200);
-        Until(() => runner.transform.position.x < from - 1f, 100);
-        StepIntoLane(runner.transform.position.z);
-        Until(() => runner.transform.position.x < Player.transform.position.x + 1f, 300);
-        runner.damageTrigger.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
-        Assert.Equal(1, Player.GetComponent<Health>().Current);
-        Until(() => runner == null, 300);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -333,19 +333,29 @@ public class EnemyTests : GameTest
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
+    /// <summary>Throws at the enemy until a throw comes up a stun spear (the others fly past), and lands that one on it.</summary>
+    private void StunSpear(Enemy target)
+    {
+        for (int i = 0; i < 100 && ThrownSpear?.name != "StunSpear(Clone)"; i++)
+        {
+            Run(Touch(target.transform.position), "send PlayerModel OnAnimationKey", "frames 2");
+        }
+        ThrownSpear.SendMessage("OnCollisionEnter", target.GetComponent<Collider>());
+        Run("frames 1");
+    }
+
     [Fact]
     public void HurtEnemiesStayStunnedWhileStunnedAndResumeOnce()
     {
         StartRun();
         Totem totem = Spawned<Totem>().Single();
 
-        // A stunned grid tiki, hit, stays stunned until the stun wears off.
+        // A grid tiki hit by a stun spear stays stunned after the hurt, until the stun wears off.
         GridTiki tiki = Spawned<GridTiki>().First(t => t.Health.Current == 2);
-        tiki.OnBuff(GameScene.StunBuffPrefab, new BuffEventArgs(2f));
-        Spear(tiki);
+        StunSpear(tiki);
         EndHurtAnimation(tiki);
         Assert.IsType<Stun>(StateOf(tiki));
-        Run("frames 100");
+        Run("frames 110");
         Assert.False(StateOf(tiki) is Stun);
 
         // A Spearman hit twice while hurt comes back to what it was doing, once.
@@ -357,9 +367,8 @@ public class EnemyTests : GameTest
         EndHurtAnimation(spearman);
         Assert.IsType<Patrol>(StateOf(spearman));
 
-        // Stunned, it stays stunned after the hurt.
-        spearman.OnBuff(GameScene.StunBuffPrefab, new BuffEventArgs(2f));
-        Spear(spearman);
+        // Hit by a stun spear, it stays stunned after the hurt.
+        StunSpear(spearman);
         EndHurtAnimation(spearman);
         Assert.IsType<Stun>(StateOf(spearman));
         Assert.Equal(0, EngineHost.ErrorCount);

@@ -70,8 +70,8 @@ public class ExtrasTests : GameTest
     public void TheMinigameRunsTheLanesToTheNextEncounter()
     {
         StartRun();
-        // Two spears into the sand: the seeded run then lays patterns with obstacles.
-        Run(Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40", Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40");
+        // A spear into the sand: the seeded run then lays patterns with obstacles.
+        Run(Touch(new Vector3(10f, 0f, 3f)), "send PlayerModel OnAnimationKey", "frames 40");
         ClearWave();
         WalkToTheNextTile();
         Run("send MinigameStart OnTriggerEnter Player(Clone)", "frames 30");

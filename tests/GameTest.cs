@@ -61,10 +61,12 @@ public abstract class GameTest : IDisposable
     protected void Spear(Component target)
     {
         Run(Touch(target.transform.position), "send PlayerModel OnAnimationKey", "frames 2");
-        GameObject spear = EngineHost.AllObjects(true).Last(g => g.name == "Spear(Clone)");
-        spear.SendMessage("OnCollisionEnter", target.GetComponent<Collider>());
+        ThrownSpear.SendMessage("OnCollisionEnter", target.GetComponent<Collider>());
         Run("frames 1");
     }
+
+    /// <summary>The spear the player threw last: a special spear is named for its buff ("StunSpear(Clone)" ...).</summary>
+    protected static GameObject ThrownSpear => EngineHost.AllObjects(true).LastOrDefault(g => g.GetComponent<PlayerSpearHitCallback>() != null);
 
     protected static GameObject Player => GameController.Instance.Player;
 

@@ -122,7 +122,7 @@ public class RunTests : GameTest
 
         while (cover.Health.IsAlive)
         {
-            Run(Touch(cover.transform.position), "send PlayerModel OnAnimationKey", "send Spear(Clone) OnCollisionEnter Cover(Clone)");
+            Spear(cover);
         }
         Run("frames 60");
         Assert.True(cover == null);
@@ -316,7 +316,7 @@ public class RunTests : GameTest
         Health health = EnemySpawner.Instance.CurBoss.Health;
         while (health.IsAlive)
         {
-            Run(Touch(health.transform.position), "send PlayerModel OnAnimationKey", "send Spear(Clone) OnCollisionEnter Gorilla(Clone)");
+            Spear(health);
         }
         Assert.Equal(0, EngineHost.ErrorCount);
     }
