@@ -20,6 +20,8 @@ public static partial class GameScene
     public const int EnemyProjectileLayer = 14;
     /// <summary>Layers the enemies look for and hurt: the player's.</summary>
     public const int PlayerMask = 1 << PlayerLayer;
+    /// <summary>What a charger's damage trigger meets: the player (a shield on it stops the charger) and the covers of both sides.</summary>
+    public const int ChargerTargets = PlayerMask | 1 << PlayerCoverLayer | 1 << EnemyCoverLayer;
 
     /// <summary>Enemy prefabs by the preset minion type the totem summons (PresetMinionData).</summary>
     public static readonly Dictionary<MinionType, Enemy> MinionPrefabs = new Dictionary<MinionType, Enemy>();
@@ -263,7 +265,7 @@ public static partial class GameScene
         Set(detector, "detectableLayers", (LayerMask)PlayerMask);
         Set(detector, "bounds", new Bounds(new Vector3(-15f, 0f, 0f), new Vector3(30f, 2f, 1f)));
         GameObject damage = Obj("DamageTrigger", charger.gameObject, typeof(CapsuleCollider), typeof(Trigger));
-        damage.GetComponent<Trigger>().LayerMask = PlayerMask;
+        damage.GetComponent<Trigger>().LayerMask = ChargerTargets;
 
         var charge = State<Charge>(charger);
         charge.dashEffect = Prefab("DashFx");
@@ -346,7 +348,7 @@ public static partial class GameScene
         go.layer = EnemyLayer;
         Obj("Body", go, typeof(MeshRenderer));
         GameObject damage = Obj("DamageTrigger", go, typeof(CapsuleCollider), typeof(Trigger));
-        damage.GetComponent<Trigger>().LayerMask = PlayerMask;
+        damage.GetComponent<Trigger>().LayerMask = ChargerTargets;
         AutoCharge auto = go.GetComponent<AutoCharge>();
         Set(auto, "damage", 1);
         Set(auto, "m_animator", go.GetComponent<Animator>());

@@ -277,6 +277,11 @@ public class EnemyTests : GameTest
         charger.gameObject.SendMessage("OnAnimationKey");
         Assert.NotNull(GameObject.Find("ChargerLaneIndicator(Clone)"));
         Until(() => charger.Animator.GetBool("MoveForward"), 100);
+        // On its way it smashes the player's cover standing in its lane.
+        CoverTest cover = UnityEngine.Object.FindObjectsOfType<CoverTest>().First(c => Math.Abs(c.transform.position.z - cell.z) < 1f);
+        Until(() => charger.transform.position.x < cover.transform.position.x + 1f, 200);
+        charger.transform.Find("DamageTrigger").SendMessage("OnTriggerEnter", cover.GetComponent<Collider>());
+        Assert.False(cover.Health.IsAlive);
         Until(() => charger.transform.position.x < Player.transform.position.x, 200);
         Assert.Equal(cell.z, charger.transform.position.z, 3);
         charger.transform.Find("DamageTrigger").SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
