@@ -71,7 +71,14 @@ public class Bomb : Projectile
                     // Hit.
                     if ((layerMask.value & (1 << collider.gameObject.layer)) > 0)
                     { 
+                        Enemy enemy = collider.gameObject.GetComponent<Enemy>();
+                        bool wasAlive = enemy != null && enemy.Health.IsAlive;
                         hittable.OnHit(Owner, new HitEventArgs(1));
+                        // An enemy the blast kills counts toward the bomb kill achievements.
+                        if (wasAlive && !enemy.Health.IsAlive)
+                        {
+                            Singleton<AchievementMgr>.Instance.UpdateKillAchievementProgress(AchievementType.KillWithBomb, 1);
+                        }
                         if(collider.gameObject.GetComponent<Enemy>())
                         {
                             // Special and Boss enemies take damage but are neither turned nor

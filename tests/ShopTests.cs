@@ -187,7 +187,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void EveryBombThrownCountsAndASpearOnlyBossKillCountsOnceTowardAllBosses()
+    public void BombThrowsAndBombKillsCountAndASpearOnlyBossKillCountsOnceTowardAllBosses()
     {
         ReturningPlayerToMainMenu();
         UnityPurchasing.NextPurchasePays = true;
@@ -196,9 +196,14 @@ public class ShopTests : GameTest
         Run("tap PromptYes", "tap PromptOK", "tap CloseButton", "tap BuyApBtn");
         TapItem("Bomb Refill");
         Run("tap PromptYes", "tap PromptOK", "tap CloseButton", "tap StartBtn", "frames 150");
-        Run("tap BombBtn", "touch 960 400", "send PlayerModel OnAnimationKey");
+        Enemy tiki = Host.Find("LightFootTiki").GetComponent<Enemy>();
+        Run("tap BombBtn", Touch(tiki.transform.position), "send PlayerModel OnAnimationKey");
         Assert.Contains("BombCount=2", m_host.Screen());
         Assert.Equal(1, Progress(GPGSIds.achievement_throw_bomb_1_times));
+        // It lands by the light tikis and kills both: each kill counts toward the bomb kills.
+        Run("frames 29", "send CocoBomb(Clone) OnCollisionEnter BeachTerrain(Clone)");
+        Assert.Equal(2, EnemySpawner.Instance.SpawnedEnemiesInTile.Count(e => !e.Health.IsAlive));
+        Assert.Equal(2, Progress(GPGSIds.achievement_kill_3_enemy_using_bomb));
 
         // The bat's death, as Bat reports it when no bomb was used against it.
         AchievementMgr.Instance.UpdateKillAchievementProgress(AchievementType.KillBat, 1);
