@@ -39,9 +39,16 @@ public class RunTests : GameTest
         Run("axis Vertical -1", "frames 100", "axis Vertical 0");
         Assert.Equal(-5.5f, Player.transform.position.z, 2);
 
+        // Stopped at the arena's front, the player stands in the fire wall's flames: the engine's contact knocks it
+        // back out of them, and half a second on it moves again.
+        float fire = Host.Find("FireDamage").GetComponent<Collider>().bounds.min.x;
+        Assert.True(Player.GetComponent<CharacterController>().bounds.max.x > fire);
         Run("send FireDamage OnTriggerEnter Player(Clone)", "frames 10");
         Assert.Equal(12f, Player.transform.position.x, 2);
+        Assert.True(Player.GetComponent<CharacterController>().bounds.max.x < fire);
         Assert.Equal(2, Player.GetComponent<Health>().Current);
+        Run("frames 25", "axis Horizontal -1", "frames 10", "axis Horizontal 0");
+        Assert.True(Player.transform.position.x < 11f);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -116,7 +123,7 @@ public class RunTests : GameTest
 
         for (int i = 0; i < 30 && cover.Health.IsAlive; i++)
         {
-            Run(Touch(cover.transform.position), "send PlayerModel OnAnimationKey", "send Spear(Clone) OnCollisionEnter Cover(Clone)");
+            Spear(cover);
         }
         Run("frames 60");
         Assert.True(cover == null);
@@ -148,7 +155,7 @@ public class RunTests : GameTest
     [Fact]
     public void PauseFreezesTheRunAndLeadsToResumeInfoSettingsRestartAndMainMenu()
     {
-        StartRun();
+        StartRun(() => TestDataMgr.Instance.SaveData.SetBombs(3));
         Run("tap PauseBtn");
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0.1f, AudioMgr.Instance.AudioSources[0].volume, 3);
@@ -163,10 +170,11 @@ public class RunTests : GameTest
         Assert.Equal(GameConfig.GAME_TIME_SCALE, Time.timeScale);
         Assert.Contains("[InGameCanvas]", m_host.Screen());
 
-        // Restart spends energy and walks a new tiki in.
+        // Restart spends energy and walks a new tiki in, holding the bombs held before.
         Run("tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 150");
         Assert.Equal(3, TestDataMgr.Instance.SaveData.m_energy);
         Assert.Equal(new Vector3(6f, 0f, 0f), Player.transform.position);
+        Assert.Contains("BombCount=3", m_host.Screen());
 
         // The main menu button gives up the run.
         Run("tap PauseBtn", "tap MainMenuBtn", "tap PromptYes", "frames 60");
