@@ -224,7 +224,8 @@ public static partial class GameScene
 
     /// <summary>
     /// A boss's body: collider, agent, health and stats on the root; its model "Boss" with the animator (its
-    /// "Damaged" state's receiver) and the animation-event relays; an empty "States" child for its states.
+    /// "Damaged" state's receiver) and the animation-event relays; an empty "States" child for its states; both root
+    /// and model on the "Enemy" clock.
     /// </summary>
     private static GameObject BossBody(string name, EnemyType type, int hp, Type relay, out GameObject states, out GameObject model)
     {
@@ -245,6 +246,8 @@ public static partial class GameScene
         Set(damaged, "stateName", "Damaged");
         model.GetComponent<Animator>().behaviours.Add(damaged);
         states = Obj("States", root);
+        OnEnemyClock(root);
+        OnEnemyClock(model);
         return root;
     }
 

@@ -88,6 +88,14 @@ public static partial class GameScene
 
     // ---- Parts shared by the enemies ----
 
+    /// <summary>Puts the object on the "Enemy" clock: its Timeline slows its animator and agent under slow motion.</summary>
+    private static void OnEnemyClock(GameObject go)
+    {
+        var timeline = go.AddComponent<Timeline>();
+        timeline.mode = TimelineMode.Global;
+        timeline.globalClockKey = "Enemy";
+    }
+
     /// <summary>
     /// An enemy's body: agent, animator (with the "Damaged" state's receiver), health, hit collider,
     /// buffs, drops, the animation-event relay, its timeline on the "Enemy" clock (slow motion slows it), its
@@ -96,10 +104,9 @@ public static partial class GameScene
     private static T EnemyBody<T>(string name, EnemyType type, EnemyCategory category, int hp, GameObject score) where T : Enemy
     {
         GameObject go = Prefab(name, typeof(NavMeshAgent), typeof(Animator), typeof(Health), typeof(CapsuleCollider),
-            typeof(BuffHandler), typeof(CollectibleDropper), typeof(AnimationEventHelper), typeof(Timeline));
+            typeof(BuffHandler), typeof(CollectibleDropper), typeof(AnimationEventHelper));
         go.layer = EnemyLayer;
-        go.GetComponent<Timeline>().mode = TimelineMode.Global;
-        go.GetComponent<Timeline>().globalClockKey = "Enemy";
+        OnEnemyClock(go);
         Obj("States", go);
         Obj("Body", go, typeof(MeshRenderer));
         GameObject buffs = Obj("Buffs", go);
@@ -348,10 +355,9 @@ public static partial class GameScene
     /// <summary>The charger of charger events: warns down its lane, then runs it right to left; on the "Enemy" clock too.</summary>
     private static GameObject EventCharger()
     {
-        GameObject go = Prefab("EventCharger", typeof(Animator), typeof(AudioSource), typeof(AutoCharge), typeof(Timeline));
+        GameObject go = Prefab("EventCharger", typeof(Animator), typeof(AudioSource), typeof(AutoCharge));
         go.layer = EnemyLayer;
-        go.GetComponent<Timeline>().mode = TimelineMode.Global;
-        go.GetComponent<Timeline>().globalClockKey = "Enemy";
+        OnEnemyClock(go);
         Obj("Body", go, typeof(MeshRenderer));
         GameObject damage = Obj("DamageTrigger", go, typeof(CapsuleCollider), typeof(Trigger));
         damage.GetComponent<Trigger>().LayerMask = ChargerTargets;
