@@ -216,7 +216,7 @@ public class RunTests : GameTest
         Assert.Contains("[Ads] interstitial shown", m_log.ToString());
         Run("frames 300", "tap MainMenuBtn", "tap PromptYes", "frames 100");
         Assert.Contains("[MainMenuCanvas]", m_host.Screen());
-        Assert.True(GoogleMobileAds.Api.BannerView.OnScreen);
+        Assert.True(BannerView.OnScreen);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
