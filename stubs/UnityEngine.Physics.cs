@@ -119,6 +119,8 @@ namespace UnityEngine
     {
         private const float Height = 2f;
         private const float Radius = 0.5f;
+        private const float StepOffset = 0.3f;
+        private const float Skin = 0.01f;
         /// <summary>The capsule's centre in the object's space (a character's pivot is usually at its feet: (0, 1, 0)).</summary>
         [SerializeField]
         private Vector3 m_center;
@@ -150,8 +152,9 @@ namespace UnityEngine
 
         /// <summary>
         /// The part of a level move that the box (from center) makes before a solid collider other than its own
-        /// stops it. Its height is cut by a skin so the ground it stands on does not stop it; a box it already
-        /// overlaps does not either.
+        /// stops it. The box starts a step offset above its foot, so the ground and what is no higher than a step are
+        /// stepped over, and is cut by a skin across the move, so what it only grazes along its side is slid past; a
+        /// box it already overlaps does not stop it either.
         /// </summary>
         private Vector3 Reach(Vector3 center, Vector3 move)
         {
@@ -160,7 +163,8 @@ namespace UnityEngine
             {
                 return move;
             }
-            Vector3 half = bounds.extents - new Vector3(0f, 0.05f, 0f);
+            Vector3 half = bounds.extents - new Vector3(move.x == 0f ? Skin : 0f, StepOffset / 2f + Skin, move.z == 0f ? Skin : 0f);
+            center.y += StepOffset / 2f;
             foreach (Collider c in FindObjectsOfType<Collider>())
             {
                 if (c.IsLive && !c.isTrigger && !c.IsUnder(transform)

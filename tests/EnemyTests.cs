@@ -32,20 +32,11 @@ public class EnemyTests : GameTest
         Assert.True(done());
     }
 
-    /// <summary>The runner runs on to the object; a pickup lying in its lane is taken (the player's picker meets it).</summary>
+    /// <summary>The runner runs on to the object: no pickup lying in its lane or beside it holds it up.</summary>
     private void RunTo(string name)
     {
         Transform target = Host.Find(name).transform;
-        for (int i = 0; i < 1500 && Player.transform.position.x < target.position.x - 1f; i++)
-        {
-            float x = Player.transform.position.x;
-            Run("frames 1");
-            Collider pickup = Physics.OverlapSphere(Player.transform.position + Vector3.right, 1f, ~0, QueryTriggerInteraction.Ignore).FirstOrDefault(c => c.GetComponent<Collectible>() != null);
-            if (Player.transform.position.x <= x && pickup != null)
-            {
-                Run("send PlayerPicker OnTriggerEnter " + pickup.name);
-            }
-        }
+        Until(() => Player.transform.position.x >= target.position.x - 1f);
     }
 
     /// <summary>From a cleared wave: out of the tile, through the runner to the next encounter.</summary>
@@ -336,6 +327,15 @@ public class EnemyTests : GameTest
         Assert.Equal(TileMapType.Jungle, TileMgr.Instance.CurrentTile.GetComponent<TileEncounter>().MapType);
         Assert.Equal(5, LevelManager.Instance.CurLevel);
         Assert.Equal(0, EngineHost.ErrorCount);
+
+        // Each difficulty plays four maps of four levels, the Warchief's the last: each table holds a wave for every one.
+        foreach (MinionDifficultyData table in Resources.LoadAll("Game/EnemyDB", typeof(MinionDifficultyData)))
+        {
+            for (int level = 1; level <= 16; level++)
+            {
+                Assert.NotEmpty(table.GetMinionSetList(table.GetLevelSetData(level)));
+            }
+        }
     }
 
     /// <summary>Throws at the enemy until a throw comes up a stun spear (the others fly past), and lands that one on it.</summary>

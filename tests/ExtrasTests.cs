@@ -29,7 +29,7 @@ public class ExtrasTests : GameTest
         Run("axis Horizontal 0", "send NextTileTrigger OnTriggerEnter Player(Clone)");
     }
 
-    /// <summary>Runs frames until the runner meets the object (within a unit of it).</summary>
+    /// <summary>Runs frames until the runner meets the object (within a unit of it): nothing no higher than a step holds it up.</summary>
     private void RunTo(string name) => RunTo(Host.Find(name).transform);
 
     private void RunTo(Transform target)
@@ -38,6 +38,7 @@ public class ExtrasTests : GameTest
         {
             Run("frames 1");
         }
+        Assert.True(Player.transform.position.x >= target.position.x - 1f);
     }
 
     /// <summary>A finger swipes across the screen.</summary>
@@ -49,12 +50,12 @@ public class ExtrasTests : GameTest
         Run("frames 1");
     }
 
-    /// <summary>Swipes up or down to the lane of the object (lane i lies at z 3 - i).</summary>
-    private void SwipeToLaneOf(Transform target)
+    /// <summary>Swipes up or down to the lane at z (lane i lies at z 3 - i).</summary>
+    private void SwipeToLane(float z)
     {
-        for (int i = 0; i < 6 && Mathf.Abs(Player.transform.position.z - target.position.z) > 0.5f; i++)
+        for (int i = 0; i < 6 && Mathf.Abs(Player.transform.position.z - z) > 0.5f; i++)
         {
-            Swipe(0f, target.position.z > Player.transform.position.z ? 120f : -120f);
+            Swipe(0f, z > Player.transform.position.z ? 120f : -120f);
             Run("frames 20");
         }
     }
@@ -87,7 +88,7 @@ public class ExtrasTests : GameTest
         // Into the first obstacle: a rock stumbles the runner; a falling rock or spikes drop as it enters their zone.
         Transform obstacle = new[] { Ahead<RaltaTix.Minigame.Obstacle>(), Ahead<RaltaTix.Minigame.ObstacleTrigger>() }
             .Where(t => t != null).OrderBy(t => t.position.x).First();
-        SwipeToLaneOf(obstacle);
+        SwipeToLane(obstacle.position.z);
         RunTo(obstacle);
         if (obstacle.GetComponent<RaltaTix.Minigame.ObstacleTrigger>() != null)
         {
@@ -105,11 +106,14 @@ public class ExtrasTests : GameTest
         // Through a seashell further on.
         float coins = GameController.Instance.PlayerData.AcquiredCoins;
         Transform shell = Ahead<MinigameSeaShell>();
-        SwipeToLaneOf(shell);
+        SwipeToLane(shell.position.z);
         RunTo(shell);
         Host.Find("PlayerPicker").SendMessage("OnTriggerEnter", shell.GetComponent<Collider>());
         Assert.Equal(coins + 1f, GameController.Instance.PlayerData.AcquiredCoins);
 
+        // A pickup of a random slot (a bomb) in the lane beside, which the runner passes without holding it up.
+        Transform bomb = Ahead<MinigameBomb>();
+        SwipeToLane(bomb.position.z + (bomb.position.z > 0f ? -1f : 1f));
         RunTo("MinigameTileTrigger");
         Run("send MinigameTileTrigger OnTriggerEnter Player(Clone)");
         RunTo("MinigameFinish");
