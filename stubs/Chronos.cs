@@ -72,8 +72,9 @@ namespace Chronos
 
     /// <summary>
     /// Puts its GameObject on a clock: in Global mode, the Timekeeper's clock named globalClockKey.
-    /// The clock's time scale sets the pitch of the GameObject's AudioSource, the speed of its Animator and the speed
-    /// of its NavMeshAgent (each the value the game last set, times the scale).
+    /// The clock's time scale sets the pitch of the GameObject's AudioSource and the speed of its NavMeshAgent (each the
+    /// value the game last set, times the scale), and the scale its Animator plays at (its speed, which the game reads
+    /// back, stays the game's own).
     /// </summary>
     public class Timeline : MonoBehaviour
     {
@@ -86,8 +87,8 @@ namespace Chronos
 
         private bool IsGlobal => mode == null || mode.ToString() == "Global";
 
-        private float m_basePitch, m_baseAnimatorSpeed, m_baseAgentSpeed;
-        private float m_setPitch = float.NaN, m_setAnimatorSpeed = float.NaN, m_setAgentSpeed = float.NaN;
+        private float m_basePitch, m_baseAgentSpeed;
+        private float m_setPitch = float.NaN, m_setAgentSpeed = float.NaN;
 
         private void Update()
         {
@@ -100,7 +101,7 @@ namespace Chronos
             Animator animator = GetComponent<Animator>();
             if (animator != null)
             {
-                animator.speed = Scaled(animator.speed, ref m_baseAnimatorSpeed, ref m_setAnimatorSpeed, scale);
+                animator.m_timeScale = scale;
             }
             NavMeshAgent agent = GetComponent<NavMeshAgent>();
             if (agent != null)

@@ -16,6 +16,8 @@ namespace UnityEngine
 
         [SerializeField]
         private float m_speed = 1f;
+        /// <summary>The time scale of the Chronos clock its object is on: it plays at speed x this; speed stays the game's own.</summary>
+        internal float m_timeScale = 1f;
         private readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
         private string m_state = "";

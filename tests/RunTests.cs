@@ -301,15 +301,25 @@ public class RunTests : GameTest
         PickUp("PowerUpSlowMo");
         Run("frames 300");
         // A tiki's Timeline puts its animator and agent on the Enemy clock.
-        Enemy tiki = EnemySpawner.Instance.SpawnedEnemiesInTile.First(e => e is GridTiki);
-        Assert.Equal(0.1f, tiki.Animator.speed, 3);
+        Enemy tiki = EnemySpawner.Instance.SpawnedEnemiesInTile.First(e => e is GridTiki && e.Health.Current == 2);
         Assert.Equal(0.1f * tiki.Stats.MoveSpeed.Value, tiki.Agent.speed, 3);
         Assert.Equal(0.1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
+
+        // A slow spear meanwhile: the slow takes the animator's own speed (not the clock's) and gives it back once both are over.
+        for (int i = 0; i < 100 && ThrownSpear?.name != "SlowSpear(Clone)"; i++)
+        {
+            Run(Touch(tiki.transform.position), "send PlayerModel OnAnimationKey", "frames 2");
+        }
+        ThrownSpear.SendMessage("OnCollisionEnter", tiki.GetComponent<Collider>());
+        Run("frames 1");
+        Assert.Equal(0.3f, tiki.Animator.speed, 3);
         for (int i = 0; i < 1000 && Player.GetComponent<SlowMoEffect>() != null; i++)
         {
             Run("frames 1");
         }
         Assert.Equal(1f, Chronos.Timekeeper.instance.Clock("Enemy").localTimeScale, 3);
+        Run("frames 150");
+        Assert.Equal(1f, tiki.Animator.speed, 3);
 
         // Cut short by a restart, it leaves the new run at full speed and without its banner.
         PickUp("PowerUpSlowMo");
