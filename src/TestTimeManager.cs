@@ -147,6 +147,8 @@ public class TestTimeManager : Singleton<TestTimeManager>
                 if (gatheredAp > 0)
                 {
                     AddEnergy(gatheredAp);
+                    StartCoroutine(SaveTimeToDevice(() => { }));
+                    Singleton<TestDataMgr>.Instance.StartSave(() => { });
                 }
                 else if (gatheredAp <= 0)
                 {
@@ -215,6 +217,8 @@ public class TestTimeManager : Singleton<TestTimeManager>
                     if (gatheredAp > 0)
                     {
                         AddEnergy(gatheredAp);
+                        StartCoroutine(SaveTimeToDevice(() => { }));
+                        Singleton<TestDataMgr>.Instance.StartSave(() => { });
                     }
                 }
             }

@@ -99,6 +99,17 @@ public class MenuTests : GameTest
         Run("tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 60");
         Assert.Equal(3, TestTimeManager.Instance.CurrentEnergy);
 
+        // Three quarters of an hour in the background (the due time moved back as far): back, the energy due a quarter
+        // of an hour ago is credited, and it stays through the next background and start.
+        Run("background");
+        TestTimeManager.Instance.NextEnergyDateTime -= TimeSpan.FromMinutes(45);
+        Run("foreground");
+        Assert.Equal(4, TestTimeManager.Instance.CurrentEnergy);
+        Run("background");
+        Restart();
+        ToMainMenu();
+        Assert.Contains("EnergyLabel=4/5", m_host.Screen());
+
         // An hour away: the energy due half an hour after the start, and the one half an hour after that.
         Restart();
         EditTimeFile(t =>
@@ -109,9 +120,9 @@ public class MenuTests : GameTest
         ToMainMenu();
         Assert.Contains("EnergyLabel=5/5", m_host.Screen());
 
-        // The clock turned back an hour and a half: three intervals taken away from the three saved, down to none.
+        // The clock turned back two and a half hours: five intervals taken away from the five saved, down to none.
         Restart();
-        EditTimeFile(t => t.exitDateTime = DateTime.UtcNow.AddMinutes(91).ToString());
+        EditTimeFile(t => t.exitDateTime = DateTime.UtcNow.AddMinutes(151).ToString());
         ToMainMenu();
         string screen = m_host.Screen();
         Assert.Contains("EnergyLabel=0/5", screen);
