@@ -166,14 +166,14 @@ public class AchievementMgr : Singleton<AchievementMgr>
             m_achievementDataList.Add(dataToAdd);
         }
 
-        // When saved data exists, the save list is kept as loaded. Its order and length may then
-        // differ from the data list, which the index copies rely on.
-        if (m_achievementSaveDataList.SaveDataList.Count > 0)
+        // Saved entries are kept as loaded (the index copies rewrite them in the data list's
+        // order); a save list as long as the data list needs nothing more.
+        if (m_achievementSaveDataList.SaveDataList.Count >= m_achievementDataList.Count)
             return;
 
-        // No saved data: seed one save entry per achievement in the same order, so the index
-        // copies line up.
-        for (int i = 0; i < m_achievementDataList.Count; i++)
+        // Seed one save entry per achievement past the saved ones (all of them with no saved
+        // data), so the index copies have an entry for every achievement.
+        for (int i = m_achievementSaveDataList.SaveDataList.Count; i < m_achievementDataList.Count; i++)
         {
             AchievementSaveData completeSetting = new AchievementSaveData(
                 m_achievementDataList[i].achievementId,

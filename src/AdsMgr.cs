@@ -77,7 +77,7 @@ public class AdsMgr : Singleton<AdsMgr>
 
     public void GetInterstitial(Action callback)
     {
-        // With ads disabled the callback runs at once so the caller's flow continues.
+        // With ads disabled (or debugging) the callback runs at once so the caller's flow continues.
         if (Singleton<TestDataMgr>.Instance.SaveData.m_isAdsDisabled)
         {
             callback();
@@ -93,6 +93,10 @@ public class AdsMgr : Singleton<AdsMgr>
             InterstitialCallback += callback;
 
             RequestInterstitial();
+        }
+        else
+        {
+            callback();
         }
     }
 

@@ -34,8 +34,7 @@ public class AssetLoader : MonoBehaviour
         }
         else if(itemType == EquipmentType.Spear)
         {
-			// Builds the spear path from ARMOR_PATH, not SPEAR_PATH.
-			sprites = Resources.LoadAll<Sprite>(ARMOR_PATH + "spear");
+			sprites = Resources.LoadAll<Sprite>(SPEAR_PATH + "spear");
             iconSpr = sprites.Single(s => s.name == itemName);
         }
 

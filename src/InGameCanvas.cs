@@ -356,7 +356,7 @@ public class InGameCanvas : MenuCanvas
 		do // SECTION UPDATE BOSS HP
 		{
 			// cannot pass last HP_BAR
-			if(hpFill > 0 && m_currentBoss.Current <= 0 && m_barHPIndex >= m_barList.Count) { return; }
+			if(m_barHPIndex >= m_barList.Count) { return; }
 
 			// UpdateHP returns the damage left over once this bar is drained, and the loop carries
 			// it on to the next bar.

@@ -38,7 +38,7 @@ public class Inventory : ScriptableObject
 
     /// <summary>
     /// Builds a copy with each stackable item kept once. Example: [A, A, B] with A stackable gives
-    /// [B, A], because Remove drops the earliest copies.
+    /// [A, B], because Remove drops the earliest copies.
     /// </summary>
     public List<Item> GetNormalizedInventory()
     {
@@ -53,7 +53,7 @@ public class Inventory : ScriptableObject
         {
             if (item.isStackable)
             {
-                int itemCount = GetItemCount(item) - 1;
+                int itemCount = tempInventory.FindAll(x => x == item).Count - 1;
                 for (int i=0; i<itemCount; i++)
                 {
                     tempInventory.Remove(item);
@@ -107,7 +107,7 @@ public class Inventory : ScriptableObject
         {
             if (item.isStackable)
             {
-                int itemCount = GetItemCount(item) - 1;
+                int itemCount = tempInventory.FindAll(x => x == item).Count - 1;
                 for (int i = 0; i < itemCount; i++)
                 {
                     tempInventory.Remove(item);
@@ -221,14 +221,14 @@ public class Inventory : ScriptableObject
     /// Stackables lose the given quantity and leave the list only at zero or below; others are
     /// removed outright.
     /// </summary>
-    public bool RemoveItem(Item item)
+    public bool RemoveItem(Item item, int quantity)
     {
         if(FindItem(item))
         {
             Item tempItem = GetItem(item);
             if(item.isStackable)
             {
-                tempItem.itemQuantity -= item.itemQuantity;
+                tempItem.itemQuantity -= quantity;
                 if(tempItem.itemQuantity <= 0)
                 {
                     m_items.Remove(item);

@@ -211,10 +211,13 @@ public class InventoryHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Appends without clearing, so each validation pass can add the same slots again.
+    /// Gathers the slots afresh, so a second validation pass does not add the same slots again.
     /// </summary>
     public void OnValidate()
     {
+        m_itemSlots.Clear();
+        m_equipSlots.Clear();
+
         for (int i = 0; i < ItemSlotParent.transform.childCount; i++)
         {
             if (ItemSlotParent.transform.GetChild(i).GetComponent<ItemSlot>() != null)

@@ -59,10 +59,16 @@ public class MenuCanvas : MonoBehaviour
 
     /// <summary>
     /// The start alpha is 0.01 rather than 0; the fade ends by calling Show(), which sets alpha to
-    /// exactly 1.
+    /// exactly 1. Without a fade it shows at once.
     /// </summary>
     public virtual void Show(bool hasFade, float duration)
     {
+        if (!hasFade)
+        {
+            Show();
+            return;
+        }
+
         if (!gameObject.activeSelf)
         {
             gameObject.SetActive(true);

@@ -58,7 +58,7 @@ public class MenuMgr : Singleton<MenuMgr>
 	
 	void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.Alpha0))
+		if (Input.GetKeyDown(KeyCode.Alpha0) && m_stackMenuList.Count >= 2)
 		{
 			DebugMode.LogUI("Cur: " + m_stackMenuList[m_stackMenuList.Count- 1].ToString());
 			DebugMode.LogUI("Prev: " + m_stackMenuList[m_stackMenuList.Count- 2].ToString());

@@ -35,9 +35,8 @@ public class PauseCanvas : MenuCanvas
 
     void GetResult(bool result)
     {
-        // On "yes" the player is killed only while IsGameTesting is set. Otherwise the answer does
-        // nothing.
-        if (result && Singleton<GameController>.Instance.IsGameTesting)
+        // On "yes" the player is killed, which leads to the game over and its main menu button.
+        if (result)
         {
             Singleton<GameController>.Instance.Player.GetComponent<Player>().InstantKillPlayer();
             Singleton<MenuMgr>.Instance.HideCanvas(this);

@@ -97,9 +97,10 @@ public class ShopHolder : MonoBehaviour
         m_shopPanel.SetActive(false);
         m_scrollView.SetActive(true);
 
-        // This count is taken before the new slots are made, so it comes from the previous
-        // listing; ShowShopPanel empties it, leaving scrolling off after that.
-        if (m_itemSlots.Count > 4)
+        List<ShopItemData> shopItemList = GetShopItemsOfCategory(category);
+
+        // Scrolling is on only for a category of more than four items.
+        if (shopItemList.Count > 4)
         {
             if (m_scrollView.GetComponent<ScrollRect>() != null)
             {
@@ -113,7 +114,7 @@ public class ShopHolder : MonoBehaviour
 
 
         }
-        else if (m_itemSlots.Count <= 4)
+        else if (shopItemList.Count <= 4)
         {
             if (m_scrollView.GetComponent<ScrollRect>() != null)
             {
@@ -126,8 +127,6 @@ public class ShopHolder : MonoBehaviour
             }
         }
 
-       List<ShopItemData> shopItemList = GetShopItemsOfCategory(category);
-
         shopItemList.ForEach(x =>
         {
             GameObject shopItemSlot = Instantiate(m_shopItemSlotPrefab, m_shopItemSlotParent.transform);
@@ -138,9 +137,12 @@ public class ShopHolder : MonoBehaviour
         });
 
          // The close button moves onto the last new slot's first child. With no items in the
-         // category the list is empty and this indexing throws.
-         m_closeBtn.transform.SetParent(m_itemSlots[m_itemSlots.Count -1].transform.GetChild(0));
-         m_closeBtn.GetComponent<RectTransform>().anchoredPosition = m_itemSlots[m_itemSlots.Count -1].transform.GetComponentInChildren<ShopItemSlot>().CloseBtnTransform.GetComponent<RectTransform>().anchoredPosition;
+         // category it stays parked under the scroll view.
+         if (m_itemSlots.Count > 0)
+         {
+             m_closeBtn.transform.SetParent(m_itemSlots[m_itemSlots.Count -1].transform.GetChild(0));
+             m_closeBtn.GetComponent<RectTransform>().anchoredPosition = m_itemSlots[m_itemSlots.Count -1].transform.GetComponentInChildren<ShopItemSlot>().CloseBtnTransform.GetComponent<RectTransform>().anchoredPosition;
+         }
 
     }
 

@@ -36,14 +36,21 @@ public class BossTests : GameTest
     private string m_state;
     private Enemy m_boss;
 
-    /// <summary>Starts a run on the boss's stage; the difficulty cheat key (KeypadPlus) raises it before the boss's first choice.</summary>
-    private void StartBoss(EnemyType type, GameDifficulty difficulty = GameDifficulty.Easy)
+    /// <summary>
+    /// Starts a run on the boss's stage (with hp, the boss built with that much health); the difficulty cheat key
+    /// (KeypadPlus) raises it before the boss's first choice.
+    /// </summary>
+    private void StartBoss(EnemyType type, GameDifficulty difficulty = GameDifficulty.Easy, int hp = 0)
     {
         PlayerPrefs.SetInt("IsDoneTutorial", 1);
         Restart();
         Run("frames 400", "tap Tap", "frames 200");
         GameScene.Set(EnemySpawner.Instance, "isDebugBoss", true);
         GameScene.Set(EnemySpawner.Instance, "m_testBoss", GameScene.EnemyPrefabs[type]);
+        if (hp > 0)
+        {
+            GameScene.EnemyPrefabs[type].Health.Max = GameScene.EnemyPrefabs[type].Health.Current = hp;
+        }
         Run("tap StartBtn", "frames 150");
         for (int i = 0; i < (int)difficulty; i++)
         {
@@ -138,6 +145,16 @@ public class BossTests : GameTest
         Assert.Equal(1, Progress(Boss("1_bat")));
         Assert.Equal(1, Progress(Boss("bat_using_spear_only")));
         Assert.True(Host.Find("NextLevelPointer").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void ABossWithHealthPastItsLastWholeBarTakesEveryHitToItsDeath()
+    {
+        StartBoss(EnemyType.Bat_N, hp: 25);
+        Assert.Contains("BossBarCount=2", m_host.Screen());
+        KillWithSpears();
+        Assert.False(m_boss.Health.IsAlive);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

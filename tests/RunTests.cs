@@ -183,6 +183,15 @@ public class RunTests : GameTest
     }
 
     [Fact]
+    public void PausesMainMenuGivesUpTheRunOutsideTheTestingSceneToo()
+    {
+        StartRun();
+        Run("set GameController m_isGameTesting false", "tap PauseBtn", "tap MainMenuBtn", "tap PromptYes", "frames 60");
+        Assert.Contains("[GameOverCanvas]", m_host.Screen());
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
     public void GameOverBanksTheRunAndOffersReviveRetryAndMainMenu()
     {
         // The banner shows in the menus, never in a run.

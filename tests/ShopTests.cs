@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
@@ -69,6 +70,8 @@ public class ShopTests : GameTest
         Assert.Contains("RewardText=Purchased\n50 Gem(s)!", m_host.Screen());
 
         Run("tap PromptOK", "tap CloseButton", "tap ShopSpecialSkill");
+        // Five skills: more than the view holds, so the list scrolls.
+        Assert.True(GameObject.Find("ShopScrollView").GetComponent<UnityEngine.UI.ScrollRect>().enabled);
         TapItem("Instakill");
         Run("tap PromptYes");
         Assert.True(PowerUpMgr.Instance.IsPowerUpUnlocked(PowerUpType.InstaKill));
@@ -113,6 +116,8 @@ public class ShopTests : GameTest
         Run("tap CharacterBtn", "frames 30", "tap EquipmentBtn", "frames 2");
         CharacterSlotData tiki = UnityEngine.Object.FindObjectOfType<CharacterHandler>().GetCurrentCharacter();
         Assert.Contains("MaskSlotName=Wooden Mask", m_host.Screen());
+        // The worn spear shows its icon from the spear sprites.
+        Assert.Equal("spear_bamboo", GameObject.Find("SpearSlot").GetComponent<UnityEngine.UI.Image>().sprite.name);
 
         // Tap a slot to select, tap it again to equip: the bone mask goes on, the wooden one back in the bag.
         Run("tap ItemSlot0", "tap ItemSlot0");
@@ -154,6 +159,27 @@ public class ShopTests : GameTest
         Assert.Equal(50, GameController.Instance.PlayerData.TotalCoins);
         Assert.Contains("[Play Games] achievement " + GPGSIds.achievement_died_1_times + " 100%", m_log.ToString());
         Assert.Contains("[Play Games] leaderboard LEADERBOARD_ID_PLACEHOLDER 0", m_log.ToString());
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void ASaveFromBeforeTheLastAchievementLoadsAndSavesEveryAchievement()
+    {
+        ToMainMenu();
+        Run("tap StartBtn", "frames 60");
+        // The save file as an older version wrote it, without the last achievement's entry.
+        string path = Path.Combine(m_dataPath, "RaltaTixSaveData.json");
+        Func<SaveData> saved = () => JsonUtility.FromJson<SaveData>(TestDataMgr.Instance.GetDecryptedData(File.ReadAllText(path)));
+        SaveData save = saved();
+        int count = save.m_achievementsSaveDataList.SaveDataList.Count;
+        save.m_achievementsSaveDataList.SaveDataList.RemoveAt(count - 1);
+        File.WriteAllText(path, TestDataMgr.Instance.GetEncryptedData(JsonUtility.ToJson(save)));
+
+        Restart();
+        ToMainMenu();
+        Run("tap StartBtn", "frames 60");
+        Assert.Equal(3, saved().m_energy);
+        Assert.Equal(count, saved().m_achievementsSaveDataList.SaveDataList.Count);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
