@@ -66,7 +66,7 @@ public class AdsMgr : Singleton<AdsMgr>
     {
         if (!m_isDebug)
         {
-            // In debug mode nothing is initialised, so every Get call below does nothing.
+            // In debug mode nothing is initialised, so no Get call below shows an ad.
             MobileAds.Initialize("YOUR_ADMOB_APP_ID");
             RewardVideoInit();
             RequestRewardBasedVideo();
