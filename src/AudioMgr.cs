@@ -57,15 +57,18 @@ public class AudioMgr : Singleton<AudioMgr>
     private void Init()
     {
         DebugMode.Log("[Init]AudioMgr");
-        //Clear child
-        m_audioSources.ForEach(x => Destroy(x));
-        m_audioSources.Clear();
+        //Clear child: the pool's own sources; extra sources stay their owners' and stay after the pool
+        m_audioSources.FindAll(x => x.gameObject == gameObject).ForEach(x =>
+        {
+            Destroy(x);
+            m_audioSources.Remove(x);
+        });
         for (int i = 0; i < m_audioSourceCount; i++)
         {
             AudioSource audioSource = gameObject.AddComponent<AudioSource>();
             audioSource.priority = 0;
             audioSource.playOnAwake = false;
-            m_audioSources.Add(audioSource);
+            m_audioSources.Insert(i, audioSource);
         }
     }
 

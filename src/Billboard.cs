@@ -18,7 +18,11 @@ public class Billboard : MonoBehaviour {
 
     private void Awake()
     {
-        m_Camera = Camera.main;
+        // The main camera stands in only when none is assigned.
+        if (!m_Camera)
+        {
+            m_Camera = Camera.main;
+        }
     }
 
     private void Update()

@@ -25,16 +25,13 @@ public class CharacterMgr : Singleton<CharacterMgr>
       // if theres a data to load. then apply it to tiki datalist
       if (tikiSaveDataList != null)
          if (tikiSaveDataList.TikiDataList.Count > 0)
-            for (var i = 0; i < tikiSaveDataList.TikiDataList.Count; i++)
+            for (var i = 0; i < m_tikiDataList.Count; i++)
             {
-               // The lookup reads the save data held by TestDataMgr, not the list passed in; the
-               // argument only gates whether the loop runs and how far.
-               var res = Singleton<TestDataMgr>.Instance.SaveData.m_tikiSaveDataList.m_tikiDataList
+               var res = tikiSaveDataList.TikiDataList
                   .Find(x => x.type == m_tikiDataList[i].type);
-               // One unmatched type stops the whole load, so the current tiki is not picked and no
-               // character prefab is set.
+               // A tiki the save has no entry for (one added since) keeps its inspector flags.
                if (res == null)
-                  return;
+                  continue;
 
                m_tikiDataList[i].isCurrent = res.isCurrent;
                m_tikiDataList[i].isSelected = res.isSelected;

@@ -325,11 +325,11 @@ public class Movement : MonoBehaviour {
 
     #region Dashing Animation
     private Image dashCooldownImage;
-    private TrailRenderer[] trailRenderers;
+    [SerializeField] private TrailRenderer[] trailRenderers;
     private float dashCooldown, timestamp;
     private bool isDashing;
     private Coroutine dashCounter;
-    private ParticleSystem dashTrail, dashSmoke;
+    [SerializeField] private ParticleSystem dashTrail, dashSmoke;
     private Transform dashTrailAnchor;
     private float dashBoost = 5f, dashDuration = 0.25f;
 

@@ -141,8 +141,8 @@ public class Player : MonoBehaviour, IHittable
   }
 
   public void OnBarrier(GameObject barrier){
-     // A barrier sets invulnerability directly; a blink phase ending while it is up clears that
-     // flag too.
+     // A barrier sets invulnerability directly; the shield stops a running blink first, as its
+     // end would clear that flag too.
      this.Health.Invulnerable = true;
      m_barrier = barrier;
   }

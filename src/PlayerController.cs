@@ -73,14 +73,17 @@ public class PlayerController : MonoBehaviour
 
     // Added after the idle transition, so dashing needs non-zero input and starts only from move.
     move.AddTransition(new Transition(OnDashButtonPressed, dash));
+
+    // A finished dash hands back to move, which goes on to idle if there is no input.
+    dash.DashComplete += () => stateMachine.ChangeState(move);
   }
 
   bool buttonPressed = false;
 
   private bool OnDashButtonPressed()
   {
-    // A dash fires while the button is held and the timer is still under one second.
-    return buttonPressed && DashCooldownTimer < dashCooldown;
+    // A dash fires while the button is held and at least one second has passed since the last one.
+    return buttonPressed && DashCooldownTimer >= dashCooldown;
   }
 
   private float dashCooldown = 1f;

@@ -119,8 +119,12 @@ public class PowerUpMgr : Singleton<PowerUpMgr>
             m_tempPowerUpList.Remove(m_tempPowerUpList.Find(x => x.PowerupName.Contains("Bomb")));
         }
 
-        // Throws when no candidate is left, e.g. when only the life power-up is unlocked and
-        // health is full.
+        // None is left, e.g. when only the life power-up is unlocked and health is full.
+        if (m_tempPowerUpList.Count == 0)
+        {
+            return null;
+        }
+
         return m_tempPowerUpList[UnityEngine.Random.Range(0, m_tempPowerUpList.Count)];
     }
 

@@ -146,7 +146,9 @@ public class TestTimeManager : Singleton<TestTimeManager>
                 
                 if (gatheredAp > 0)
                 {
+                    DateTime passedDue = NextEnergyDateTime;
                     AddEnergy(gatheredAp);
+                    KeepTimeServed(passedDue);
                     StartCoroutine(SaveTimeToDevice(() => { }));
                     Singleton<TestDataMgr>.Instance.StartSave(() => { });
                 }
@@ -216,7 +218,9 @@ public class TestTimeManager : Singleton<TestTimeManager>
                     int gatheredAp = ComputeGatheredAp();
                     if (gatheredAp > 0)
                     {
+                        DateTime passedDue = NextEnergyDateTime;
                         AddEnergy(gatheredAp);
+                        KeepTimeServed(passedDue);
                         StartCoroutine(SaveTimeToDevice(() => { }));
                         Singleton<TestDataMgr>.Instance.StartSave(() => { });
                     }
@@ -231,7 +235,13 @@ public class TestTimeManager : Singleton<TestTimeManager>
         if (timerStart)
         {
             // The window is time of day only, so a window that crosses midnight has an end above
-            // 24 hours that the wrapped current time never reaches.
+            // 24 hours; a load or resume after midnight wraps the time below its start, and that
+            // time is the next day's.
+            if (currentTime < startTime)
+            {
+                currentTime = currentTime.Add(new TimeSpan(1, 0, 0, 0));
+            }
+
             if (currentTime >= startTime && currentTime <= endTime)
             {
                 IncreaseCurrentTime();
@@ -373,7 +383,7 @@ public class TestTimeManager : Singleton<TestTimeManager>
             double days1 = days * 24 * 60 * 60;
             double hours1 = hours * 60 * 60;
             double mins1 = mins * 60;
-            double totalTimeDiff = days1 + hours1 + mins1 + timeDif.Seconds;
+            double totalTimeDiff = days1 + hours1 + mins1 + Mathf.Abs(timeDif.Seconds);
             gainedEnergy = totalTimeDiff / RechargeInterval;
 
             gainedEnergy = Mathf.Abs((int)gainedEnergy);
@@ -407,9 +417,9 @@ public class TestTimeManager : Singleton<TestTimeManager>
             TimeSpan oneSecond = new TimeSpan(0, 0, 1);
             currentTime = currentTime.Add(oneSecond);
 
-            // Only the time of day of the target is used, matching the time-of-day window in
-            // startTime and endTime.
-            TimeSpan limitHardTimeSpan = new TimeSpan(NextEnergyDateTime.Hour, NextEnergyDateTime.Minute, NextEnergyDateTime.Second);
+            // The window's end, the target's time of day, past 24 hours as the time is when the
+            // window crosses midnight.
+            TimeSpan limitHardTimeSpan = endTime;
 
             TimeSpan countDown = limitHardTimeSpan - currentTime;
             if (CountdownUpdate != null)
@@ -421,6 +431,23 @@ public class TestTimeManager : Singleton<TestTimeManager>
         {
             oneSecondCounter -= Time.deltaTime;
         }
+    }
+
+    /// <summary>
+    /// After energy for time away, the new window keeps the time already served toward the next
+    /// unit since the last one fell due.
+    /// </summary>
+    private void KeepTimeServed(DateTime passedDue)
+    {
+        if (currentEnergy >= maxEnergy)
+        {
+            return;
+        }
+
+        TimeSpan served = TimeSpan.FromSeconds(DateTime.UtcNow.Subtract(passedDue).TotalSeconds % RechargeInterval);
+        startTime -= served;
+        endTime -= served;
+        NextEnergyDateTime -= served;
     }
 
     private void UpdateCurrentTime()

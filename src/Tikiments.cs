@@ -28,7 +28,7 @@ public class Tikiments : PowerUp
             {
                 Singleton<AudioMgr>.Instance.PlaySFX(m_sfx_tikiments);
                 // The music waits 0.5 s, after the pickup SFX, and is tied to this object, which
-                // is destroyed at the same 0.5 s mark.
+                // is destroyed later, at the 1 s mark.
                 LeanTween.delayedCall(gameObject, 0.5f, () =>
                 {
                     if (m_skillDuration > 0)
@@ -47,7 +47,7 @@ public class Tikiments : PowerUp
                 tikiment.GetComponent<TikimentsAI>().Duration = m_skillDuration;
                 tikiment.transform.SetParent(Singleton<PowerUpMgr>.Instance.PowerUpParent);
                 // The collider is removed and the model hidden at once, so the object can't be
-                // picked up again during its 0.5 s delayed destroy.
+                // picked up again during its 1 s delayed destroy.
                 Destroy(GetComponent<Collider>());
                 m_model.SetActive(false);
 
@@ -55,7 +55,7 @@ public class Tikiments : PowerUp
             }
 
             // The delayed destroy lets the delayed music call run before the object goes away.
-            Destroy(gameObject, 0.5f);
+            Destroy(gameObject, 1f);
         }
     }
 }

@@ -58,7 +58,7 @@ public class TreasureChest : MonoBehaviour, IHittable
     private void OnDeath()
     {
         // With no spawned enemies alive, the chest drops health, a bomb or coins; otherwise it
-        // drops a random power-up from PowerUpMgr.
+        // drops a random power-up from PowerUpMgr, or the same as without enemies when none is left.
         if (!Singleton<EnemySpawner>.Instance.SpawnEnemiesIsAlive)
         {
             m_animator.SetTrigger("OpenChest" + chestIndex.ToString());
@@ -76,7 +76,15 @@ public class TreasureChest : MonoBehaviour, IHittable
 
             LeanTween.delayedCall(gameObject, 0.7f, () =>
            {
-               SpawnPowerUp(Singleton<PowerUpMgr>.Instance.GetRandomPowerUp().gameObject);
+               PowerUp powerUp = Singleton<PowerUpMgr>.Instance.GetRandomPowerUp();
+               if (powerUp != null)
+               {
+                   SpawnPowerUp(powerUp.gameObject);
+               }
+               else
+               {
+                   RandomDrop();
+               }
            });  
         }
 
@@ -129,7 +137,7 @@ public class TreasureChest : MonoBehaviour, IHittable
         powerUpObj.transform.SetParent(Singleton<PowerUpMgr>.Instance.PowerUpParent);
         // Rises 2 units over 1.5 s, then shoots 10 up in 0.35 s, gets moved to a random spawn
         // point at that height, and then has its collider enabled so it can be picked up.
-        LeanTween.moveLocalY(powerUpObj.gameObject, powerUpObj.transform.position.y + 2.0f, 1.5f)
+        LeanTween.moveLocalY(powerUpObj.gameObject, powerUpObj.transform.localPosition.y + 2.0f, 1.5f)
 
                .setEase(LeanTweenType.easeOutCubic)
                .setOnComplete(() =>

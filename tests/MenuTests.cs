@@ -105,6 +105,8 @@ public class MenuTests : GameTest
         TestTimeManager.Instance.NextEnergyDateTime -= TimeSpan.FromMinutes(45);
         Run("foreground");
         Assert.Equal(4, TestTimeManager.Instance.CurrentEnergy);
+        // The quarter of an hour served since counts toward the next, due a quarter of an hour from now.
+        Assert.InRange((TestTimeManager.Instance.NextEnergyDateTime - DateTime.UtcNow).TotalMinutes, 13, 15.5);
         Run("background");
         Restart();
         ToMainMenu();

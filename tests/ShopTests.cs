@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
@@ -55,6 +57,15 @@ public class ShopTests : GameTest
         Restart();
         ToMainMenu();
         Assert.Equal(TikiType.FireChief, CharacterMgr.Instance.TikiDataList.Find(t => t.isCurrent).type);
+
+        // A save from before the Scout came (no entry for it) still loads the Fire Chief, and the next run spawns it.
+        string path = Path.Combine(m_dataPath, "RaltaTixSaveData.json");
+        string save = TestDataMgr.Instance.GetDecryptedData(File.ReadAllText(path));
+        File.WriteAllText(path, TestDataMgr.Instance.GetEncryptedData(Regex.Replace(save, "\\{\"type\":6,[^}]*\\},?", "")));
+        Restart();
+        ToMainMenu();
+        Run("tap StartBtn", "frames 60");
+        Assert.NotNull(GameController.Instance.Player.transform.Find("PlayerModel/Tiki_FireChief"));
     }
 
     [Fact]
