@@ -57,7 +57,8 @@ public class AudioMgr : Singleton<AudioMgr>
     private void Init()
     {
         DebugMode.Log("[Init]AudioMgr");
-        //Clear child: the pool's own sources; extra sources stay their owners' and stay after the pool
+        //Clear child: only the pool's own sources; extra sources are their owners' and keep their
+        // place after the pool
         m_audioSources.FindAll(x => x.gameObject == gameObject).ForEach(x =>
         {
             Destroy(x);

@@ -58,7 +58,7 @@ public class TreasureChest : MonoBehaviour, IHittable
     private void OnDeath()
     {
         // With no spawned enemies alive, the chest drops health, a bomb or coins; otherwise it
-        // drops a random power-up from PowerUpMgr, or the same as without enemies when none is left.
+        // drops a random power-up from PowerUpMgr, or as above when none is left to give.
         if (!Singleton<EnemySpawner>.Instance.SpawnEnemiesIsAlive)
         {
             m_animator.SetTrigger("OpenChest" + chestIndex.ToString());
