@@ -144,7 +144,8 @@ public class TileGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Has no roll limit, so this never returns while every enemy slot is occupied.
+    /// Rolls until it finds a free enemy slot; while every slot is occupied it returns the first
+    /// rolled one.
     /// </summary>
     public Vector3 RandomTileGrid()
     {
@@ -155,7 +156,7 @@ public class TileGrid : MonoBehaviour
             randomRoll = Random.Range(0, eGridList.Count);
             gridPos = eGridList[randomRoll];
 
-        } while (gridPos.unit != null);
+        } while (gridPos.unit != null && eGridList.Exists(item => item.unit == null));
 
         return gridPos.pos;
     }
@@ -177,8 +178,8 @@ public class TileGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Loops until it finds a free slot in an allowed column; with no allowed columns it retries
-    /// column 0 forever if that column is full.
+    /// Loops until it finds a free slot in an allowed column; with no allowed columns it defers to
+    /// the enemy-list overload, any slot.
     /// </summary>
     public Vector3 RandomTileGrid(GameObject unit, bool uniqueUnitCols)
     {
@@ -192,8 +193,10 @@ public class TileGrid : MonoBehaviour
         {
         
                 List<int> availableCols = GetAvailableCols(unit);
+            if (availableCols.Count <= 0)
+                return RandomTileGrid(unit);
             randomRow = Random.Range(0, rows);
-            randomCol = availableCols.Count <= 0 ? 0 : availableCols[Random.Range(0, availableCols.Count)];
+            randomCol = availableCols[Random.Range(0, availableCols.Count)];
             eGridList.ForEach(item => {
                 // The new Vector2 takes (randomCol, randomRow) in the (x, y) order that GridData
                 // coordinates use.
@@ -210,8 +213,8 @@ public class TileGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// A column is returned once all 5 of its slots count as spawnable: empty, or held by an enemy
-    /// of a different category.
+    /// A column is returned once all 5 of its slots count as spawnable (empty, or held by an enemy
+    /// of a different category) and one of them is empty.
     /// </summary>
     public List<int> GetAvailableCols(GameObject unit)
     {
@@ -241,7 +244,7 @@ public class TileGrid : MonoBehaviour
                         spawnableCnt++;
                     // This test runs after every slot, but spawnableCnt can only reach 5 on the
                     // fifth, so each column is added at most once.
-                    if (spawnableCnt >= 5)
+                    if (spawnableCnt >= 5 && eGridList.Exists(slot => slot.coordinates.x == col && slot.unit == null))
                     {
                         gridCols.Add(col);
                     }

@@ -117,7 +117,10 @@ public class TileMgr : Singleton<TileMgr>
         else
         {
             CurrentTile = CreateMinigameTile(m_nextMapType);
-            CurrentTile.GetMinigamePoints().minigameCollider.TriggerEntered += (a) => Singleton<LevelManager>.Instance.GetMinigame.StartMiniGame();
+            // As with the tile collider below, a pooled tile comes back with its handler, so it is
+            // added only once.
+            if (CurrentTile.GetMinigamePoints().minigameCollider.TriggerEntered == null)
+                CurrentTile.GetMinigamePoints().minigameCollider.TriggerEntered += (a) => Singleton<LevelManager>.Instance.GetMinigame.StartMiniGame();
         }
 
         DebugMode.LogObject($"[Tile: {CurrentTile.gameObject.name} ]");

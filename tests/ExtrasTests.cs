@@ -111,6 +111,18 @@ public class ExtrasTests : GameTest
         Host.Find("PlayerPicker").SendMessage("OnTriggerEnter", shell.GetComponent<Collider>());
         Assert.Equal(coins + 1f, GameController.Instance.PlayerData.AcquiredCoins);
 
+        // Spikes laid in the runner's lane ('t') drop at once as it enters their zone, and only once, though it
+        // swipes out and back in while there.
+        GameObject spikes = UnityEngine.Object.Instantiate(GameScene.Prefabs.transform.Find("SpikeZone").gameObject, Player.transform.position + new Vector3(3f, -0.65f, 0f), Quaternion.LookRotation(Vector3.down));
+        GameObject zone = spikes.transform.Find("Zone").gameObject;
+        RunTo(spikes.transform);
+        for (int i = 0; i < 2 && zone.activeInHierarchy; i++)
+        {
+            zone.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+            Run("frames 10");
+        }
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<SpikeObstacle>());
+
         // A pickup of a random slot (a bomb) in the lane beside, which the runner passes without holding it up.
         Transform bomb = Ahead<MinigameBomb>();
         SwipeToLane(bomb.position.z + (bomb.position.z > 0f ? -1f : 1f));
@@ -157,14 +169,15 @@ public class ExtrasTests : GameTest
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
-    [Fact]
-    public void TheTutorialRunsItsTenStepsToTheEndAndALaterStartSkipsIt()
+    private static string Step() => Tutorial.TutorialMgr.Instance.CurrentTutorialSequence.name;
+
+    /// <summary>A first start on a new phone, through the tutorial's first five steps to the bomb picked up.</summary>
+    private void ToTheBombStep()
     {
-        // A first start on a new phone: the tutorial is on, and so is the minigame's swipe lesson.
+        // The tutorial is on, and so is the minigame's swipe lesson.
         GameConfig.IS_FIRST_TIME_MINIGAME = true;
         Run("frames 400", "tap Tap", "frames 200", "tap StartBtn", "frames 150");
         Tutorial.TutorialMgr tutorial = Tutorial.TutorialMgr.Instance;
-        string Step() => tutorial.CurrentTutorialSequence.name;
         Assert.Equal("Tutorial1ShootEnemy", Step());
 
         SpearDown(tutorial.TutorialSpawnedEnemies[0].transform);
@@ -179,10 +192,20 @@ public class ExtrasTests : GameTest
         Run("frames 10");
         Assert.Equal("Tutorial3SpawnChest", Step());
 
-        // The chest opens into a bomb; picking it up is the step's end. A tap on the bomb at once ends the next once its tikis are in.
+        // The chest opens into a bomb; picking it up is the step's end.
         Run("frames 60");
         SpearDown(Host.Find("TutorialChest(Clone)").GetComponent<Health>());
-        Run("frames 200", "send BombPickupZone OnTriggerEnter Player(Clone)", "frames 1", "tap BombBtn", "frames 10");
+        Run("frames 200", "send BombPickupZone OnTriggerEnter Player(Clone)", "frames 1");
+    }
+
+    [Fact]
+    public void TheTutorialRunsItsTenStepsToTheEndAndALaterStartSkipsIt()
+    {
+        ToTheBombStep();
+        Tutorial.TutorialMgr tutorial = Tutorial.TutorialMgr.Instance;
+
+        // A tap on the bomb at once ends the next step once its tikis are in.
+        Run("tap BombBtn", "frames 10");
         Assert.Equal("Tutorial3TapBomb", Step());
         Run("frames 190");
         Assert.Equal("Tutorial3ShootEnemy", Step());
@@ -224,6 +247,22 @@ public class ExtrasTests : GameTest
         Assert.False(GameConfig.IS_TUTORIAL);
         Assert.Empty(Tutorial.TutorialMgr.Instance.TutorialSpawnedEnemies);
         Assert.True(EnemySpawner.Instance.SpawnedEnemiesInTile.Count > 1);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void ARestartInTheTutorialStartsItAfreshWithNothingLeftOfTheStepItLeft()
+    {
+        ToTheBombStep();
+        GameObject blocker = MenuMgr.Instance.GetInGameCanvas().TutorialPanelBlocker;
+        Run("frames 60");
+        Assert.True(blocker.activeSelf);
+
+        // Restarted while the bomb step waits for its tap: step one again, with its own wait only and no blocker.
+        Run("tap PauseBtn", "tap RestartBtn", "tap PromptYes", "frames 150");
+        Assert.Equal("Tutorial1ShootEnemy", Step());
+        Assert.Equal(1, Handlers(Tutorial.TutorialMgr.Instance, "ExecuteTutorial"));
+        Assert.False(blocker.activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -108,6 +108,10 @@ public abstract class GameTest : IDisposable
     /// <summary>The state the enemy's state machine is in.</summary>
     protected static State StateOf(Enemy enemy) => ((StateMachine)typeof(Enemy).GetField("stateMachine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(enemy)).CurrentState;
 
+    /// <summary>How many handlers the object's private delegate field holds.</summary>
+    protected static int Handlers(object owner, string eventName) =>
+        ((Delegate)owner.GetType().GetField(eventName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner)).GetInvocationList().Length;
+
     /// <summary>The saved count of the achievement.</summary>
     protected static float Progress(string id) => AchievementMgr.Instance.GetAchievementSaveDataList().SaveDataList.First(a => a.achievementId == id).currentCount;
 

@@ -246,9 +246,6 @@ public class RunTests : GameTest
 
     // ---- Faults mended ----
 
-    private static int Handlers(object owner, string eventName) =>
-        ((Delegate)owner.GetType().GetField(eventName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner)).GetInvocationList().Length;
-
     [Fact]
     public void TheHudAndTheInGameCanvasListenOnceHoweverOftenTheyAreShown()
     {

@@ -79,9 +79,7 @@ namespace Game
             
             TotemSpawningPoints = totemSpawnPoints.Cast<Transform>().ToArray();
 
-            // This reads the enemy spawn parent, not bossHitPoints, so BossHitPoints holds the
-            // same points as EnemySpawningPoints.
-            BossHitPoints = enemySpawnPoints.Cast<Transform>().ToArray();
+            BossHitPoints = bossHitPoints.Cast<Transform>().ToArray();
 
             BoundaryParticle.Stop();
         }

@@ -21,7 +21,7 @@ namespace Game
 
         [SerializeField] private Collider m_boundary;
         [SerializeField] private Collider m_damageCollider;
-        private Transform orignalPos;
+        private Vector3? orignalPos;
 
         private int shadowIndex;
 
@@ -30,19 +30,21 @@ namespace Game
         private readonly float moveOffsetX = 0.35f;
         private void Start()
         {
-            // This stores the same Transform, not a copy of its position. The restore in
-            // SetActiveBoundary therefore writes the current position back onto itself.
-            orignalPos = transform;
+            // A copy of where the wall starts, which SetActiveBoundary puts it back to.
+            orignalPos = transform.localPosition;
             
             m_particleBoundary.Stop();
             m_particleFlame.Stop(true, ParticleSystemStopBehavior.StopEmittingAndClear);
 
             DisableShadow(true);
 
-            // On boss stages the wall goes straight to the clamp limit. MoveBoundary then refuses
-            // further steps.
+            // On boss stages the wall goes straight to the clamp limit, where it then starts.
+            // MoveBoundary then refuses further steps.
             if (EnemySpawner.Instance.IsBossStage)
+            {
                 LeanTween.moveLocalX(gameObject, boundaryClamp, 1f);
+                orignalPos = new Vector3(boundaryClamp, transform.localPosition.y, transform.localPosition.z);
+            }
         }
 
         public void SetActiveBoundary(bool isEnable)
@@ -50,7 +52,7 @@ namespace Game
             if (isEnable)
             {
                 if (orignalPos != null)
-                    transform.localPosition = orignalPos.transform.localPosition;
+                    transform.localPosition = orignalPos.Value;
 
                 m_particleBoundary.Play();
                 m_particleFlame.Play(true);

@@ -41,9 +41,9 @@ namespace Game
         }
 
         /// <summary>
-        /// Each mesh after the first sits at the previous mesh's width. The connector goes to the
-        /// running total plus the current width. For widths 10 and 12 with zero offset, the second
-        /// mesh sits at 10 and the connector at 22.
+        /// Each mesh after the first sits at the running total of the widths before it. The
+        /// connector goes to the running total plus the current width. For widths 10, 12 and 8 with
+        /// zero offset, the meshes sit at 0, 10 and 22 and the connector at 30.
         /// </summary>
         private void ConnectMultipleTile(List<MeshCollider> m_meshTerrains)
         {
@@ -55,7 +55,7 @@ namespace Game
             {
                 if (count > 0)
                 {
-                    meshTerrain.transform.localPosition = new Vector3(prevMesh.bounds.size.x, 0);
+                    meshTerrain.transform.localPosition = new Vector3(totalPosX, 0);
                     m_connector.transform.localPosition = new Vector3(totalPosX + meshTerrain.bounds.size.x, 0);
                 }
 

@@ -62,7 +62,8 @@ namespace Tutorial
 
         /// <summary>
         /// Each setup adds a wait check to this delegate with +=. It is cleared when a step
-        /// completes, so checks from one step never run in the next.
+        /// completes and when the tutorial is reset, so checks from one step never run in
+        /// another.
         /// </summary>
         System.Action ExecuteTutorial;
         #endregion
@@ -92,6 +93,7 @@ namespace Tutorial
             curTutorialSequence.isCompleted = false;
             curTutorialSequence.isInit = false;
             curTutorialSequence = tutorialSequenceList[tutorialIndex];
+            ExecuteTutorial = null;
             InGameCanvas temp = Singleton<MenuMgr>.Instance.GetInGameCanvas();
 
             GameConfig.IS_FIRST_TIME_MINIGAME = true;
@@ -107,6 +109,8 @@ namespace Tutorial
             m_spawnedEnemies.Clear();
             temp.UpdateSelectedWeapon(WeaponType.Spear);
             temp.ToggleTutoriaBombTimerBtn(false);
+            // The bomb step's blocker goes off with it, so the next pass's toggles pair up again.
+            temp.TutorialPanelBlocker.SetActive(false);
             transform.GetChild(0).gameObject.SetActive(false);
             // m_isStart is set false at the top and true here, so the reset leaves the tutorial
             // running again from step 0.

@@ -37,8 +37,8 @@ namespace RaltaTix.Minigame
 
         void Update()
         {
-            // A trigger without a projector still drops through the instant path and never needs
-            // ground snapping.
+            // A trigger without a projector still drops, with no warning, and never needs ground
+            // snapping.
             if (m_projector == null)
                 return;
 
@@ -57,6 +57,8 @@ namespace RaltaTix.Minigame
         {
             if (m_instaDrop)
             {
+                // As below, the trigger goes first, so a second entry drops no second obstacle.
+                m_trigger.gameObject.SetActive(false);
                 Drop();
                 // A zero-duration alpha tween hides this object at once, since nothing warns
                 // before an instant drop.
@@ -97,6 +99,10 @@ namespace RaltaTix.Minigame
                     // The sequence ends with the projector hidden, and only then does the obstacle
                     // spawn.
                     seq.append(() => Drop());
+                }
+                else
+                {
+                    Drop();
                 }
             }
         }
