@@ -199,8 +199,8 @@ public class TileMgr : Singleton<TileMgr>
             m_tileDataList.GetMapMaterial(m_tileDataList, minigameTileMapType.GetMapType)
         );
 
-        // The second setup call uses the map that follows the minigame and runs after the first,
-        // so it applies last.
+        // The second setup call adds the mesh of the map that follows the minigame, which the
+        // connector lays after the first.
         newTile.SetUpTile(
             m_tileDataList.GetMapTile(m_tileDataList, minigameTileMapType.GetMapNextTile),
             m_tileDataList.GetMapMaterial(m_tileDataList, minigameTileMapType.GetMapNextTile)
