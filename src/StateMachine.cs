@@ -73,8 +73,8 @@ public class StateMachine
     /// </summary>
     private void CheckTransitions()
     {
-        // Iterates the state that was current when the loop began, so more than one true condition
-        // can chain several changes in a frame.
+        // The first true condition of the current state changes it; the new state's transitions
+        // are checked from the next frame on.
         foreach (var transition in CurrentState.transitions)
         {
             // Transitions with no target are skipped.
@@ -91,6 +91,7 @@ public class StateMachine
                 transition.target.Enter(this);
                 this.CurrentState = transition.target;
                 DebugMode.LogAI("[" + Owner.name + "][AI][Transition][Enter] " + this.CurrentState.ToString());
+                break;
             }
         }
     }
