@@ -19,10 +19,12 @@ public class DetectTarget_Sphere : DetectTarget {
         
         var collided = Physics.OverlapSphere(transform.position, radius, detectableLayers, QueryTriggerInteraction.Ignore);
 
-		// With no hits the old Target is kept, so detection stays true after the target leaves
-		// range.
+		// With no hits the Target is cleared, so detection ends when the target leaves range.
 		if (collided.Count() > 0) {
 			Target = collided.First().gameObject.transform;
+		}
+		else {
+			Target = null;
 		}
 
 		return Target;

@@ -214,12 +214,15 @@ public class EnemyTests : GameTest
         Until(() => !(StateOf(lieutenant) is Dodge), 200);
         Assert.True(Flat(before, lieutenant.transform.position) > 1f);
 
-        // Hit, it goes back to patrolling; three spears down it.
-        Run("send PlayerModel OnAnimationKey", "frames 2");
+        // Hit, it goes back to patrolling, and with the player stepped back out of its range it stays on patrol;
+        // three spears down it.
+        Run("send PlayerModel OnAnimationKey", "frames 2", "axis Horizontal -1", "frames 100", "axis Horizontal 0");
         Spear(lieutenant);
         Assert.IsType<Damaged>(StateOf(lieutenant));
         EndHurtAnimation(lieutenant);
         Assert.IsType<Patrol>(StateOf(lieutenant));
+        Run("frames 100");
+        Assert.False(StateOf(lieutenant) is Chase);
         Spear(lieutenant);
         Spear(lieutenant);
         Assert.IsType<Death>(StateOf(lieutenant));
@@ -404,6 +407,7 @@ public class EnemyTests : GameTest
         Assert.True(laneAlpha < 0.5f);
         Until(() => pattern.IsCurrentPatternDone, 500);
         Assert.Equal(7, UnityEngine.Object.FindObjectsOfType<AutoCharge>().Select(c => Math.Round(c.transform.position.z, 2)).Distinct().Count());
+
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }
