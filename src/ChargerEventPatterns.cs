@@ -78,10 +78,10 @@ public class ChargerEventPatterns : MonoBehaviour
         List<Vector3> spawns = new List<Vector3>();
         List<int> drawnIndices = new List<int>();
 
-        for (int i = 0; i < numberTospawn; i++)
+        // At most one charger a lane: a numberTospawn above the seven lanes fills each once.
+        for (int i = 0; i < numberTospawn && i < spawnPoints.Count; i++)
         {
-            // Random.Range with ints excludes the max, so any of the seven lanes can be drawn;
-            // numberTospawn above 7 makes this loop never end, since no unused index remains.
+            // Random.Range with ints excludes the max, so any of the seven lanes can be drawn.
             var rand = Random.Range(0, spawnPoints.Count);
             while (drawnIndices.Exists(x => x == rand))
             {

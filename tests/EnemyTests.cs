@@ -408,6 +408,14 @@ public class EnemyTests : GameTest
         Until(() => pattern.IsCurrentPatternDone, 500);
         Assert.Equal(7, UnityEngine.Object.FindObjectsOfType<AutoCharge>().Select(c => Math.Round(c.transform.position.z, 2)).Distinct().Count());
 
+        // Eight asked for: each of the seven lanes takes one.
+        var earlier = UnityEngine.Object.FindObjectsOfType<AutoCharge>().ToList();
+        spawning = Task.Run(() => pattern.ExecutePattern(8, GameScene.EventChargerPrefab, spawnPoint));
+        Assert.Same(spawning, await Task.WhenAny(spawning, Task.Delay(5000)));
+        Until(() => pattern.IsCurrentPatternDone, 500);
+        var eight = UnityEngine.Object.FindObjectsOfType<AutoCharge>().Except(earlier).ToList();
+        Assert.Equal(7, eight.Count);
+        Assert.Equal(7, eight.Select(c => Math.Round(c.transform.position.z, 2)).Distinct().Count());
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }
