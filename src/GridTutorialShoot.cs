@@ -82,13 +82,13 @@ public class GridTutorialShoot : State
             }
         }
 
-        if (stateController.Owner.GetComponent<Unit>().Stats.atkInterval < m_shotTimer && m_curShot < m_maxShot
-        && !transform.parent.GetComponent<GridTutorialTiki>().IsIdleOnly)
+        if (stateController.Owner.GetComponent<Unit>().Stats.atkInterval < m_shotTimer && m_curShot < m_maxShot)
         {
-            if (stateController.Owner.GetComponent<GridActionData>().CurActionType == GridActionType.Shoot)
+            if (stateController.Owner.GetComponent<GridActionData>().CurActionType == GridActionType.Shoot
+            && !transform.parent.GetComponent<GridTutorialTiki>().IsIdleOnly)
             {
                 // Throws only when the agent has no active path. m_curShot still increases even
-                // when no throw plays.
+                // when no throw plays, as for idle-only units, which never throw.
                 if (agent.isPathStale || (!agent.pathPending && !agent.hasPath))
                 {
                     animator.SetTrigger("ThrowSpear");

@@ -186,6 +186,9 @@ public class ExtrasTests : GameTest
         Assert.Equal("Tutorial3TapBomb", Step());
         Run("frames 190");
         Assert.Equal("Tutorial3ShootEnemy", Step());
+        // Its tikis never throw: in from their walk, they stand idle.
+        Run("frames 100");
+        Assert.All(tutorial.TutorialSpawnedEnemies, t => Assert.IsType<GridTutorialIdle>(StateOf(t.GetComponent<Enemy>())));
         for (int i = 0; i < 20 && tutorial.TutorialSpawnedEnemies.Count > 0; i++)
         {
             Run(Touch(tutorial.TutorialSpawnedEnemies[0].transform.position), "send PlayerModel OnAnimationKey", "frames 29",
