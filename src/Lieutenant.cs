@@ -39,12 +39,12 @@ public class Lieutenant : Enemy, IHittable, IBuffable
         patrol.AddTransition (new Transition (() => patrol.WaypointCounter >= patrol.WaypointCount, idle));
         patrol.AddTransition (new Transition (Detector.DetectEnemies, chase));
 
-        // Evaluated before the null-target check, so this reads Detector.Target before the
-        // lost-target transition is checked.
-        chase.AddTransition (new Transition (() => Vector3.Distance (transform.position, Detector.Target.position) <= Stats.atkRange, shootThenMove));
+        // Evaluated before the lost-target check, so a lost target is skipped here and leads
+        // back to patrol; shooting at a lost target goes back to chase first.
+        chase.AddTransition (new Transition (() => Detector.Target && Vector3.Distance (transform.position, Detector.Target.position) <= Stats.atkRange, shootThenMove));
         chase.AddTransition (new Transition (() => !Detector.Target, patrol));
         chase.AddTransition (new Transition (Dodger.CheckDodgeChance, dodge));
-        shootThenMove.AddTransition (new Transition (() => Vector3.Distance (transform.position, Detector.Target.position) > Stats.atkRange, chase));
+        shootThenMove.AddTransition (new Transition (() => !Detector.Target || Vector3.Distance (transform.position, Detector.Target.position) > Stats.atkRange, chase));
         shootThenMove.AddTransition (new Transition (Dodger.CheckDodgeChance, dodge));
         stun.AddTransition (new Transition (() => !GetComponentInChildren<StunEffect> (), idle));
         // A dodge always returns to chase when it exits, whatever state came before.

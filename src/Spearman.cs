@@ -41,12 +41,12 @@ public class Spearman : Enemy, IHittable, IBuffable
         patrol.AddTransition (new Transition (() => patrol.WaypointCounter >= patrol.WaypointCount, idle));
         patrol.AddTransition (new Transition (Detector.DetectEnemies, chase));
 
-        // Uses the target position before the lost-target transition is checked, so it depends on
-        // Detector.Target being set while chasing.
-        chase.AddTransition (new Transition (() => Vector3.Distance (transform.position, Detector.Target.position) <= Stats.atkRange, shoot));
+        // Checked before the lost-target transition, so a lost target is skipped here and leads
+        // back to patrol; shooting at a lost target goes back to chase first.
+        chase.AddTransition (new Transition (() => Detector.Target && Vector3.Distance (transform.position, Detector.Target.position) <= Stats.atkRange, shoot));
         chase.AddTransition (new Transition (() => !Detector.Target, patrol));
         chase.AddTransition (new Transition (Dodger.CheckDodgeChance, dodge));
-        shoot.AddTransition (new Transition (() => Vector3.Distance (transform.position, Detector.Target.position) > Stats.atkRange, chase));
+        shoot.AddTransition (new Transition (() => !Detector.Target || Vector3.Distance (transform.position, Detector.Target.position) > Stats.atkRange, chase));
         shoot.AddTransition (new Transition (Dodger.CheckDodgeChance, dodge));
         stun.AddTransition (new Transition (() => !GetComponentInChildren<StunEffect> (), idle));
         dodge.dodgeExit += () =>
