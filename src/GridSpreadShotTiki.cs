@@ -41,6 +41,7 @@ public class GridSpreadShotTiki : Enemy, IHittable, IBuffable
         gridIdle.AddTransition (new Transition (() => gridEnemyData.CurActionType == GridActionType.Move, gridMovement));
         gridMovement.AddTransition (new Transition (() => gridEnemyData.CurActionType == GridActionType.Idle, gridIdle));
         gridSpreadShoot.AddTransition (new Transition (() => gridEnemyData.CurActionType == GridActionType.Idle, gridIdle));
+        stun.AddTransition (new Transition (() => !GetComponentInChildren<StunEffect> (), gridIdle));
 
         damaged.DamageAnimStateExited += () =>
         {
@@ -50,11 +51,11 @@ public class GridSpreadShotTiki : Enemy, IHittable, IBuffable
             }
         };
 
-        // Runs after the stun handler; PreviousState is read after any stun change, so it decides
-        // where a living enemy resumes.
+        // Runs after the stun handler and leaves a stunned enemy in stun; any other living enemy
+        // resumes its previous state.
         damaged.DamageAnimStateExited += () =>
         {
-            if (health.IsAlive)
+            if (health.IsAlive && stateMachine.CurrentState == damaged)
             {
                 stateMachine.ChangeState (stateMachine.PreviousState);
             }
