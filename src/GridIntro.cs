@@ -32,6 +32,12 @@ public class GridIntro : State {
 
 	public override void Execute(StateMachine stateController) {
 
+		// A unit without an agent has nowhere to walk, so its intro ends at once.
+		if (agent == null) {
+			stateController.Owner.GetComponentInParent<GridActionData>().ForceAction(GridActionType.Shoot);
+			return;
+		}
+
 		if (!agent.pathPending) {
 			// Arrival means no pending path, within stopping distance, and either no path or
 			// standing still.
@@ -50,8 +56,10 @@ public class GridIntro : State {
 	}
 
 	public override void Exit(StateMachine stateController) {
-		agent.ResetPath();
-		agent.isStopped = true;
+		if (agent != null) {
+			agent.ResetPath();
+			agent.isStopped = true;
+		}
 
 	}
 }
