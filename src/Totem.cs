@@ -319,15 +319,16 @@ public class Totem : Enemy, IHittable, IBuffable
     }
 
     /// <summary>
-    /// Barrier drops and spawning starts one second after the count reaches zero; the Damaged
+    /// Barrier drops and spawning starts one second after the count first reaches zero; the Damaged
     /// trigger plays only when the last minion had a killer.
     /// </summary>
     public void OnRemoveMinion(Enemy minion)
     {
         m_minionCnt--;
 
-        if (m_minionCnt <= 0)
+        if (m_minionCnt <= 0 && !m_isSpawningMinion)
         {
+            m_isSpawningMinion = true;
             LeanTween.delayedCall(gameObject, 1.0f, () =>
             {
                 if (m_barrierObj != null)
