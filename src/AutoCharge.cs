@@ -98,8 +98,8 @@ public class AutoCharge : MonoBehaviour
         {
             Singleton<AudioMgr>.Instance.RemoveAudioSourceFromList(m_audioSource);
         }
-        // Cancels pending delayedCall and alpha tweens so their callbacks do not run on a disabled
-        // or destroyed object.
+        // Cancels pending delayedCalls so their callbacks do not run on a disabled or destroyed
+        // object; the indicator's alpha tweens are the indicator's own.
         LeanTween.cancel(this.gameObject);
     }
     void OnDestroy()
@@ -129,7 +129,7 @@ public class AutoCharge : MonoBehaviour
         // Normal charge starts after m_chargingTime; insta-charge starts when the indicator blinks
         // finish instead.
         if(!isInstaCharge)
-            LeanTween.delayedCall(m_chargingTime, ()=> {
+            LeanTween.delayedCall(gameObject, m_chargingTime, ()=> {
                 OnChargeTimeComplete();
             });
         else
@@ -165,12 +165,17 @@ public class AutoCharge : MonoBehaviour
             }
             else
             {
-                OnChargeTimeComplete();
+                // The insta indicator is not this object's child, so its tween outlives a charger
+                // destroyed in the meantime; that charger does not charge.
+                if (this != null)
+                {
+                    OnChargeTimeComplete();
+                }
                 Destroy(indicator.gameObject);
             }
         });
 
-        LeanTween.delayedCall(0.3f, () =>
+        LeanTween.delayedCall(gameObject, 0.3f, () =>
         {
             m_animator.SetTrigger("Charge");
         });
