@@ -63,7 +63,7 @@ public class Death : State {
 			}
 
 			foreach (var collider in stateController.Owner.GetComponent<Enemy>().Colliders) {
-				stateController.Owner.gameObject.layer = LayerMask.NameToLayer("CollideWithGroundOnly");
+				collider.gameObject.layer = LayerMask.NameToLayer("CollideWithGroundOnly");
 			}
 
 			stateController.Owner.GetComponent<Enemy>().Animator.SetBool("Dead", true);
