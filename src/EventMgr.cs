@@ -59,10 +59,11 @@ public class EventMgr : Singleton<EventMgr>
     private float spawnChanceCopy;
     /// <summary>
     /// Rolls once whether this wave gets charger events; on success sets how many events remain and
-    /// the first wait.
+    /// the first wait, else none remain.
     /// </summary>
     public void SetSpawnQuantity()
     {        
+        m_spawnQuantity = 0;
         var difficulty = Singleton<EnemySpawner>.Instance.CurrentDifficulty;
         var data = m_ChargerSpawnNumbers[(int)difficulty];
         var rng = RandomHelper.Chance(data.m_spawnChance);
