@@ -319,8 +319,8 @@ public class Totem : Enemy, IHittable, IBuffable
     }
 
     /// <summary>
-    /// Barrier drops and spawning starts one second after the count first reaches zero; the Damaged
-    /// trigger plays only when the last minion had a killer.
+    /// Barrier drops and spawning starts one second after the count first reaches zero; the
+    /// Damaged trigger plays only when the last minion had a killer.
     /// </summary>
     public void OnRemoveMinion(Enemy minion)
     {
