@@ -214,12 +214,15 @@ public class EnemyTests : GameTest
         Until(() => !(StateOf(lieutenant) is Dodge), 200);
         Assert.True(Flat(before, lieutenant.transform.position) > 1f);
 
-        // Hit, it goes back to patrolling; three spears down it.
-        Run("send PlayerModel OnAnimationKey", "frames 2");
+        // Hit, it goes back to patrolling, and with the player stepped back out of its range it stays on patrol;
+        // three spears down it.
+        Run("send PlayerModel OnAnimationKey", "frames 2", "axis Horizontal -1", "frames 100", "axis Horizontal 0");
         Spear(lieutenant);
         Assert.IsType<Damaged>(StateOf(lieutenant));
         EndHurtAnimation(lieutenant);
         Assert.IsType<Patrol>(StateOf(lieutenant));
+        Run("frames 100");
+        Assert.False(StateOf(lieutenant) is Chase);
         Spear(lieutenant);
         Spear(lieutenant);
         Assert.IsType<Death>(StateOf(lieutenant));
@@ -404,6 +407,15 @@ public class EnemyTests : GameTest
         Assert.True(laneAlpha < 0.5f);
         Until(() => pattern.IsCurrentPatternDone, 500);
         Assert.Equal(7, UnityEngine.Object.FindObjectsOfType<AutoCharge>().Select(c => Math.Round(c.transform.position.z, 2)).Distinct().Count());
+
+        // Eight asked for: each of the seven lanes takes one.
+        var earlier = UnityEngine.Object.FindObjectsOfType<AutoCharge>().ToList();
+        spawning = Task.Run(() => pattern.ExecutePattern(8, GameScene.EventChargerPrefab, spawnPoint));
+        Assert.Same(spawning, await Task.WhenAny(spawning, Task.Delay(5000)));
+        Until(() => pattern.IsCurrentPatternDone, 500);
+        var eight = UnityEngine.Object.FindObjectsOfType<AutoCharge>().Except(earlier).ToList();
+        Assert.Equal(7, eight.Count);
+        Assert.Equal(7, eight.Select(c => Math.Round(c.transform.position.z, 2)).Distinct().Count());
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }
