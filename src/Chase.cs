@@ -37,7 +37,8 @@ public class Chase : State
     public override void Execute(StateMachine stateController)
     {
         Enemy owner = stateController.Owner.GetComponent<Enemy>();
-        if (owner.Agent.enabled)
+        // A lost target is left to the owner's transition back to patrol.
+        if (owner.Agent.enabled && owner.Detector.Target)
         {
             owner.Agent.SetDestination(UnitHelper.ClampToBounds(owner.Detector.Target.position, owner.Bounds));
             owner.Animator.SetBool("IsMoving", owner.Agent.velocity.magnitude > 0);

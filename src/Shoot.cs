@@ -48,6 +48,11 @@ public class Shoot : State {
     }
 
     public override void Execute(StateMachine stateController) {
+        // A lost target is left to the owner's transition back to chase.
+        if (!target) {
+            return;
+        }
+
         Vector3 dir = target.position - stateController.Owner.transform.position;
         dir.y = 0;
 

@@ -65,8 +65,9 @@ public class ShootThenMove : State {
 
             animator.SetBool("IsMoving", hasMoved);
         }
-        else {
-            // While shooting it keeps facing the target on the horizontal plane.
+        else if (target) {
+            // While shooting it keeps facing the target on the horizontal plane; a lost target is
+            // left to the owner's transition back to chase.
             Vector3 dir = target.position - stateController.Owner.transform.position;
             dir.y = 0; // keep the direction strictly horizontal
             stateController.Owner.transform.rotation = Quaternion.LookRotation(dir);
