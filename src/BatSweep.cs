@@ -77,10 +77,14 @@ public class BatSweep : State
         dirToTarget.y = 0;
         Quaternion lookRotation = Quaternion.LookRotation(dirToTarget);
 
-        if (PatternNext == BossNextState.Null && canAttack)
+        stateController.Owner.transform.rotation = Quaternion.Slerp(stateController.Owner.transform.rotation, lookRotation, Time.deltaTime * rotationSpeed);
+
+        // A sweep starts once the boss faces the player and the last one has completed, while
+        // waves are still short of maxShot.
+        if (Vector3.Angle(dirToTarget, transform.forward) < 5 && PatternNext == BossNextState.Null && canAttack && GetComponentInParent<Enemy>().ShotFired < maxShot)
         {
-            stateController.Owner.transform.rotation = Quaternion.Slerp(stateController.Owner.transform.rotation, lookRotation, Time.deltaTime * rotationSpeed);
             canAttack = false;
+            isAttackComplete = false;
             lookRotation = Quaternion.LookRotation(dirToTarget);
 
 
@@ -158,6 +162,7 @@ public class BatSweep : State
     private void OnCompleteShootAnimKey()
     {
         isAttackComplete = true;
+        canAttack = true;
     }
 
     private bool canAttack = true;

@@ -150,6 +150,9 @@ public class ToadAttack : State
 		stateController.Owner.GetComponent<Enemy>().ShotFired = 0;
         PatternNext = BossNextState.Null;
         isAttackComplete = false;
+        // A pattern choice still pending is dropped with the keys, so neither outlives this state.
+        LeanTween.cancel(gameObject);
+        UnregisterAnimKey();
     }
 
     #endregion OVERRIDE METHOD

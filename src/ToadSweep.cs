@@ -131,10 +131,12 @@ public class ToadSweep : State
         stateController.Owner.transform.rotation = Quaternion.Slerp(stateController.Owner.transform.rotation, rot, Time.deltaTime * rotationSpeed);
 
         
-        if (PatternNext == BossNextState.Null && canAttack)
+        // A sweep starts once the last one has completed, while bubbles are still short of maxShot.
+        if (PatternNext == BossNextState.Null && canAttack && GetComponentInParent<Enemy>().ShotFired < maxShot)
         {
             stateController.Owner.transform.rotation = Quaternion.Slerp(stateController.Owner.transform.rotation, rot, Time.deltaTime * rotationSpeed);
             canAttack = false;
+            isAttackComplete = false;
 
             rot = Quaternion.LookRotation(dir);
 
@@ -234,6 +236,7 @@ public class ToadSweep : State
     private void OnCompleteShootAnimKey()
     {
         isAttackComplete = true;
+        canAttack = true;
     }
 	private void OnPrepareShoot()
 	{

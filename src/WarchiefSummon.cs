@@ -263,7 +263,8 @@ public class WarchiefSummon : State
             targetPosTile.layer = LayerMask.NameToLayer("ParticlleCollidable");
             targetPosTile.name = "SpawnMinion";
             targetPosTile.AddComponent<SphereCollider>().radius = .25f;
-            targetPosTile.AddComponent<CollidableSummon>().CollideTarget += OnSpawnMinion;
+            EnemyType enemy = enemyToSpawn;
+            targetPosTile.AddComponent<CollidableSummon>().CollideTarget += pos => OnSpawnMinion(pos, enemy);
 
             ParticleAbsorb particle = Instantiate(m_particleSpawn, m_particleTarget.position, Quaternion.identity);
             particle.target = targetPosTile.transform;
@@ -277,16 +278,17 @@ public class WarchiefSummon : State
         });
     }
 
-    private void OnSpawnMinion(Vector3 spawnTransform)
+    private void OnSpawnMinion(Vector3 spawnTransform, EnemyType enemy)
     {
-        StartCoroutine(OnSpawnMinion(spawnTransform, true));
+        StartCoroutine(OnSpawnMinion(spawnTransform, true, enemy));
     }
 
     /// <summary>
     /// Spawns are staggered by a random 0 to 1 s delay, then a further 0.5 s after the burst
-    /// effect. The hasDelay argument is not read.
+    /// effect. The type is the one its cell was marked for, so a later summon of another type
+    /// does not change it. The hasDelay argument is not read.
     /// </summary>
-    private IEnumerator OnSpawnMinion(Vector3 spawnTransform, bool hasDelay)
+    private IEnumerator OnSpawnMinion(Vector3 spawnTransform, bool hasDelay, EnemyType enemy)
     {
         //Random 
         yield return new WaitForSeconds(Random.Range(0, 1.0f));
@@ -304,7 +306,6 @@ public class WarchiefSummon : State
                 return;
             }
 
-            EnemyType enemy = enemyToSpawn;
             Enemy minion = Instantiate(m_minionDataPoll.GetEnemyPrefab(enemy), spawnTransform, Quaternion.identity);
             m_minionList.Add(minion);
             minion.gameObject.AddComponent<TileObject>().SetTile(Singleton<TileMgr>.Instance.CurrentTile);
@@ -507,7 +508,8 @@ public class WarchiefSummon : State
             targetPosTile.layer = LayerMask.NameToLayer("ParticlleCollidable");
             targetPosTile.name = "SpawnMinion";
             targetPosTile.AddComponent<SphereCollider>().radius = .25f;
-            targetPosTile.AddComponent<CollidableSummon>().CollideTarget += OnSpawnMinion;
+            EnemyType enemy = enemyToSpawn;
+            targetPosTile.AddComponent<CollidableSummon>().CollideTarget += pos => OnSpawnMinion(pos, enemy);
 
             ParticleAbsorb particle = Instantiate(m_particleSpawn, m_particleTarget.position, Quaternion.identity);
             particle.target = targetPosTile.transform;

@@ -141,6 +141,21 @@ public class BossTests : GameTest
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
+    [Theory]
+    [InlineData(EnemyType.Bat_N, typeof(BatSweep))]
+    [InlineData(EnemyType.Toad_N, typeof(ToadSweep))]
+    public void ABossSweepsAgainWhileItsShotsAreShortOfItsCount(EnemyType type, Type sweep)
+    {
+        StartBoss(type, GameDifficulty.Normal);
+        Play(4000, () => m_boss.Animator.GetBool("SweepAttack"));
+
+        // A sweep whose clip has one shot key: fewer shots than the sweeps' count.
+        m_boss.Animator.ResetTrigger("SweepAttack");
+        Run("send Boss OnPrepareShoot", "frames 3", "send Boss OnAnimationKey", "frames 3", "send Boss OnCompleteAnimKey");
+        Play(300, () => StateOf(m_boss).GetType() != sweep);
+        Assert.NotEqual(sweep, StateOf(m_boss).GetType());
+    }
+
     [Fact]
     public void GorillaThrowsAtThePatternTilesThenAtOnceOnHardAndItsLandingBreaksCovers()
     {
@@ -202,6 +217,29 @@ public class BossTests : GameTest
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
+    [Fact]
+    public void ToadStillJumpsWhenItsFlinchEndsJustAfterItsLastBubble()
+    {
+        StartBoss(EnemyType.Toad_N);
+        for (int i = 0; i < 10; i++)
+        {
+            Spear();
+        }
+        // The flinch clip plays on while the toad, stuck, blows its five bubbles; it ends just after.
+        for (int i = 0; i < 1000 && m_boss.ShotFired < 5; i++)
+        {
+            if (m_boss.Animator.GetBool("ShootAttack"))
+            {
+                m_boss.Animator.ResetTrigger("ShootAttack");
+                Run("send Boss OnStartAnimKey", "send Boss OnPrepareShoot", "send Boss OnAnimationKey", "send Boss OnCompleteAnimKey");
+            }
+            m_host.Frames(1);
+        }
+        Run("state Boss Damaged exit");
+        Play(300, () => !(StateOf(m_boss) is JumpBoss));
+        Assert.IsType<IdleBoss>(StateOf(m_boss));
+    }
+
     private GameObject[] Smokes() => EngineHost.AllObjects(true).Where(o => o.name == "TeleportSmoke(Clone)").ToArray();
 
     [Fact]
@@ -240,6 +278,19 @@ public class BossTests : GameTest
         Assert.True(Host.Find("MsgThank").activeSelf);
         Assert.Equal(1, Progress(Boss("1_warchief_shaman")));
         Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void WarchiefMinionsOnTheirWayStayTikisWhenHeCallsChargers()
+    {
+        StartBoss(EnemyType.WarchiefShaman_N, GameDifficulty.Hard);
+        Func<GameObject[]> cells = () => EngineHost.AllObjects(true).Where(o => o.name == "SpawnMinion").ToArray();
+        Play(4000, () => cells().Length > 0);
+        int called = cells().Length;
+
+        Play(600, () => m_seen.Contains("SummonCharger"));
+        Play(150);
+        Assert.Equal(called, EnemySpawner.Instance.SpawnedEnemiesInTile.Count(e => e.EnemyStat.enemyType == EnemyType.LFT_L));
     }
 
     [Fact]
