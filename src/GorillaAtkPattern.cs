@@ -136,12 +136,13 @@ public class GorillaAtkPattern : State
         GetComponentInParent<Enemy>().ShotFired++;
         GameObject inst = null;
 
-        inst = projectilePatternPrefab;
+        inst = projectilePrefab;
 
         Vector3 targetTile;
 
-        // The first m_targetPoints.Count shots go at the pattern tiles; later ones aim at the
-        // player's current position, using the duration and speed from the last pattern shot.
+        // The first m_targetPoints.Count shots go at the pattern tiles; later ones throw the plain
+        // projectile at the player's current position, using the duration and speed from the last
+        // pattern shot.
         if (GetComponentInParent<Enemy>().ShotFired <= m_targetPoints.Count)
         {
             targetTile = m_targetPoints[targetIndex];

@@ -119,9 +119,8 @@ public class GorillaAttack : State
         if (angleToFacing < 5f)
         {
             attackTimer += Time.deltaTime;
-            // canThrow is not tested here, so a new throw trigger can be queued while the previous
-            // throw animation is still playing.
-            if (attackTimer > attackInterval && PatternNext == BossNextState.Null &&
+            // canThrow holds the next throw until the previous throw animation has completed.
+            if (attackTimer > attackInterval && canThrow && PatternNext == BossNextState.Null &&
                 stateController.Owner.GetComponent<Enemy>().ShotFired < maxShotCount)
             {
                 attackTimer = 0f;

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.AI;
 
 /// <summary>
-/// Moves the boss to a random point inside its bounds that is at least m_jumpDistance away, with a
-/// tween started by the jump animation key.
+/// Moves the boss to a random point inside its bounds that is at least m_jumpDistance away (where
+/// the bounds hold one), with a tween started by the jump animation key.
 /// </summary>
 public class PatrolBoss : State, IStatScalable
 {
@@ -79,9 +79,9 @@ public class PatrolBoss : State, IStatScalable
         if (!IsMoved)
         {
             target = UnitHelper.GetNextDestination(bounds);
-            // New points are picked until one is far enough away; if no point in bounds is at
-            // least m_jumpDistance away, this loop never ends.
-            while (Vector3.Distance(target, stateController.Owner.transform.position) < m_jumpDistance)
+            // New points are picked until one is far enough away; after 30 tries the last one is
+            // kept, as the bounds may hold no point m_jumpDistance away.
+            for (int i = 0; i < 30 && Vector3.Distance(target, stateController.Owner.transform.position) < m_jumpDistance; i++)
             {
                 target = UnitHelper.GetNextDestination(bounds);
             }

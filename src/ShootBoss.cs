@@ -145,11 +145,11 @@ public class ShootBoss : State
         {
             attackTimer += Time.deltaTime;
 
-            if (attackTimer > attackInterval)
+            // canThrow lets one throw be queued per entry; Enter sets it again.
+            if (attackTimer > attackInterval && canThrow)
             {
                 attackTimer = 0;
 
-                // canThrow is set to false here but is not read anywhere in this state.
                 canThrow = false;
 
                 // Snaps straight to the target rotation so the throw starts aligned, rather than

@@ -136,6 +136,11 @@ public class WarchiefTeleport : State
             animEventComplete.CompleteAnimKeyed -= OnCompleteAnim;
         }
 
+        if (!animEventBoss.IsTeleportEmpty)
+        {
+            animEventBoss.TeleportAnimKeyed -= OnTeleport;
+        }
+
         if (!animEventBoss.IsLandedEmpty)
         {
             animEventBoss.LandedAnimKeyed -= OnCompleteTeleport;
