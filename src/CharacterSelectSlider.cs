@@ -118,8 +118,8 @@ public class CharacterSelectSlider : MenuSliderCanvas
 
         LeanTween.delayedCall(gameObject, 0.5f, () =>
         {
-            // Delayed so the snap has its children laid out before jumping pages.
-            VSS.ChangePage(9);
+            // Delayed so the snap has its children laid out before jumping to the selected one's page.
+            VSS.ChangePage(Singleton<CharacterMgr>.Instance.TikiDataList.IndexOf(m_curSelected));
         });
 
         // Find returns null if no entry is flagged selected, and UpdateCurrentCharBtns would then

@@ -6,6 +6,7 @@ using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI.Extensions;
 using Xunit;
 
 public class ShopTests : GameTest
@@ -57,6 +58,9 @@ public class ShopTests : GameTest
         Restart();
         ToMainMenu();
         Assert.Equal(TikiType.FireChief, CharacterMgr.Instance.TikiDataList.Find(t => t.isCurrent).type);
+        // The character page opens on the Fire Chief's own slot, the second.
+        Run("tap CharacterBtn", "frames 60");
+        Assert.Equal(1, GameObject.Find("TikiSnap").GetComponent<VerticalScrollSnap>().CurrentPage);
 
         // A save from before the Scout came (no entry for it) still loads the Fire Chief, and the next run spawns it.
         string path = Path.Combine(m_dataPath, "RaltaTixSaveData.json");
