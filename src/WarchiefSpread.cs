@@ -154,7 +154,7 @@ public class WarchiefSpread : State
         // Temporary transforms used only to turn local side offsets into world landing points;
         // both are destroyed after the loop.
         GameObject targetPoint = new GameObject();
-        GameObject dleteOnepoin = new GameObject();
+        GameObject offsetPoint = new GameObject();
         targetPoint.name = "Point";
 
         targetPoint.transform.position = target.position;
@@ -169,10 +169,10 @@ public class WarchiefSpread : State
         {
             // Each projectile gets its own flight time so the throws do not all land together.
             float randomDuration = Random.Range(atkDuration - 0.2f, atkDuration); 
-            dleteOnepoin.transform.SetParent(targetPoint.transform);
-            dleteOnepoin.transform.localPosition = new Vector3(i * m_spreadOffSet, 0f, 0f);
+            offsetPoint.transform.SetParent(targetPoint.transform);
+            offsetPoint.transform.localPosition = new Vector3(i * m_spreadOffSet, 0f, 0f);
 
-            Vector3 targetPosition = dleteOnepoin.transform.position;
+            Vector3 targetPosition = offsetPoint.transform.position;
 
             projectileObj = Instantiate(projectilePrefab, shootingPoint.position, Quaternion.LookRotation(shootingPoint.up, shootingPoint.forward));
             projectileObj.layer = projectileLayer;
@@ -188,7 +188,7 @@ public class WarchiefSpread : State
             AudioMgr.Instance.PlaySFX(projectileObj.GetComponent<Projectile>().GetRandomSfxThrow);
         }
 
-        Destroy(dleteOnepoin);
+        Destroy(offsetPoint);
         Destroy(targetPoint);
     }
 }
