@@ -166,16 +166,16 @@ public class ToadAttack : State
 
         // Flattens the aim to the boss's own height so the bubble travels horizontally toward the
         // player.
-        Vector3 thr = new Vector3(target.position.x,
+        Vector3 shootingTarget = new Vector3(target.position.x,
             transform.position.y,
             target.position.z);
 
-        Vector3 rel = thr - transform.position;
+        Vector3 shootingDirection = shootingTarget - transform.position;
 
         GameObject projectile = projectilePrefab;
 
         GameObject bullet = Instantiate(projectile, shootingPoint.position,
-            Quaternion.LookRotation(rel));
+            Quaternion.LookRotation(shootingDirection));
         bullet.layer = projectileLayer;
 
 		Singleton<AudioMgr>.Instance.PlaySFX(bullet.GetComponent<Projectile>().GetRandomSfxThrow);

@@ -169,14 +169,14 @@ public class ToadSweep : State
 
         // This reduces to shootingPoint.forward flattened to the ground plane, so each bubble
         // follows the muzzle's heading as the animation sweeps it.
-        Vector3 thr = shootingPoint.transform.position + shootingPoint.forward -
+        Vector3 shootingDirection = shootingPoint.transform.position + shootingPoint.forward -
             shootingPoint.transform.position;
 
-        thr.y = 0;
+        shootingDirection.y = 0;
 
         GameObject projectile = projectilePrefab;
         GameObject bullet = Instantiate(projectile, shootingPoint.position,
-            Quaternion.LookRotation(thr));
+            Quaternion.LookRotation(shootingDirection));
         bullet.layer = projectileLayer;
         
 		if (bullet.GetComponent<Bubble>())
