@@ -166,11 +166,9 @@ public class GorillaAttack : State
     /// </summary>
     private void OnShootAnimationKey()
     {
-        var prefab = projectilePrefab;
-        
         target = GameController.Instance.Player.transform;
         
-        var projectileInstance = Instantiate(prefab, throwingPoint.position,
+        var projectileInstance = Instantiate(projectilePrefab, throwingPoint.position,
             Quaternion.LookRotation(throwingPoint.up, throwingPoint.forward));
             
         projectileInstance.layer = projectileLayer;

@@ -185,13 +185,12 @@ public class ShootBoss : State
     private void OnShootAnimationKey()
 	{
         DebugMode.LogAI("shootBoss AnimKey");
-        GameObject projectile = projectilePrefab;
 
         // Reads the player's transform again at the moment of release so the arc aims at the
         // player's position at that moment.
         target = GameController.Instance.Player.transform;
 
-        GameObject bullet = Instantiate(projectile, throwingPoint.position,
+        GameObject bullet = Instantiate(projectilePrefab, throwingPoint.position,
             Quaternion.LookRotation(throwingPoint.up, throwingPoint.forward));
         bullet.layer = projectileLayer;
         

@@ -172,9 +172,7 @@ public class ToadAttack : State
 
         Vector3 shootingDirection = shootingTarget - transform.position;
 
-        GameObject projectile = projectilePrefab;
-
-        GameObject bullet = Instantiate(projectile, shootingPoint.position,
+        GameObject bullet = Instantiate(projectilePrefab, shootingPoint.position,
             Quaternion.LookRotation(shootingDirection));
         bullet.layer = projectileLayer;
 

@@ -174,8 +174,7 @@ public class ToadSweep : State
 
         shootingDirection.y = 0;
 
-        GameObject projectile = projectilePrefab;
-        GameObject bullet = Instantiate(projectile, shootingPoint.position,
+        GameObject bullet = Instantiate(projectilePrefab, shootingPoint.position,
             Quaternion.LookRotation(shootingDirection));
         bullet.layer = projectileLayer;
         

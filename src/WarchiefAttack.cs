@@ -185,11 +185,9 @@ public class WarchiefAttack : State
 	}
 	private void OnShootAnimationKey()
 	{
-		GameObject projectile = projectilePrefab;
-
 		target = GameController.Instance.Player.transform;
 
-		GameObject bullet = Instantiate(projectile, shootingPoint.position,
+		GameObject bullet = Instantiate(projectilePrefab, shootingPoint.position,
 			Quaternion.LookRotation(shootingPoint.up, shootingPoint.forward));
 		bullet.layer = projectileLayer;
 		bullet.GetComponent<Projectile>().Initialize(gameObject);
