@@ -71,12 +71,12 @@ public class WarchiefIntro : State
         if (GameController.Instance.Is4by3)
         {
 
-            agent.Warp(((Component)TileMgr.Instance.CurrentTile.GetPoints().WarchiefIntroPoint4x3).transform.position);
+            agent.Warp(TileMgr.Instance.CurrentTile.GetPoints().WarchiefIntroPoint4x3.transform.position);
         }
         else
         {
 
-            agent.Warp(((Component)TileMgr.Instance.CurrentTile.GetPoints().WarchiefIntroPoint).transform.position);
+            agent.Warp(TileMgr.Instance.CurrentTile.GetPoints().WarchiefIntroPoint.transform.position);
         }
         if (bossAnimationEvent.IsTauntEmpty)
             bossAnimationEvent.TauntAnimKeyed += OnTauntAnim;
@@ -149,7 +149,7 @@ public class WarchiefIntro : State
 
     private void OnSmokeEffects()
     {
-        GameObject smokeEffect = Instantiate(m_smokePrefab, ((Component)m_smokeRef).transform.position,
+        GameObject smokeEffect = Instantiate(m_smokePrefab, m_smokeRef.transform.position,
                                         Quaternion.identity);
         // Each smoke instance is removed after one second.
         Destroy(smokeEffect, 1);
