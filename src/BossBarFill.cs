@@ -23,18 +23,17 @@ public class BossBarFill : MonoBehaviour
     public int UpdateHP(int totalDamage, float delay)
     {
         curHP -= totalDamage;
-        int temp = curHP;
 
-        imgFill.fillAmount = (float)temp / 10;
+        imgFill.fillAmount = (float)curHP / 10;
 
         // Cancelling first keeps an older delayed tween from overwriting the new background fill.
         LeanTween.cancel(imgBGFill.gameObject);
-        LeanTween.value(imgBGFill.gameObject, imgBGFill.fillAmount, (float)temp / 10, 0.5f).setDelay(0.2f + delay).setOnUpdate((float x) =>
+        LeanTween.value(imgBGFill.gameObject, imgBGFill.fillAmount, (float)curHP / 10, 0.5f).setDelay(0.2f + delay).setOnUpdate((float x) =>
         {
             imgBGFill.fillAmount = x;
         });
 
-        if (temp > 0)
+        if (curHP > 0)
         {
             m_isUsed = true;
             return 0;
@@ -42,7 +41,7 @@ public class BossBarFill : MonoBehaviour
         else
         {
             m_isUsed = false;
-            return Mathf.Abs(temp);
+            return Mathf.Abs(curHP);
         }
     }
 }
