@@ -84,9 +84,7 @@ public class ToadInstantAttack : State
 
         // The facing is captured once on entry, so the tongue aims where the player stood at that
         // moment and does not track them afterwards.
-        var t = target.position;
-
-        lookPos = t - stateController.Owner.transform.position;
+        lookPos = target.position - stateController.Owner.transform.position;
         lookPos.y = 0;
         rotation = Quaternion.LookRotation(lookPos);
 
