@@ -134,9 +134,9 @@ public class GorillaAtkPattern : State
     private void OnShootAnimationKey()
     {
         GetComponentInParent<Enemy>().ShotFired++;
-        GameObject inst = null;
+        GameObject prefab = null;
 
-        inst = projectilePrefab;
+        prefab = projectilePrefab;
 
         Vector3 targetTile;
 
@@ -149,14 +149,14 @@ public class GorillaAtkPattern : State
             tempAttackDuration = attackDuration;
             tempProjectileSpeed = projectileSpeed;
 
-            inst = projectilePatternPrefab;
+            prefab = projectilePatternPrefab;
         }
         else
         { 
             targetTile = target.transform.position;
         }
 
-        GameObject projectileInst = Instantiate(inst, throwingPoint.position, Quaternion.LookRotation(throwingPoint.up, throwingPoint.forward));
+        GameObject projectileInst = Instantiate(prefab, throwingPoint.position, Quaternion.LookRotation(throwingPoint.up, throwingPoint.forward));
         projectileInst.layer = projectileLayer;
 
         projectileInst.GetComponent<Projectile>().Initialize(gameObject);
