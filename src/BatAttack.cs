@@ -119,9 +119,9 @@ public class BatAttack : State
         // Target is flattened to the shooter's height so projectiles fly level.
         Vector3 shootingTarget = new Vector3(target.position.x, transform.position.y, target.position.z);
         Vector3 shootingDirection = shootingTarget - transform.position;
-        GameObject batObject = Instantiate(projectilePrefab, shootingPoint.position, Quaternion.LookRotation(shootingDirection));
-        batObject.layer = projectileLayer;
-        batObject.GetComponent<WingSlash>().Speed = projectileSpeed;
+        GameObject projectileInst = Instantiate(projectilePrefab, shootingPoint.position, Quaternion.LookRotation(shootingDirection));
+        projectileInst.layer = projectileLayer;
+        projectileInst.GetComponent<WingSlash>().Speed = projectileSpeed;
     }
 
     private bool InitAnimKey()
