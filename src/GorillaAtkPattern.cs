@@ -87,7 +87,7 @@ public class GorillaAtkPattern : State
                 UnregisterAnimKey();
 
                 // From difficulty 2 up the gorilla always follows with InstantAttack.
-                if ((int)EnemySpawner.Instance.CurrentDifficulty >= 2)
+                if (EnemySpawner.Instance.CurrentDifficulty >= GameDifficulty.Hard)
                 {
                     PatternNext = BossNextState.InstantAttack;
                 }
