@@ -117,7 +117,6 @@ public class BatAttackPattern : State
         {
             canAttack = false;
 
-            Quaternion lookRotation = Quaternion.LookRotation(Vector3.left);
             // Rolls 0 to 4; Max itself is never picked.
             curAttackPattern = (AttackPattern)Random.Range(0, (int)AttackPattern.Max);
 
