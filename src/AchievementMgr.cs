@@ -175,12 +175,12 @@ public class AchievementMgr : Singleton<AchievementMgr>
         // data), so the index copies have an entry for every achievement.
         for (int i = m_achievementSaveDataList.SaveDataList.Count; i < m_achievementDataList.Count; i++)
         {
-            AchievementSaveData completeSetting = new AchievementSaveData(
+            AchievementSaveData newSaveData = new AchievementSaveData(
                 m_achievementDataList[i].achievementId,
                 m_achievementDataList[i].CurrentCount,
                 m_achievementDataList[i].IsDone);
 
-            m_achievementSaveDataList.SaveDataList.Add(completeSetting);
+            m_achievementSaveDataList.SaveDataList.Add(newSaveData);
         }
     }
 
