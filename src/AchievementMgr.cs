@@ -219,7 +219,7 @@ public class AchievementMgr : Singleton<AchievementMgr>
     #region Complete Story Level
     /// <summary>
     /// Adds amount to every achievement of the given completion type; unlisted types do nothing.
-    /// CompleteTutorial is reachable only by calling this directly, since GetLevel never passes it.
+    /// CompleteTutorial is reachable only by calling this directly, since CountLevelCompleted never passes it.
     /// </summary>
     public void UpdateCompleteAchievementProgress(AchievementType achievementType, float amount)
     {
@@ -272,7 +272,7 @@ public class AchievementMgr : Singleton<AchievementMgr>
     /// <summary>
     /// Counts one completion for the difficulty played; other difficulties award nothing.
     /// </summary>
-    public void GetLevel(GameDifficulty difficulty)
+    public void CountLevelCompleted(GameDifficulty difficulty)
     {
         switch (difficulty)
         {
@@ -652,7 +652,7 @@ public class AchievementMgr : Singleton<AchievementMgr>
     /// Records a normal enemy kill by family; LFT enemies go straight to the KillAllTiki total.
     /// Bosses and totems are left out, and they also skip the mounted-kill count.
     /// </summary>
-    public void GetEnemy(EnemyType type, float amount)
+    public void CountEnemyKilled(EnemyType type, float amount)
     {
         if (type == EnemyType.Boss || type == EnemyType.Totem) return;
 

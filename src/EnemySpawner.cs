@@ -470,7 +470,7 @@ public class EnemySpawner : Singleton<EnemySpawner>
 
         if (waveCnt == m_bossCounter.Count)
         {
-            Singleton<AchievementMgr>.Instance.GetLevel(currentDifficulty);
+            Singleton<AchievementMgr>.Instance.CountLevelCompleted(currentDifficulty);
             currentDifficulty++;
             bossIndex = 0;
             // Difficulty is kept within enum values 0 to 4 and boss rotation restarts.

@@ -354,7 +354,7 @@ public class Totem : Enemy, IHittable, IBuffable
             Singleton<GameController>.Instance.PlayerData.AddKill(minion.GetComponent<Stats>().bountyPoints);
 
             // update get X achievements
-            Singleton<AchievementMgr>.Instance.GetEnemy(minion.EnemyStat.enemyType, 1);
+            Singleton<AchievementMgr>.Instance.CountEnemyKilled(minion.EnemyStat.enemyType, 1);
         }
     }
 
