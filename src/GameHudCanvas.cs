@@ -201,11 +201,11 @@ public class GameHudCanvas : HudCanvas
         }
     }
 
-    void OnUpdateGem(float coinCount)
+    void OnUpdateGem(float gemCount)
     {
         if (m_gemText != null)
         {
-            m_gemText.SetText(coinCount.ToString());
+            m_gemText.SetText(gemCount.ToString());
             BounceObj.Bounce(m_gemText.gameObject, 1.4f, .1f);
         }
     }
