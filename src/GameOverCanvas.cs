@@ -15,14 +15,14 @@ public class GameOverCanvas : MenuCanvas
     [SerializeField] private GameObject m_retryBtn;
     [SerializeField] private GameObject[] m_reviveIcons = null;
     [SerializeField] private int[] m_reviveGemCosts = null;
-    private int m_currentReviveGemCost
+    private int CurrentReviveCostIndex
     {
         get
         {
-            int cost = m_currentDeaths - 1;
-            if (cost < 0)
-                cost = 0;
-            return cost;
+            int index = m_currentDeaths - 1;
+            if (index < 0)
+                index = 0;
+            return index;
         }
     }
     private int m_currentDeaths = 0;
@@ -343,14 +343,14 @@ public class GameOverCanvas : MenuCanvas
         }
         float gem = m_playerData.TotalGems;
         // The cost index is deaths minus one, clamped at 0.
-        if (gem < m_reviveGemCosts[m_currentReviveGemCost])
+        if (gem < m_reviveGemCosts[CurrentReviveCostIndex])
         {
             MenuMgr.Instance.ShowOperationMessagePrompt("Not enough gems");
             MenuMgr.Instance.HideCanvas(MenuCanvasType.LOADING_CANVAS);
         }
-        else if (gem >= m_reviveGemCosts[m_currentReviveGemCost])
+        else if (gem >= m_reviveGemCosts[CurrentReviveCostIndex])
         {
-            m_playerData.ReduceGems(m_reviveGemCosts[m_currentReviveGemCost]);
+            m_playerData.ReduceGems(m_reviveGemCosts[CurrentReviveCostIndex]);
             m_originalTotalGems = m_playerData.TotalGems;
             // This covers the case where the total falls below zero after the cost is taken.
             if (m_originalTotalGems < 0)
@@ -426,7 +426,7 @@ public class GameOverCanvas : MenuCanvas
                     m_reviveIcons[1].SetActive(true);
                     m_reviveIcons[0].SetActive(false);
                     var txt = m_reviveIcons[1].transform.GetComponentInChildren<TMPro.TextMeshProUGUI>();
-                    txt.text = "x" + m_reviveGemCosts[m_currentReviveGemCost];
+                    txt.text = "x" + m_reviveGemCosts[CurrentReviveCostIndex];
                 }
             }
             
@@ -436,7 +436,7 @@ public class GameOverCanvas : MenuCanvas
             m_reviveIcons[1].SetActive(true);
             m_reviveIcons[0].SetActive(false);
             var txt = m_reviveIcons[1].transform.GetComponentInChildren<TMPro.TextMeshProUGUI>();
-            txt.text = "x" + m_reviveGemCosts[m_currentReviveGemCost];
+            txt.text = "x" + m_reviveGemCosts[CurrentReviveCostIndex];
         }
 
         m_reviveBtn.IsInteractable = true;
@@ -561,7 +561,7 @@ public class GameOverCanvas : MenuCanvas
                     }
                     else
                     {
-                        MenuMgr.Instance.ShowNotificationPrompt("Are you sure you want to revive with " + m_reviveGemCosts[m_currentReviveGemCost] + " Gems?", (result) =>
+                        MenuMgr.Instance.ShowNotificationPrompt("Are you sure you want to revive with " + m_reviveGemCosts[CurrentReviveCostIndex] + " Gems?", (result) =>
                         {
                             if (result)
                             {
@@ -578,7 +578,7 @@ public class GameOverCanvas : MenuCanvas
             else if(m_currentDeaths >= 2)
             {
                 // Death 2 uses cost index 1, death 3 uses index 2, and so on.
-                MenuMgr.Instance.ShowNotificationPrompt("Are you sure you want to revive with " + m_reviveGemCosts[m_currentReviveGemCost] + " Gems?", (result) =>
+                MenuMgr.Instance.ShowNotificationPrompt("Are you sure you want to revive with " + m_reviveGemCosts[CurrentReviveCostIndex] + " Gems?", (result) =>
                 {
                     if (result)
                     {
