@@ -27,7 +27,7 @@ public class GameOverCanvas : MenuCanvas
     }
     private int m_currentDeaths = 0;
     public int CurrentDeaths { get { return m_currentDeaths; } set { m_currentDeaths = value; } }
-    private float m_reviveTimeCopy = 0f;
+    private float m_reviveTimeLeft = 0f;
     private bool m_startCountdownRevive = false;
     #endregion
     #region Result Variables
@@ -402,7 +402,7 @@ public class GameOverCanvas : MenuCanvas
         // DisableRevive shows them again.
         m_retryBtn.transform.GetChild(0).gameObject.SetActive(false);
         m_retryBtn.transform.GetChild(1).gameObject.SetActive(false);
-        m_reviveTimeCopy = m_reviveExpirationTime;
+        m_reviveTimeLeft = m_reviveExpirationTime;
         // Death 1 is revived by an ad, or for free when ads are disabled. Deaths 2 and later
         // always cost gems.
         if (m_currentDeaths <= 1)
@@ -460,15 +460,15 @@ public class GameOverCanvas : MenuCanvas
     {
         if (!m_startCountdownRevive)
             return;
-        if (m_reviveTimeCopy <= 0)
+        if (m_reviveTimeLeft <= 0)
         {
             DisableRevive();
             return;
         }
-        m_reviveTimeCopy -= Time.deltaTime;
+        m_reviveTimeLeft -= Time.deltaTime;
         // The fill goes from 1 to 0 over m_reviveExpirationTime seconds, which must be above zero
         // or the ratio is not a number.
-        m_reviveFill.fillAmount = m_reviveTimeCopy / m_reviveExpirationTime;
+        m_reviveFill.fillAmount = m_reviveTimeLeft / m_reviveExpirationTime;
     }
 
     /// <summary>
