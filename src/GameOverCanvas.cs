@@ -324,10 +324,8 @@ public class GameOverCanvas : MenuCanvas
             LeanTween.cancel(GameController.Instance.Player.gameObject);
         m_gemParticleSystem.Stop(false, ParticleSystemStopBehavior.StopEmittingAndClear);
         m_coinParticleSystem.Stop(false, ParticleSystemStopBehavior.StopEmittingAndClear);
-        float gem = m_playerData.TotalGems;
-        m_gemTxt.text = gem.ToString();
-        float coin = m_playerData.TotalCoins;
-        m_coinTxt.text = coin.ToString();
+        m_gemTxt.text = m_playerData.TotalGems.ToString();
+        m_coinTxt.text = m_playerData.TotalCoins.ToString();
         m_acquiredCoinTxt.text = "0";
         m_acquiredGemTxt.text = "0";
     }
