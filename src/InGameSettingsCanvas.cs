@@ -43,8 +43,8 @@ public class InGameSettingsCanvas : MenuCanvas
 		DisplayAudioValues();
 
 		// sync with volume from AudioMgr
-		sfxVolumeSlider.value = (float)m_sfxVolume/100;
-		bgmVolumeSlider.value = (float)m_bgmVolume/100;
+		sfxVolumeSlider.value = m_sfxVolume/100;
+		bgmVolumeSlider.value = m_bgmVolume/100;
 
 		// Opening this screen freezes game time. Nothing in this class restores the time scale.
 		Time.timeScale = 0;
@@ -145,7 +145,7 @@ public class InGameSettingsCanvas : MenuCanvas
 		}
 
 		// sync with slider
-		sfxVolumeSlider.value = (float)m_sfxVolume/100;
+		sfxVolumeSlider.value = m_sfxVolume/100;
 
 		// play sound
 		Singleton<AudioMgr>.Instance.StopSFX(Singleton<MenuMgr>.Instance.SfxButtonDown);
@@ -167,7 +167,7 @@ public class InGameSettingsCanvas : MenuCanvas
 		}
 
 		// sync with slider
-		sfxVolumeSlider.value = (float)m_sfxVolume/100;
+		sfxVolumeSlider.value = m_sfxVolume/100;
 
 		// play sound
 		Singleton<AudioMgr>.Instance.StopSFX(Singleton<MenuMgr>.Instance.SfxButtonDown);
@@ -189,7 +189,7 @@ public class InGameSettingsCanvas : MenuCanvas
 		}
 
 		// sync with slider
-		bgmVolumeSlider.value = (float)m_bgmVolume/100;
+		bgmVolumeSlider.value = m_bgmVolume/100;
 
 		// update text
 		DisplayAudioValues();
@@ -207,7 +207,7 @@ public class InGameSettingsCanvas : MenuCanvas
 		}
 
 		// sync with slider
-		bgmVolumeSlider.value = (float)m_bgmVolume/100;
+		bgmVolumeSlider.value = m_bgmVolume/100;
 
 		// update text
 		DisplayAudioValues();
