@@ -77,8 +77,6 @@ public class NotificationPromptCanvas : MenuCanvas
 
     private void Update()
     {
-        bool isEditor = Application.isEditor;
-
         if (Application.platform == RuntimePlatform.Android)
         {
             // Android's back button implementation

@@ -49,8 +49,6 @@ public class PauseCanvas : MenuCanvas
 
     void Update()
     {
-        bool isEditor = Application.isEditor;
-
         if (Application.platform == RuntimePlatform.Android)
         {
             // Android's back button implementation

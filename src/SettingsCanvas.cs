@@ -85,8 +85,6 @@ public class SettingsCanvas : MenuCanvas
 	void Update()
 	{
 		//When the back button on the android phone is pressed.
-		bool isEditor = Application.isEditor;
-
 		if (Application.platform == RuntimePlatform.Android)
 		{
 			// Android's back button implementation

@@ -15,8 +15,6 @@ public class ShopCanvas : MenuCanvas
 
     private void Update()
 	{        
-        bool isEditor = Application.isEditor;
-
         if (Application.platform == RuntimePlatform.Android)
         {
             // Android's back button implementation
