@@ -475,7 +475,7 @@ public class MenuMgr : Singleton<MenuMgr>
 		}
 	}
 	
-	void PopNotification(bool isPurchase)
+	void PopNotification(bool answer)
 	{
 		
 	}

@@ -183,7 +183,7 @@ public class NotificationPromptCanvas : MenuCanvas
         }
     }
 
-    private void OnSelect(bool test)
+    private void OnSelect(bool answer)
     {
         Singleton<MenuMgr>.Instance.HideCanvas(m_menuType);
     }
