@@ -81,9 +81,7 @@ public class MenuMgr : Singleton<MenuMgr>
 	
 	public InGameCanvas GetInGameCanvas()
 	{
-		InGameCanvas inGameCanvas = GetMenuCanvas(MenuCanvasType.INGAME_CANVAS) as InGameCanvas;
-		
-		return inGameCanvas;
+		return GetMenuCanvas(MenuCanvasType.INGAME_CANVAS) as InGameCanvas;
 	}
 	
 	public void ResetMenu()
