@@ -8,7 +8,7 @@ public class CreditsCanvas : MenuCanvas
     private void OnEnable()
     {
         // Version label is set on each enable.
-        m_versionText.text = "v1.0.1";
+        m_versionText.text = GameConfig.BUILD_VERSION;
     }
 
     void Update()
