@@ -67,7 +67,7 @@ public class AdsMgr : Singleton<AdsMgr>
         if (!m_isDebug)
         {
             // In debug mode nothing is initialised, so no Get call below shows an ad.
-            MobileAds.Initialize("YOUR_ADMOB_APP_ID");
+            MobileAds.Initialize(GameConfig.ADMOB_APP_ID);
             RewardVideoInit();
             RequestRewardBasedVideo();
         }
