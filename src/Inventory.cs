@@ -115,7 +115,7 @@ public class Inventory : ScriptableObject
             }
         });
 
-        List<Item> tempInventory2 = new List<Item>();
+        List<Item> itemsOfType = new List<Item>();
         
 
         tempInventory.ForEach((Item item) =>
@@ -123,11 +123,11 @@ public class Inventory : ScriptableObject
             EquippableItem eqItem = item as EquippableItem;
             if (eqItem.equipmentType == itemType)
             {
-                tempInventory2.Add(item);
+                itemsOfType.Add(item);
             }
         });
 
-        return tempInventory2;
+        return itemsOfType;
     }
 
     public int GetItemCount(Item item)
