@@ -44,8 +44,8 @@ public class ItemMgr : Singleton<ItemMgr>
          if (pollData.rarity == rarity)
          {
             // An empty pool makes Range return 0 and the index throws.
-            var ran = UnityEngine.Random.Range(0, pollData.poll.m_list.Count);
-            return pollData.poll.m_list[ran];
+            var index = UnityEngine.Random.Range(0, pollData.poll.m_list.Count);
+            return pollData.poll.m_list[index];
          }
       }
 
