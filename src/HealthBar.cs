@@ -31,7 +31,7 @@ public class HealthBar : MonoBehaviour
     private void OnRecoverHealth(int value)
     {
         Health health = GameController.Instance.Player.GetComponent<Health>();
-        float fillAmt = (float)health.Current / (float)health.Max;
+        float fillAmt = (float)health.Current / health.Max;
 
         LeanTween.value(m_hpBar.fillAmount, fillAmt, 0.01f).setOnUpdate((float x) => 
         { 
@@ -47,7 +47,7 @@ public class HealthBar : MonoBehaviour
     private void OnDamage(int value)
     {
         Health health = GameController.Instance.Player.GetComponent<Health>();
-        float fillAmt = (float)health.Current / (float)health.Max;
+        float fillAmt = (float)health.Current / health.Max;
 
         if (this.gameObject != null)
         {
