@@ -62,9 +62,9 @@ public class DisplaySlot : MonoBehaviour ,IPointerDownHandler
         // name is updated.
         if (item is EquippableItem)
         {
-            var EquipItem = item as EquippableItem;
+            var equippableItem = item as EquippableItem;
 
-            itemImage.sprite = AssetLoader.GetEquipmentSprite(EquipItem.equipmentType, item.itemImage);
+            itemImage.sprite = AssetLoader.GetEquipmentSprite(equippableItem.equipmentType, item.itemImage);
                 
         }
         else

@@ -66,9 +66,9 @@ public class ItemSlotChoice : MonoBehaviour, IPointerDownHandler
     {
         if  (item is EquippableItem)
         {
-            var EquipItem = item as EquippableItem;
+            var equippableItem = item as EquippableItem;
 
-            itemImage.sprite = AssetLoader.GetEquipmentSprite(EquipItem.equipmentType, item.itemImage);
+            itemImage.sprite = AssetLoader.GetEquipmentSprite(equippableItem.equipmentType, item.itemImage);
         }
         else
         {
