@@ -55,7 +55,7 @@ public class InGameCanvas : MenuCanvas
 	private Transform m_bossBarParent;
 	[SerializeField]
 	private GameObject m_barPrefab;
-	private int m_hpCntFill;
+	private int m_barSpriteIndex;
 	private int m_barHPIndex;
 
 	[SerializeField]
@@ -284,7 +284,7 @@ public class InGameCanvas : MenuCanvas
 	/// </summary>
 	public void SetBossHP(GameObject gObjBoss)
 	{
-		m_hpCntFill = 0;
+		m_barSpriteIndex = 0;
 		m_barHPIndex = 0;
 
 		m_currentBoss = gObjBoss.GetComponent<Health>();
@@ -319,16 +319,16 @@ public class InGameCanvas : MenuCanvas
 			}
 			else
 			{
-				gObj.GetComponent<BossBarFill>().imgFill.sprite = m_bossHPList[m_hpCntFill];
+				gObj.GetComponent<BossBarFill>().imgFill.sprite = m_bossHPList[m_barSpriteIndex];
 			}
 
-			if(m_hpCntFill >= m_bossHPList.Length - 2)
+			if(m_barSpriteIndex >= m_bossHPList.Length - 2)
 			{
-				m_hpCntFill = 0;
+				m_barSpriteIndex = 0;
 			}
 			else
 			{
-				m_hpCntFill++;
+				m_barSpriteIndex++;
 			}
 			
 			// add to list
