@@ -349,7 +349,7 @@ public class InGameCanvas : MenuCanvas
 
 
 		// track how much damage taken from boss
-		int hpFill = m_currentBoss.DamageRecieved;
+		int damageLeft = m_currentBoss.DamageRecieved;
 
 		float time = 0;
 
@@ -360,7 +360,7 @@ public class InGameCanvas : MenuCanvas
 
 			// UpdateHP returns the damage left over once this bar is drained, and the loop carries
 			// it on to the next bar.
-			hpFill = m_barList[m_barHPIndex].GetComponent<BossBarFill>().UpdateHP(hpFill, time);
+			damageLeft = m_barList[m_barHPIndex].GetComponent<BossBarFill>().UpdateHP(damageLeft, time);
 
 			if(m_barList[m_barHPIndex].GetComponent<BossBarFill>().RemainingHPBar <= 0)
 			{
@@ -395,7 +395,7 @@ public class InGameCanvas : MenuCanvas
 					}
 				}
 			}
-		} while(hpFill > 0);
+		} while(damageLeft > 0);
 	}
 	#endregion BOSS HP BAR
 
