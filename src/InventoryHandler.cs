@@ -328,9 +328,9 @@ public class InventoryHandler : MonoBehaviour
     {
         if (item is EquippableItem)
         {
-            EquippableItem temp = item as EquippableItem;
+            EquippableItem eqItem = item as EquippableItem;
 
-            EquipSlot equipSlot = m_equipSlots.Find((EquipSlot x) => x.EquipType == temp.equipmentType);
+            EquipSlot equipSlot = m_equipSlots.Find((EquipSlot x) => x.EquipType == eqItem.equipmentType);
 
             if (m_inventory.IsFull(m_itemSlots.Count))
             {
