@@ -131,17 +131,17 @@ public class CharacterSelectSlider : MenuSliderCanvas
 
     GameObject CreateButtons(TikiData tikiData)
     {
-        var temp = Instantiate(m_characterSlotObj);
-        temp.transform.SetParent(m_slotParent.transform);
-        temp.transform.localPosition = Vector3.zero;
-        temp.transform.localScale = Vector3.one;
-        temp.GetComponent<CharacterUISlot>().SetIcon(tikiData.spriteIcon, tikiData.isAvailable);
-        temp.GetComponent<CharacterUISlot>().SetSelected(tikiData);
-        temp.GetComponent<CharacterUISlot>().SetUnlock(tikiData.isUnlocked);
-        temp.GetComponent<CharacterUISlot>().IsInteractable = tikiData.isAvailable;
-        VSS.AddChild(temp);
-        m_charUIButtons.Add(temp.GetComponent<CharacterUISlot>());
-        return temp;
+        var slotObj = Instantiate(m_characterSlotObj);
+        slotObj.transform.SetParent(m_slotParent.transform);
+        slotObj.transform.localPosition = Vector3.zero;
+        slotObj.transform.localScale = Vector3.one;
+        slotObj.GetComponent<CharacterUISlot>().SetIcon(tikiData.spriteIcon, tikiData.isAvailable);
+        slotObj.GetComponent<CharacterUISlot>().SetSelected(tikiData);
+        slotObj.GetComponent<CharacterUISlot>().SetUnlock(tikiData.isUnlocked);
+        slotObj.GetComponent<CharacterUISlot>().IsInteractable = tikiData.isAvailable;
+        VSS.AddChild(slotObj);
+        m_charUIButtons.Add(slotObj.GetComponent<CharacterUISlot>());
+        return slotObj;
     }
 
     public void ResetCurrent()
@@ -162,11 +162,11 @@ public class CharacterSelectSlider : MenuSliderCanvas
     {
         ResetSelected();
 
-        var temp = Singleton<CharacterMgr>.Instance.TikiDataList.Find(x => x == tikiData);
+        var selected = Singleton<CharacterMgr>.Instance.TikiDataList.Find(x => x == tikiData);
 
-        temp.isSelected = true;
+        selected.isSelected = true;
 
-        m_curSelected = temp;
+        m_curSelected = selected;
 
         UpdateCurrentCharBtns();
     }
@@ -241,8 +241,8 @@ public class CharacterSelectSlider : MenuSliderCanvas
                 if(!m_avatarObj[i].activeSelf)
                 {
                     m_avatarObj[i].SetActive(true);
-                    GameObject temp = Instantiate(m_characterFX.gameObject, m_objFXTransform.position, Quaternion.identity);
-                    Destroy(temp, 1);
+                    GameObject fx = Instantiate(m_characterFX.gameObject, m_objFXTransform.position, Quaternion.identity);
+                    Destroy(fx, 1);
                 }
                     
             }
