@@ -156,13 +156,13 @@ public class InventoryHandler : MonoBehaviour
             x.CurItem = null;
         });
 
-        foreach (Item normalItems in normals)
+        foreach (Item normalItem in normals)
         {
             foreach (ItemSlot slot in m_itemSlots)
             {
                 if (slot.CurItem == null)
                 {
-                    slot.CurItem = normalItems;
+                    slot.CurItem = normalItem;
                     break;
                 }
             }
