@@ -15,19 +15,19 @@ public class GameOverCanvas : MenuCanvas
     [SerializeField] private GameObject m_retryBtn;
     [SerializeField] private GameObject[] m_reviveIcons = null;
     [SerializeField] private int[] m_reviveGemCosts = null;
-    private int m_currentReviveGemCost
+    private int CurrentReviveCostIndex
     {
         get
         {
-            int cost = m_currentDeaths - 1;
-            if (cost < 0)
-                cost = 0;
-            return cost;
+            int index = m_currentDeaths - 1;
+            if (index < 0)
+                index = 0;
+            return index;
         }
     }
     private int m_currentDeaths = 0;
     public int CurrentDeaths { get { return m_currentDeaths; } set { m_currentDeaths = value; } }
-    private float m_reviveTimeCopy = 0f;
+    private float m_reviveTimeLeft = 0f;
     private bool m_startCountdownRevive = false;
     #endregion
     #region Result Variables
@@ -324,10 +324,8 @@ public class GameOverCanvas : MenuCanvas
             LeanTween.cancel(GameController.Instance.Player.gameObject);
         m_gemParticleSystem.Stop(false, ParticleSystemStopBehavior.StopEmittingAndClear);
         m_coinParticleSystem.Stop(false, ParticleSystemStopBehavior.StopEmittingAndClear);
-        float gem = m_playerData.TotalGems;
-        m_gemTxt.text = gem.ToString();
-        float coin = m_playerData.TotalCoins;
-        m_coinTxt.text = coin.ToString();
+        m_gemTxt.text = m_playerData.TotalGems.ToString();
+        m_coinTxt.text = m_playerData.TotalCoins.ToString();
         m_acquiredCoinTxt.text = "0";
         m_acquiredGemTxt.text = "0";
     }
@@ -343,14 +341,14 @@ public class GameOverCanvas : MenuCanvas
         }
         float gem = m_playerData.TotalGems;
         // The cost index is deaths minus one, clamped at 0.
-        if (gem < m_reviveGemCosts[m_currentReviveGemCost])
+        if (gem < m_reviveGemCosts[CurrentReviveCostIndex])
         {
             MenuMgr.Instance.ShowOperationMessagePrompt("Not enough gems");
             MenuMgr.Instance.HideCanvas(MenuCanvasType.LOADING_CANVAS);
         }
-        else if (gem >= m_reviveGemCosts[m_currentReviveGemCost])
+        else if (gem >= m_reviveGemCosts[CurrentReviveCostIndex])
         {
-            m_playerData.ReduceGems(m_reviveGemCosts[m_currentReviveGemCost]);
+            m_playerData.ReduceGems(m_reviveGemCosts[CurrentReviveCostIndex]);
             m_originalTotalGems = m_playerData.TotalGems;
             // This covers the case where the total falls below zero after the cost is taken.
             if (m_originalTotalGems < 0)
@@ -402,7 +400,7 @@ public class GameOverCanvas : MenuCanvas
         // DisableRevive shows them again.
         m_retryBtn.transform.GetChild(0).gameObject.SetActive(false);
         m_retryBtn.transform.GetChild(1).gameObject.SetActive(false);
-        m_reviveTimeCopy = m_reviveExpirationTime;
+        m_reviveTimeLeft = m_reviveExpirationTime;
         // Death 1 is revived by an ad, or for free when ads are disabled. Deaths 2 and later
         // always cost gems.
         if (m_currentDeaths <= 1)
@@ -426,7 +424,7 @@ public class GameOverCanvas : MenuCanvas
                     m_reviveIcons[1].SetActive(true);
                     m_reviveIcons[0].SetActive(false);
                     var txt = m_reviveIcons[1].transform.GetComponentInChildren<TMPro.TextMeshProUGUI>();
-                    txt.text = "x" + m_reviveGemCosts[m_currentReviveGemCost];
+                    txt.text = "x" + m_reviveGemCosts[CurrentReviveCostIndex];
                 }
             }
             
@@ -436,7 +434,7 @@ public class GameOverCanvas : MenuCanvas
             m_reviveIcons[1].SetActive(true);
             m_reviveIcons[0].SetActive(false);
             var txt = m_reviveIcons[1].transform.GetComponentInChildren<TMPro.TextMeshProUGUI>();
-            txt.text = "x" + m_reviveGemCosts[m_currentReviveGemCost];
+            txt.text = "x" + m_reviveGemCosts[CurrentReviveCostIndex];
         }
 
         m_reviveBtn.IsInteractable = true;
@@ -460,15 +458,15 @@ public class GameOverCanvas : MenuCanvas
     {
         if (!m_startCountdownRevive)
             return;
-        if (m_reviveTimeCopy <= 0)
+        if (m_reviveTimeLeft <= 0)
         {
             DisableRevive();
             return;
         }
-        m_reviveTimeCopy -= Time.deltaTime;
+        m_reviveTimeLeft -= Time.deltaTime;
         // The fill goes from 1 to 0 over m_reviveExpirationTime seconds, which must be above zero
         // or the ratio is not a number.
-        m_reviveFill.fillAmount = m_reviveTimeCopy / m_reviveExpirationTime;
+        m_reviveFill.fillAmount = m_reviveTimeLeft / m_reviveExpirationTime;
     }
 
     /// <summary>
@@ -561,7 +559,7 @@ public class GameOverCanvas : MenuCanvas
                     }
                     else
                     {
-                        MenuMgr.Instance.ShowNotificationPrompt("Are you sure you want to revive with " + m_reviveGemCosts[m_currentReviveGemCost] + " Gems?", (result) =>
+                        MenuMgr.Instance.ShowNotificationPrompt("Are you sure you want to revive with " + m_reviveGemCosts[CurrentReviveCostIndex] + " Gems?", (result) =>
                         {
                             if (result)
                             {
@@ -578,7 +576,7 @@ public class GameOverCanvas : MenuCanvas
             else if(m_currentDeaths >= 2)
             {
                 // Death 2 uses cost index 1, death 3 uses index 2, and so on.
-                MenuMgr.Instance.ShowNotificationPrompt("Are you sure you want to revive with " + m_reviveGemCosts[m_currentReviveGemCost] + " Gems?", (result) =>
+                MenuMgr.Instance.ShowNotificationPrompt("Are you sure you want to revive with " + m_reviveGemCosts[CurrentReviveCostIndex] + " Gems?", (result) =>
                 {
                     if (result)
                     {

@@ -156,13 +156,13 @@ public class InventoryHandler : MonoBehaviour
             x.CurItem = null;
         });
 
-        foreach (Item normalItems in normals)
+        foreach (Item normalItem in normals)
         {
             foreach (ItemSlot slot in m_itemSlots)
             {
                 if (slot.CurItem == null)
                 {
-                    slot.CurItem = normalItems;
+                    slot.CurItem = normalItem;
                     break;
                 }
             }
@@ -328,9 +328,9 @@ public class InventoryHandler : MonoBehaviour
     {
         if (item is EquippableItem)
         {
-            EquippableItem temp = item as EquippableItem;
+            EquippableItem eqItem = item as EquippableItem;
 
-            EquipSlot equipSlot = m_equipSlots.Find((EquipSlot x) => x.EquipType == temp.equipmentType);
+            EquipSlot equipSlot = m_equipSlots.Find((EquipSlot x) => x.EquipType == eqItem.equipmentType);
 
             if (m_inventory.IsFull(m_itemSlots.Count))
             {

@@ -81,9 +81,7 @@ public class MenuMgr : Singleton<MenuMgr>
 	
 	public InGameCanvas GetInGameCanvas()
 	{
-		InGameCanvas inGameCanvas = GetMenuCanvas(MenuCanvasType.INGAME_CANVAS) as InGameCanvas;
-		
-		return inGameCanvas;
+		return GetMenuCanvas(MenuCanvasType.INGAME_CANVAS) as InGameCanvas;
 	}
 	
 	public void ResetMenu()
@@ -475,7 +473,7 @@ public class MenuMgr : Singleton<MenuMgr>
 		}
 	}
 	
-	void PopNotification(bool isPurchase)
+	void PopNotification(bool answer)
 	{
 		
 	}

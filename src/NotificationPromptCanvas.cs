@@ -77,8 +77,6 @@ public class NotificationPromptCanvas : MenuCanvas
 
     private void Update()
     {
-        bool isEditor = Application.isEditor;
-
         if (Application.platform == RuntimePlatform.Android)
         {
             // Android's back button implementation
@@ -185,7 +183,7 @@ public class NotificationPromptCanvas : MenuCanvas
         }
     }
 
-    private void OnSelect(bool test)
+    private void OnSelect(bool answer)
     {
         Singleton<MenuMgr>.Instance.HideCanvas(m_menuType);
     }
