@@ -34,7 +34,7 @@ public class MinionDifficultyData : ScriptableObject
 	}
 
 	//Loads the enemy data for this level from Json.
-	public LevelMinionSet GettLevelSetDataFromJson(int currentSetLevel)
+	public LevelMinionSet GetLevelSetDataFromJson(int currentSetLevel)
 	{
 		MinionDifficultyData tempEnemyDB = new MinionDifficultyData();
 		string filename = "enemy_" + ((int)Singleton<EnemySpawner>.Instance.CurrentDifficulty + 1) + "_" + Singleton<EnemySpawner>.Instance.CurrentDifficulty.ToString().ToLower() + "_" + "progression";
