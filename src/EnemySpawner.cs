@@ -130,7 +130,7 @@ public class EnemySpawner : Singleton<EnemySpawner>
     {
         // After three or more normal retries the default drops to Easy and the retry count is
         // reset.
-        if (GameConfig.RETRY_COUNT_NORMAL >= 3)
+        if (GameConfig.RETRY_COUNT_NORMAL >= GameConfig.MAX_NORMAL_RETRY)
         {
             GameConfig.RETRY_COUNT_NORMAL = 0;
             SetDefaultDifficulty(GameDifficulty.Easy);
@@ -478,7 +478,7 @@ public class EnemySpawner : Singleton<EnemySpawner>
 
             Singleton<LevelManager>.Instance.ResetWaveCount();
             // Once past Easy, later resets default to Normal.
-            if ((int)currentDifficulty >= 1)
+            if (currentDifficulty >= GameDifficulty.Normal)
             {
                 SetDefaultDifficulty(GameDifficulty.Normal);
             }
