@@ -102,10 +102,10 @@ public class EnemySpawner : Singleton<EnemySpawner>
     /// </summary>
     private void Awake()
     {
-        UnityEngine.Object[] ObjArray = Resources.LoadAll("Game/EnemyDB", typeof(MinionDifficultyData));
-        foreach (UnityEngine.Object _object in ObjArray)
+        UnityEngine.Object[] difficultyAssets = Resources.LoadAll("Game/EnemyDB", typeof(MinionDifficultyData));
+        foreach (UnityEngine.Object asset in difficultyAssets)
         {
-            minionDifficultyDataList.Add(_object as MinionDifficultyData);
+            minionDifficultyDataList.Add(asset as MinionDifficultyData);
         }
 
         SpawnedEnemiesInTile = new List<Enemy>();
@@ -208,14 +208,14 @@ public class EnemySpawner : Singleton<EnemySpawner>
             spawnPosition = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().TotemBossSpawningPoints[indexTotem].position;
         }
 
-        Enemy t = null;
+        Enemy totemPrefab = null;
         if (GameConfig.IS_TUTORIAL)
         {
-            t = Tutorial.TutorialMgr.Instance.TutorialTotem.GetComponent<Enemy>();
+            totemPrefab = Tutorial.TutorialMgr.Instance.TutorialTotem.GetComponent<Enemy>();
         }
         else
-            t = totemList[UnityEngine.Random.Range(0, totemList.Count)];
-        var totem = Instantiate(t, spawnPosition, Quaternion.identity);
+            totemPrefab = totemList[UnityEngine.Random.Range(0, totemList.Count)];
+        var totem = Instantiate(totemPrefab, spawnPosition, Quaternion.identity);
 
         if (GameConfig.IS_TUTORIAL)
         {
@@ -324,7 +324,7 @@ public class EnemySpawner : Singleton<EnemySpawner>
             GameObject minion = Instantiate(objMinion);
             Tutorial.TutorialMgr.Instance.TutorialSpawnedEnemies.Add(minion);
 
-            Enemy m = minion.GetComponent<Enemy>();
+            Enemy minionEnemy = minion.GetComponent<Enemy>();
             Vector3 spawnPosition = new Vector3(0f,0f,0f);
 
             EnemyType setType2 = setList[1];
@@ -333,20 +333,20 @@ public class EnemySpawner : Singleton<EnemySpawner>
                 // Without intro, the tutorial minion is placed at grid cell (2, 2) with the first
                 // preset; with intro it uses a random spawn point and the second preset.
                 spawnPosition = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().TileGrid.GetTileGridPos(minion.gameObject, new Vector2(2, 2));
-                m.ApplyPresetStats(minionDataPoll.GetMinionData(setType));
+                minionEnemy.ApplyPresetStats(minionDataPoll.GetMinionData(setType));
             }
             else
             {
                 spawnPosition = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemySpawningPoints[UnityEngine.Random.Range(0, Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemySpawningPoints.Length)].position;
                 minion.GetComponent<GridTutorialTiki>().TileGridPos = Tutorial.TutorialMgr.Instance.IntroTileGridPos[i];
-                m.ApplyPresetStats(minionDataPoll.GetMinionData(setType2));
+                minionEnemy.ApplyPresetStats(minionDataPoll.GetMinionData(setType2));
             }
 
-            m.Agent.Warp(spawnPosition);
+            minionEnemy.Agent.Warp(spawnPosition);
             minion.gameObject.AddComponent<TileObject>().SetTile(Singleton<TileMgr>.Instance.CurrentTile);
             minion.transform.SetParent(enemyParent);
-            m.Bounds = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyBounds;
-            m.Health.Death += () => Tutorial.TutorialMgr.Instance.TutorialSpawnedEnemies.Remove(minion);
+            minionEnemy.Bounds = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyBounds;
+            minionEnemy.Health.Death += () => Tutorial.TutorialMgr.Instance.TutorialSpawnedEnemies.Remove(minion);
             if (hasIntro)
                 minion.GetComponent<GridActionData>().CurActionType = GridActionType.Intro;
         }
@@ -459,16 +459,16 @@ public class EnemySpawner : Singleton<EnemySpawner>
     /// </summary>
     private void LevelUpDifficulty()
     {
-        int waveCnt = 0;
-        m_bossCounter.ForEach((bossCnt) => 
+        int finishedBossCount = 0;
+        m_bossCounter.ForEach((bossItem) => 
         { 
-            if (bossCnt.instance - 1 == (int)currentDifficulty)
+            if (bossItem.instance - 1 == (int)currentDifficulty)
             {
-                waveCnt++;
+                finishedBossCount++;
             }
         });
 
-        if (waveCnt == m_bossCounter.Count)
+        if (finishedBossCount == m_bossCounter.Count)
         {
             Singleton<AchievementMgr>.Instance.GetLevel(currentDifficulty);
             currentDifficulty++;
