@@ -212,12 +212,12 @@ public class Totem : Enemy, IHittable, IBuffable
         animator.SetBool("IsSpawning", false);
 
         List<Transform> path = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().TotemMinionSpawningPoints.ToList();
-        Vector3 minionTransform = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().TileGrid.RandomTileGrid();
+        Vector3 spawnPosition = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().TileGrid.RandomTileGrid();
         // A temporary collider target; when the absorb particle reaches it, CollidableSummon calls
         // OnSpawnMinion at that point.
         GameObject target = new GameObject();
 
-        target.transform.position = minionTransform;
+        target.transform.position = spawnPosition;
         target.layer = LayerMask.NameToLayer("ParticlleCollidable");
         target.name = "SpawnMinion";
         target.AddComponent<SphereCollider>();
@@ -230,14 +230,14 @@ public class Totem : Enemy, IHittable, IBuffable
         particleAbsorb.transform.SetParent(transform);
     }
 
-    private void OnSpawnMinion(Vector3 spawnTransform)
+    private void OnSpawnMinion(Vector3 spawnPosition)
     {
         // Counted on arrival, before the 0.5 s delayed instantiation, so the cap in StartSpawning
         // sees pending minions.
         ++m_minionCnt;
 
         //Effect
-        GameObject particleBoom = Instantiate(m_particleBoom, spawnTransform, Quaternion.identity);
+        GameObject particleBoom = Instantiate(m_particleBoom, spawnPosition, Quaternion.identity);
 
         // sfx
         Singleton<AudioMgr>.Instance.PlaySFX(m_sfxSummon);
@@ -247,7 +247,7 @@ public class Totem : Enemy, IHittable, IBuffable
         LeanTween.delayedCall(gameObject, 0.5f, () =>
         {
             MinionType type = m_minionPreset.TotemMinionSet[UnityEngine.Random.Range(0, m_minionPreset.TotemMinionSet.Count)];
-            Enemy minion = Instantiate(m_minionPreset.GetEnemyPrefab(type), spawnTransform, Quaternion.identity);
+            Enemy minion = Instantiate(m_minionPreset.GetEnemyPrefab(type), spawnPosition, Quaternion.identity);
 
             m_minionList.Add(minion);
 
