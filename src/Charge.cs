@@ -158,11 +158,11 @@ public class Charge : State
         damageTrigger.enabled = false;
         stateController.Owner.GetComponent<Enemy>().Animator.SetTrigger("MoveForward");
 
-        Transform owner = stateController.Owner.transform;
-        GameObject indicator = GameObject.Instantiate(dashEffect, dashFxAnchor.position, owner.rotation, owner);
+        Transform ownerTransform = stateController.Owner.transform;
+        GameObject dashFx = GameObject.Instantiate(dashEffect, dashFxAnchor.position, ownerTransform.rotation, ownerTransform);
         // The Death handler below removes del, which was never added itself, so the wrapping
         // lambda stays on the event.
-        Action del = () => GameObject.Destroy(indicator);
+        Action del = () => GameObject.Destroy(dashFx);
         stateController.Owner.GetComponent<Health>().Death += () =>
         {
             del.Invoke();
