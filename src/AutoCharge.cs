@@ -191,8 +191,7 @@ public class AutoCharge : MonoBehaviour
         uLife += CheckChargerIfSeenByCamera;
         // The damage trigger is disabled here too, so in the shown code it is never enabled.
         damageTrigger.enabled = false;
-        Transform trans = transform;
-        m_spawnedDashIndicator = Instantiate(dashEffect, dashFxAnchor.position, trans.rotation, trans);
+        m_spawnedDashIndicator = Instantiate(dashEffect, dashFxAnchor.position, transform.rotation, transform);
 
 
     }
