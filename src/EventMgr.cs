@@ -41,7 +41,7 @@ public class EventMgr : Singleton<EventMgr>
     private GameDifficulty m_currentDifficulty;
 
     #region Temp Fix
-    private float spawnIntervalCopy;
+    private float m_spawnTimer;
     private float m_spawnChanceIncrement; 
     private int m_spawnQuantity;
     #endregion
@@ -66,8 +66,8 @@ public class EventMgr : Singleton<EventMgr>
         m_spawnQuantity = 0;
         var difficulty = Singleton<EnemySpawner>.Instance.CurrentDifficulty;
         var data = m_ChargerSpawnNumbers[(int)difficulty];
-        var rng = RandomHelper.Chance(data.m_spawnChance);
-        if(rng)
+        var hasEvents = RandomHelper.Chance(data.m_spawnChance);
+        if(hasEvents)
         {            
             m_chargerEventsPattern.HasPlayedSfx = false;
             // Range with ints excludes the upper bound, so every entry can be picked; an empty
@@ -91,19 +91,19 @@ public class EventMgr : Singleton<EventMgr>
         {
             // Timer is cleared while stopped or out of events, so a restart always waits a full
             // interval.
-            spawnIntervalCopy = 0;
+            m_spawnTimer = 0;
             return;
             
         }
-        if (spawnIntervalCopy < m_spawnInterval)
+        if (m_spawnTimer < m_spawnInterval)
         {
-            spawnIntervalCopy += Time.deltaTime;
+            m_spawnTimer += Time.deltaTime;
         }
         else
         {
             if (!m_chargerEventsPattern.IsCurrentPatternDone) return;
             if (!shouldSpawn) return;
-            spawnIntervalCopy = 0;
+            m_spawnTimer = 0;
             // Decremented before spawning, so a quantity of 3 gives exactly three events.
             m_spawnQuantity--;
             var difficulty = Singleton<EnemySpawner>.Instance.CurrentDifficulty;
@@ -116,7 +116,7 @@ public class EventMgr : Singleton<EventMgr>
 
     public void ResetTimer()
     {
-        spawnIntervalCopy = 0;
+        m_spawnTimer = 0;
     }
 
     public void StartSpawn()
@@ -148,8 +148,8 @@ public class EventMgr : Singleton<EventMgr>
                 var data = m_ChargerSpawnNumbers[(int)difficulty];
                 // Picks how many chargers this pattern spawns; always uses the first prefab in
                 // m_objectsToSpawn.
-                var ranVal = data.objectSpawnQuantity[UnityEngine.Random.Range(0, data.objectSpawnQuantity.Count)];
-                m_chargerEventsPattern.ExecutePattern(ranVal, m_objectsToSpawn[0], m_spawnPoint);
+                var chargerCount = data.objectSpawnQuantity[UnityEngine.Random.Range(0, data.objectSpawnQuantity.Count)];
+                m_chargerEventsPattern.ExecutePattern(chargerCount, m_objectsToSpawn[0], m_spawnPoint);
             }
         }
     }
@@ -164,24 +164,24 @@ public class EventMgr : Singleton<EventMgr>
             m_spawnChance = spawnChanceCopy;
             var difficulty = Singleton<EnemySpawner>.Instance.CurrentDifficulty;
             var data = m_ChargerSpawnNumbers[(int)difficulty];
-            var ranVal = data.objectSpawnQuantity[UnityEngine.Random.Range(0, data.objectSpawnQuantity.Count)];
-            m_chargerEventsPattern.ExecutePattern(ranVal, m_objectsToSpawn[0], m_spawnPoint);
+            var chargerCount = data.objectSpawnQuantity[UnityEngine.Random.Range(0, data.objectSpawnQuantity.Count)];
+            m_chargerEventsPattern.ExecutePattern(chargerCount, m_objectsToSpawn[0], m_spawnPoint);
         }
     }
 
     public void SpawnExclamationMark(float zPos)
     {
-        var excalamtion = Instantiate(m_exclamationMark, transform.position, Quaternion.identity);
+        var exclamation = Instantiate(m_exclamationMark, transform.position, Quaternion.identity);
         // Converts the screen centre to viewport space, so x and y lie between 0 and 1 before the
         // 9 unit shift.
         var worldPos = Camera.main.ScreenToViewportPoint(new Vector3(Screen.width / 2, Screen.height / 2, zPos));
         worldPos = new Vector3(worldPos.x - 9f, worldPos.y, worldPos.z);
-        excalamtion.transform.SetPositionAndRotation(worldPos, Quaternion.identity);
+        exclamation.transform.SetPositionAndRotation(worldPos, Quaternion.identity);
         // Ping-pongs the first child once forward and back, then destroys the marker half a second
         // after.
-        LeanTween.moveLocal(excalamtion.transform.GetChild(0).gameObject, Vector3.forward * 0.025f, 0.15f).setEase(LeanTweenType.easeOutCubic).setLoopPingPong(1).setOnComplete(()=> 
+        LeanTween.moveLocal(exclamation.transform.GetChild(0).gameObject, Vector3.forward * 0.025f, 0.15f).setEase(LeanTweenType.easeOutCubic).setLoopPingPong(1).setOnComplete(()=> 
         {
-            Destroy(excalamtion.gameObject, 0.5f);
+            Destroy(exclamation.gameObject, 0.5f);
         });
     }
 
@@ -191,10 +191,10 @@ public class EventMgr : Singleton<EventMgr>
         // raised 1 unit, at the given depth.
         var spawnPos = Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0.5f, 10f));
         spawnPos = new Vector3(spawnPos.x, spawnPos.y + 1f, Pos.z);
-        var excalamtion = Instantiate(m_exclamationMark, spawnPos, Quaternion.identity);
-        LeanTween.alpha(excalamtion, 0f, 0.4f).setLoopPingPong(3).setOnComplete(()=> 
+        var exclamation = Instantiate(m_exclamationMark, spawnPos, Quaternion.identity);
+        LeanTween.alpha(exclamation, 0f, 0.4f).setLoopPingPong(3).setOnComplete(()=> 
         {
-            Destroy(excalamtion);
+            Destroy(exclamation);
         });
     }
 
