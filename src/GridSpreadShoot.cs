@@ -92,7 +92,7 @@ public class GridSpreadShoot : State {
 		//Max && Min Value (-max <= x <= max ) , max = spreadCount / 2; spreadCount > 0;
 		//Spread Shots
 		GameObject point = new GameObject();
-		GameObject objOffSetPoistion = new GameObject();
+		GameObject offsetPoint = new GameObject();
 		point.name = "Point";
 
 		point.transform.position = target.position;
@@ -103,12 +103,12 @@ public class GridSpreadShoot : State {
 		// gives five.
 		for (int i = -  ((int)m_spreadCount / 2) ; i <= ((int)m_spreadCount / 2) ; i++ ) {
 
-			objOffSetPoistion.transform.SetParent(point.transform);
+			offsetPoint.transform.SetParent(point.transform);
 			// Each shot lands i times spreadOffSet to the side of the target, 1.5 units apart by
 			// default.
-			objOffSetPoistion.transform.localPosition = new Vector3(i * m_spreadOffSet , 0 ,0) ;
+			offsetPoint.transform.localPosition = new Vector3(i * m_spreadOffSet , 0 ,0) ;
 
-			Vector3 targetPoint = objOffSetPoistion.transform.position;
+			Vector3 targetPoint = offsetPoint.transform.position;
 
 
 			projectileObj = Instantiate(
@@ -124,7 +124,7 @@ public class GridSpreadShoot : State {
 			Singleton<MarkersManager>.Instance.SpawnMarker(targetPoint, projectileObj.GetComponent<Projectile>(), owner.Stats.AtkDuration.Value, projectileObj.GetComponent<Projectile>().radius, ColorType.Red);
 		}
 		// Both helper objects are created on every throw and destroyed here after the loop.
-		Destroy(objOffSetPoistion);
+		Destroy(offsetPoint);
 		Destroy(point);
 	}
 }
