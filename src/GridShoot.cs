@@ -139,13 +139,11 @@ public class GridShoot : State {
 			target = GetComponentInParent<Companion>().GetRandomTarget;
 		}
 
-		Vector3 targetPosition;
+		Vector3 targetPoint;
 		// Example: a target at x 10 with offset 0.5 gives an aim x between 9.5 and 10.5.
 		float randomX = UnityEngine.Random.Range(target.position.x - m_offSetTarget.x, target.position.x + m_offSetTarget.x);
 		float randomZ = UnityEngine.Random.Range(target.position.z - m_offSetTarget.y, target.position.z + m_offSetTarget.y);
-		targetPosition = new Vector3(randomX, target.position.y, randomZ);
-
-		Vector3 targetPoint = targetPosition;
+		targetPoint = new Vector3(randomX, target.position.y, randomZ);
 
 		GameObject projectileObj = Instantiate(
 			projectilePrefab,
