@@ -5,10 +5,10 @@ public static class SpawnHelper
 {
     public static void MoveObjectToSurface(GameObject gameobject, float raycastDistance, LayerMask filter, bool addExtentLength)
     {
-        Transform position = gameobject.transform;
-        Vector3 fixedDirection = position.position + (Vector3.up * raycastDistance);
+        Transform objTransform = gameobject.transform;
+        Vector3 rayOrigin = objTransform.position + (Vector3.up * raycastDistance);
         RaycastHit hit;
-        if (!Physics.Raycast(fixedDirection, Vector3.down, out hit, 100, filter, QueryTriggerInteraction.Ignore))
+        if (!Physics.Raycast(rayOrigin, Vector3.down, out hit, 100, filter, QueryTriggerInteraction.Ignore))
         {
             Debug.LogError("Placement for" + gameobject.name + " not in ground!");
         }
@@ -17,7 +17,7 @@ public static class SpawnHelper
         {
             yValue += gameobject.GetComponent<Collider>().bounds.extents.y;
         }
-        gameobject.transform.position = new Vector3(position.position.x, yValue, position.position.z);
+        gameobject.transform.position = new Vector3(objTransform.position.x, yValue, objTransform.position.z);
     }
 
     public static List<GameObject> SpawnObjects<T>(T[] prefabs, Transform[] positions, bool isPooled, Transform parent = null) where T : MonoBehaviour
