@@ -37,20 +37,20 @@ public abstract class Companion : Unit
     {
         get
         {
-            int randomtarget = 0;
+            int targetIndex = 0;
             // With several enemies the pick ranges over 1..Count-1, since the integer upper bound
             // is exclusive. For example 4 enemies give 1, 2 or 3, so index 0 is only used when it
             // is the sole enemy.
             if (Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile.Count > 1)
             {
-                randomtarget = Random.Range(1, Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile.Count);
+                targetIndex = Random.Range(1, Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile.Count);
             }
             else
             {
-                randomtarget = 0;
+                targetIndex = 0;
             }
             // Throws on an empty list, so check HasAvailableTarget first.
-            return Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile[randomtarget].transform;
+            return Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile[targetIndex].transform;
         }
     }
 
