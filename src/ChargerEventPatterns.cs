@@ -48,7 +48,7 @@ public class ChargerEventPatterns : MonoBehaviour
         m_currentPattern = null;
         m_isDone = true;
     }
-    void GetRandomInterval()
+    void SetRandomInterval()
     {
         interval = Random.Range(0.5f, 0.75f);
     }
@@ -73,7 +73,7 @@ public class ChargerEventPatterns : MonoBehaviour
     IEnumerator SpawnChargers(GameObject objectToSpawn, int numberTospawn, Transform spawnPoint)
     {
         m_isDone = false;
-        GetRandomInterval();
+        SetRandomInterval();
 
         List<Vector3> spawns = new List<Vector3>();
         List<int> drawnIndices = new List<int>();
@@ -82,13 +82,13 @@ public class ChargerEventPatterns : MonoBehaviour
         for (int i = 0; i < numberTospawn && i < spawnPoints.Count; i++)
         {
             // Random.Range with ints excludes the max, so any of the seven lanes can be drawn.
-            var rand = Random.Range(0, spawnPoints.Count);
-            while (drawnIndices.Exists(x => x == rand))
+            var laneIndex = Random.Range(0, spawnPoints.Count);
+            while (drawnIndices.Exists(x => x == laneIndex))
             {
-                rand = Random.Range(0, spawnPoints.Count);
+                laneIndex = Random.Range(0, spawnPoints.Count);
             }
-            spawns.Add(spawnPoints[rand]);
-            drawnIndices.Add(rand);
+            spawns.Add(spawnPoints[laneIndex]);
+            drawnIndices.Add(laneIndex);
         }
 
         PlaySfx();
