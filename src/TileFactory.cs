@@ -45,7 +45,7 @@ public class TileFactory : Singleton<TileFactory>
         CurrentTile.IsCurrent = true;
         // The handler unsubscribes itself when fired, so each spawn pairs one count increment with
         // one decrement.
-        CurrentTile.TileDisabled += Test;
+        CurrentTile.TileDisabled += OnTileDisabled;
 
         ActiveTilesCount++;
         // This throws if no listener is subscribed to TileChanged.
@@ -72,10 +72,10 @@ public class TileFactory : Singleton<TileFactory>
 
     }
 
-    private void Test(Game.Tile a)
+    private void OnTileDisabled(Game.Tile tile)
     {
         DebugMode.Log("Hide Tile");
         ActiveTilesCount--;
-        a.TileDisabled -= Test;
+        tile.TileDisabled -= OnTileDisabled;
     }
 }

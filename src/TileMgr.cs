@@ -130,7 +130,7 @@ public class TileMgr : Singleton<TileMgr>
         // Pooled tiles can come back with the handler still attached, so it is added only once.
         if (CurrentTile.TileCollider.TriggerEntered == null)
             CurrentTile.TileCollider.TriggerEntered += (a) => NextTile();
-        CurrentTile.TileDisabled += Test;
+        CurrentTile.TileDisabled += OnTileDisabled;
         ActiveTilesCount += 1;
 
         tileCount++;
@@ -220,10 +220,10 @@ public class TileMgr : Singleton<TileMgr>
     /// Counts a tile as inactive once it is disabled and unsubscribes so a pooled tile is not
     /// counted twice.
     /// </summary>
-    private void Test(TileSet a)
+    private void OnTileDisabled(TileSet tile)
 	{
         DebugMode.Log("Hide Tile");
         ActiveTilesCount -= 1;
-        a.TileDisabled -= Test;
+        tile.TileDisabled -= OnTileDisabled;
     }
 }
