@@ -24,9 +24,9 @@ public class TileFactory : Singleton<TileFactory>
     /// </summary>
     public void NextTile()
     {
-        var key3 = UnityEngine.Random.Range(0, m_tileVariations.Count);
+        var index = UnityEngine.Random.Range(0, m_tileVariations.Count);
 
-        var nextTile = m_tileVariations[key3];
+        var nextTile = m_tileVariations[index];
         if (CurrentTile)
         {
             PreviousTile = CurrentTile;
