@@ -27,12 +27,12 @@ namespace Game
             m_connector.transform.localPosition = new Vector3(terrainMesh.bounds.size.x - offsetX, 0);
         }
 
-        public void Init(List<MeshCollider> m_meshTerrains)
+        public void Init(List<MeshCollider> meshTerrains)
         {
-            var terrainMesh = m_meshTerrains[m_meshTerrains.Count - 1];
+            var terrainMesh = meshTerrains[meshTerrains.Count - 1];
             m_connector.transform.localPosition = new Vector3(terrainMesh.bounds.size.x - offsetX, 0);
 
-            ConnectMultipleTile(m_meshTerrains);
+            ConnectMultipleTile(meshTerrains);
         }
 
         public void ConnectToTile(Transform tileConnector)
@@ -45,13 +45,12 @@ namespace Game
         /// connector goes to the running total plus the current width. For widths 10, 12 and 8 with
         /// zero offset, the meshes sit at 0, 10 and 22 and the connector at 30.
         /// </summary>
-        private void ConnectMultipleTile(List<MeshCollider> m_meshTerrains)
+        private void ConnectMultipleTile(List<MeshCollider> meshTerrains)
         {
             var count = 0;
-            MeshCollider prevMesh = null;
             float totalPosX = 0f;
 
-            foreach (var meshTerrain in m_meshTerrains)
+            foreach (var meshTerrain in meshTerrains)
             {
                 if (count > 0)
                 {
@@ -59,8 +58,7 @@ namespace Game
                     m_connector.transform.localPosition = new Vector3(totalPosX + meshTerrain.bounds.size.x, 0);
                 }
 
-                prevMesh = meshTerrain;
-                totalPosX += prevMesh.bounds.size.x - offsetX;
+                totalPosX += meshTerrain.bounds.size.x - offsetX;
 
                 count++;
             }
