@@ -115,9 +115,8 @@ public class TileGrid : MonoBehaviour
 
     public Vector3 GetTileGridPos(GameObject unit, int index)
     {
-        int idx = index;
-        eGridList[idx].unit = unit;
-        return eGridList[idx].pos;
+        eGridList[index].unit = unit;
+        return eGridList[index].pos;
     }
 
     /// <summary>
@@ -349,8 +348,7 @@ public class TileGrid : MonoBehaviour
 
     void RandomShoot(int maxCount)
     {
-        int randCount = maxCount;
-        for(int i=0; i<randCount; i++)
+        for(int i=0; i<maxCount; i++)
         {
             int randX = Random.Range(0, cols);
             int randY = Random.Range(0, rows);
