@@ -26,7 +26,7 @@ namespace RaltaTix.Minigame
         [SerializeField] Camera camera;
 
         //Move Direction and Switch Rotation
-        int index = -1;
+        int laneIndex = -1;
         Vector3 moveDirection = Vector3.right;
 
         //Velocity for the Camera
@@ -160,14 +160,14 @@ namespace RaltaTix.Minigame
                 if (!lane.HasValue)
                 {
                     lane = item.Value.position;
-                    index = item.Index;
+                    laneIndex = item.Index;
                     continue;
                 }
 
                 if (Vector3.Distance(playerPos, item.Value.position) < Vector3.Distance(lane.Value, playerPos))
                 {
                     lane = item.Value.position;
-                    index = item.Index;
+                    laneIndex = item.Index;
                 }
             }
             return (Vector3)lane;
@@ -241,26 +241,26 @@ namespace RaltaTix.Minigame
             {
                 // Example: yaw 90 and angle 40 gives a 50 degree turn toward the target lane.
                 angle = player.transform.eulerAngles.y - switchLookAngle;
-                if (index > 0)
+                if (laneIndex > 0)
                 {
-                    index--;
+                    laneIndex--;
                 }
                 else
                 {
-                    index = 0;
+                    laneIndex = 0;
                     return;
                 }
             }
             else if ((swipeDirection == SwipeReader.SwipeDirection.Down && swipeDirection != null) || (swipeDirection == SwipeReader.SwipeDirection.Right && swipeDirection != null))
             {
                 angle = player.transform.eulerAngles.y + switchLookAngle;
-                if (index < Lanes.Count - 1)
+                if (laneIndex < Lanes.Count - 1)
                 {
-                    index++;
+                    laneIndex++;
                 }
                 else
                 {
-                    index = Lanes.Count - 1;
+                    laneIndex = Lanes.Count - 1;
                     return;
                 }
             }
@@ -274,7 +274,7 @@ namespace RaltaTix.Minigame
             }
 
             isSwitchingLane = true;
-            moveZTweenID = LeanTween.moveZ(player, Lanes[index].position.z, switchLaneTime).setOnComplete(() =>
+            moveZTweenID = LeanTween.moveZ(player, Lanes[laneIndex].position.z, switchLaneTime).setOnComplete(() =>
             {
                 // When the Z tween ends, the player turns back to face +X and normal heading
                 // resumes.
