@@ -75,8 +75,7 @@ namespace Tutorial
                 // An empty tutorialSequenceList throws here.
                 curTutorialSequence = tutorialSequenceList[tutorialIndex];
 
-                InGameCanvas temp = Singleton<MenuMgr>.Instance.GetInGameCanvas();
-                temp.ToggleTutoriaBombTimerBtn(false);
+                Singleton<MenuMgr>.Instance.GetInGameCanvas().ToggleTutoriaBombTimerBtn(false);
             }
         }
 
@@ -94,7 +93,7 @@ namespace Tutorial
             curTutorialSequence.isInit = false;
             curTutorialSequence = tutorialSequenceList[tutorialIndex];
             ExecuteTutorial = null;
-            InGameCanvas temp = Singleton<MenuMgr>.Instance.GetInGameCanvas();
+            InGameCanvas inGameCanvas = Singleton<MenuMgr>.Instance.GetInGameCanvas();
 
             GameConfig.IS_FIRST_TIME_MINIGAME = true;
             WeaponData weapon = Singleton<GameController>.Instance.Player.GetComponent<PlayerEquipment>().GetWeaponData(WeaponType.BombTimer);
@@ -107,10 +106,10 @@ namespace Tutorial
             // wipe-out check does not count stale references.
             m_spawnedEnemies.ForEach(x => { Destroy(x); });
             m_spawnedEnemies.Clear();
-            temp.UpdateSelectedWeapon(WeaponType.Spear);
-            temp.ToggleTutoriaBombTimerBtn(false);
+            inGameCanvas.UpdateSelectedWeapon(WeaponType.Spear);
+            inGameCanvas.ToggleTutoriaBombTimerBtn(false);
             // The bomb step's blocker goes off with it, so the next pass's toggles pair up again.
-            temp.TutorialPanelBlocker.SetActive(false);
+            inGameCanvas.TutorialPanelBlocker.SetActive(false);
             transform.GetChild(0).gameObject.SetActive(false);
             // m_isStart is set false at the top and true here, so the reset leaves the tutorial
             // running again from step 0.
@@ -291,13 +290,13 @@ namespace Tutorial
             }
             else if (curTutorialSequence.name == "Tutorial3TapBomb")
             {
-                InGameCanvas temp = Singleton<MenuMgr>.Instance.GetInGameCanvas();
+                InGameCanvas inGameCanvas = Singleton<MenuMgr>.Instance.GetInGameCanvas();
 
                 LeanTween.delayedCall(1f, delegate ()
                 {
-                    temp.ToggleTutoriaBombTimerBtn(true);
-                    temp.ToggleTutorialPanelBlocker();
-                    temp.BombTimerButton.EnableTutorialImage(true);
+                    inGameCanvas.ToggleTutoriaBombTimerBtn(true);
+                    inGameCanvas.ToggleTutorialPanelBlocker();
+                    inGameCanvas.BombTimerButton.EnableTutorialImage(true);
 
                     Singleton<EnemySpawner>.Instance.TutorialSpawnMinion(Singleton<TutorialMgr>.Instance.TutorialTiki, true, 3);
 
@@ -322,11 +321,11 @@ namespace Tutorial
             }
             else if (curTutorialSequence.name == "Tutorial3ShootEnemy")
             {
-                InGameCanvas temp = Singleton<MenuMgr>.Instance.GetInGameCanvas();
-                temp.BombTimerButton.EnableTutorialImage(false);
+                InGameCanvas inGameCanvas = Singleton<MenuMgr>.Instance.GetInGameCanvas();
+                inGameCanvas.BombTimerButton.EnableTutorialImage(false);
                 // ToggleTutorialPanelBlocker is called once in the TapBomb step and once here, so
                 // the two calls pair up.
-                temp.ToggleTutorialPanelBlocker();
+                inGameCanvas.ToggleTutorialPanelBlocker();
                 // The tikis of the bomb step came in durable; now the bomb is to take them.
                 m_spawnedEnemies.ForEach(x => x.GetComponent<Health>().Durable = false);
                 ExecuteTutorial += WaitForEnemyWipeOut;
@@ -339,12 +338,12 @@ namespace Tutorial
             {
 
                 WeaponData selectedWeapon = Singleton<GameController>.Instance.Player.GetComponent<PlayerEquipment>().GetWeaponData(WeaponType.BombTimer);
-                InGameCanvas temp = Singleton<MenuMgr>.Instance.GetInGameCanvas();
+                InGameCanvas inGameCanvas = Singleton<MenuMgr>.Instance.GetInGameCanvas();
                 // Takes the bomb away and switches the player back to the spear for the totem
                 // step.
                 selectedWeapon.quantity = 0;
-                temp.UpdateBombText();
-                temp.UpdateSelectedWeapon(WeaponType.Spear);
+                inGameCanvas.UpdateBombText();
+                inGameCanvas.UpdateSelectedWeapon(WeaponType.Spear);
                 transform.GetChild(0).gameObject.SetActive(false);
 
                 //Activate Totem
@@ -407,7 +406,7 @@ namespace Tutorial
         {
             //Reload
             WeaponData selectedWeapon = Singleton<GameController>.Instance.Player.GetComponent<PlayerEquipment>().GetWeaponData(WeaponType.BombTimer);
-            InGameCanvas temp = Singleton<MenuMgr>.Instance.GetInGameCanvas();
+            InGameCanvas inGameCanvas = Singleton<MenuMgr>.Instance.GetInGameCanvas();
 
             // The list shrinks through OnTutorialUnitDeath. Enemies that die without calling it
             // keep this step open.
@@ -419,7 +418,7 @@ namespace Tutorial
             if (curTutorialSequence.name == "Tutorial3ShootEnemy")
             {
                 selectedWeapon.quantity = 1;
-                temp.UpdateBombText();
+                inGameCanvas.UpdateBombText();
             }
         }
         #endregion
