@@ -282,7 +282,7 @@ namespace Tutorial
                 {
                     // The chest is spawned 1 second later under the parent. Child 0 is shown only
                     // during that delay.
-                    GameObject newChest = Instantiate(m_tutorialChest, m_tutorialTreasureChestParent.transform);
+                    Instantiate(m_tutorialChest, m_tutorialTreasureChestParent.transform);
                     m_tutorialTreasureChestParent.transform.GetChild(0).gameObject.SetActive(false);
                 });
 
