@@ -88,17 +88,17 @@ namespace Game
 
         }
         /// <summary>
-        /// Pairs a pattern grid with a label; only patternList is read when populating.
+        /// Pairs a pattern grid with a label; only pattern is read when populating.
         /// </summary>
         private class MGPatternData
         {
             public string name;
-            public char[,] patternList;
+            public char[,] pattern;
 
-            public MGPatternData(string name, char[,] patternList)
+            public MGPatternData(string name, char[,] pattern)
             {
                 this.name = name;
-                this.patternList = patternList;
+                this.pattern = pattern;
             }
         }
         /// <summary>
@@ -199,7 +199,7 @@ namespace Game
                     }
             }
 
-            MinigamePopulator(patternDataList[p1].patternList, patternDataList[p2].patternList);
+            MinigamePopulator(patternDataList[p1].pattern, patternDataList[p2].pattern);
 
             // The covers are toggled every Init because pooled or reused tiles may keep the
             // previous state.
