@@ -42,25 +42,25 @@ public class CoverSpawner : MonoBehaviour
 			// In the tutorial only a single player cover is spawned.
 			if (GameConfig.IS_TUTORIAL)
 			{
-				Transform point1 = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingRightPoints[0];
+				Transform tutorialPoint = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingRightPoints[0];
 				// The tutorial cover is always invulnerable, so its health of 10 becomes 20.
-				SpawnCover(point1, GetLayerMask(ActorType.Player), ActorType.Player + "Covers", 10, true);
+				SpawnCover(tutorialPoint, GetLayerMask(ActorType.Player), ActorType.Player + "Covers", 10, true);
 				return;
 			}
 
-			Transform point2 = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingLeftPoints[Random.Range(0, Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingLeftPoints.Length)];
+			Transform playerLeftPoint = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingLeftPoints[Random.Range(0, Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingLeftPoints.Length)];
 			// Each player cover has a 30% chance to be invulnerable and get doubled health; enemy
 			// covers never are.
-			SpawnCover(point2, GetLayerMask(ActorType.Player), ActorType.Player + "Covers", 10, RandomHelper.Chance(0.3f));
+			SpawnCover(playerLeftPoint, GetLayerMask(ActorType.Player), ActorType.Player + "Covers", 10, RandomHelper.Chance(0.3f));
 			
-			Transform point3 = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingRightPoints[Random.Range(0, Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingRightPoints.Length)];
-			SpawnCover(point3, GetLayerMask(ActorType.Player), ActorType.Player + "Covers", 10, RandomHelper.Chance(0.3f));
+			Transform playerRightPoint = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingRightPoints[Random.Range(0, Singleton<TileMgr>.Instance.CurrentTile.GetPoints().PlayerHidingRightPoints.Length)];
+			SpawnCover(playerRightPoint, GetLayerMask(ActorType.Player), ActorType.Player + "Covers", 10, RandomHelper.Chance(0.3f));
 
-			Transform point4 = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyHidingLeftPoints[Random.Range(0, Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyHidingLeftPoints.Length)];
-			SpawnCover(point4, GetLayerMask(ActorType.Enemy), ActorType.Enemy + "Covers", 3);
+			Transform enemyLeftPoint = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyHidingLeftPoints[Random.Range(0, Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyHidingLeftPoints.Length)];
+			SpawnCover(enemyLeftPoint, GetLayerMask(ActorType.Enemy), ActorType.Enemy + "Covers", 3);
 			
-			Transform point5 = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyHidingRightPoints[Random.Range(0, Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyHidingRightPoints.Length)];
-			SpawnCover(point5, GetLayerMask(ActorType.Enemy), ActorType.Enemy + "Covers", 3);
+			Transform enemyRightPoint = Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyHidingRightPoints[Random.Range(0, Singleton<TileMgr>.Instance.CurrentTile.GetPoints().EnemyHidingRightPoints.Length)];
+			SpawnCover(enemyRightPoint, GetLayerMask(ActorType.Enemy), ActorType.Enemy + "Covers", 3);
 		}
 	}
 
