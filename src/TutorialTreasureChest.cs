@@ -73,11 +73,11 @@ public class TutorialTreasureChest : MonoBehaviour, IHittable
 
     private void SpawnItem()
     {
-        Transform[] arrTiles = TileMgr.Instance.CurrentTile.GetPoints().PlayerPowerupPoints;
+        Transform[] powerupPoints = TileMgr.Instance.CurrentTile.GetPoints().PlayerPowerupPoints;
 
         // The landing point is chosen before the tile type check, so PlayerPowerupPoints must be
         // non-empty on any tile.
-        Transform target = arrTiles[Random.Range(0, arrTiles.Length)];
+        Transform target = powerupPoints[Random.Range(0, powerupPoints.Length)];
         target.transform.position = new Vector3(target.transform.position.x, target.transform.position.y, target.transform.position.z);
 
         if (TileMgr.Instance.CurrentTile.TileType != TileType.BATTLE)
