@@ -30,9 +30,9 @@ public class HackEnvironment : MonoBehaviour
             t.gameObject.SetActive(false);
         }
 
-        int cs = Random.Range(0, chance);
+        int roll = Random.Range(0, chance);
 
-        if (cs == 0)
+        if (roll == 0)
         {
             int index = Random.Range(0, m_list.Count);
 
