@@ -71,14 +71,14 @@ public class TileDataList : ScriptableObject
 
     public Material GetMapMaterial(TileDataList tileDataList, TileMapType type)
     {
-        Material tempMap = null;
+        Material tempMaterial = null;
         tileDataList.m_tileDatalist.ForEach(item =>
         {
             if (item.mapType == type)
-                tempMap = item.mapMat;
+                tempMaterial = item.mapMat;
         });
         
-        return tempMap;
+        return tempMaterial;
     }
 
     /// <summary>
