@@ -127,7 +127,7 @@ public class Player : MonoBehaviour, IHittable
       {
         // Deals 5 damage to each living enemy and counts each one towards the instakill
         // achievement.
-        Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile[i].GetComponent<Health>().TakeDamage((int)5, this.gameObject);
+        Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile[i].GetComponent<Health>().TakeDamage(5, this.gameObject);
 
         var enemyType = Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile[i].EnemyStat.enemyType;
         Singleton<AchievementMgr>.Instance.CheckEnemyForInstakill(enemyType, 1);
@@ -161,7 +161,7 @@ public void RemoveBarrier(){
         if (!enemy.GetComponent<Health>().IsAlive)
           continue;
 
-        enemy.GetComponent<Health>().TakeDamage((int)5, this.gameObject);
+        enemy.GetComponent<Health>().TakeDamage(5, this.gameObject);
       }
     }
   }
@@ -169,7 +169,7 @@ public void RemoveBarrier(){
   public void OnHeal(int heal)
   {
     DebugMode.Log(heal.ToString());
-    Health.TakeHeal((int)heal);
+    Health.TakeHeal(heal);
     // Throws if nothing has subscribed to HealEffects.
     HealEffects();
   }
@@ -177,7 +177,7 @@ public void RemoveBarrier(){
   public void OnHeal(int heal, bool isRevived)
   {
     DebugMode.Log(heal.ToString());
-    Health.TakeHeal((int)heal);
+    Health.TakeHeal(heal);
     if (isRevived)
     {
       HealEffects();
@@ -230,7 +230,7 @@ public void RemoveBarrier(){
     Health.Durable = false;
     Health.Invulnerable = false;
 
-    Health.TakeDamage((int)Health.Max, null);
+    Health.TakeDamage(Health.Max, null);
     GameOverCanvas canvas = Singleton<MenuMgr>.Instance.GetMenuCanvas(MenuCanvasType.GAMEOVER_CANVAS) as GameOverCanvas;
     canvas.IsPlayerInstantKill = true;
   }
