@@ -92,7 +92,7 @@ public class Player : MonoBehaviour, IHittable
   /// <summary>
   /// Restarting during an active phase resets both timers and extends invulnerability.
   /// </summary>
-  public void StartInvulnerablePhas()
+  public void StartInvulnerablePhase()
   {
     m_isBlinking = true;
     Health.Invulnerable = true;
@@ -217,7 +217,7 @@ public void RemoveBarrier(){
 
         HitEffects();
         // Effects and the invulnerable phase still run even when tutorial damage was skipped.
-        StartInvulnerablePhas();
+        StartInvulnerablePhase();
       }
     }
   }
