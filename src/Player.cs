@@ -60,9 +60,9 @@ public class Player : MonoBehaviour, IHittable
     {
       // With the default values, 2 s of invulnerability toggles the blink objects about every 0.1
       // s.
-      if (timer < invulnerableTimeAfterDamage)
+      if (m_invulnerableTimer < invulnerableTimeAfterDamage)
       {
-        timer += Time.deltaTime;
+        m_invulnerableTimer += Time.deltaTime;
 
         if (m_blinkDelayTimer < m_blinkDelayTime)
         {
@@ -77,7 +77,7 @@ public class Player : MonoBehaviour, IHittable
           toBlink[2].SetActive(!toBlink[2].activeInHierarchy);
         }
       }
-      else if (timer >= invulnerableTimeAfterDamage)
+      else if (m_invulnerableTimer >= invulnerableTimeAfterDamage)
       {
         // Also restores all blink objects to visible, whatever phase the blink ended in.
         StopInvulnerablePhase();
@@ -96,7 +96,7 @@ public class Player : MonoBehaviour, IHittable
   {
     m_isBlinking = true;
     Health.Invulnerable = true;
-    timer = 0;
+    m_invulnerableTimer = 0;
     m_blinkDelayTimer = 0;
   }
 
@@ -111,7 +111,7 @@ public class Player : MonoBehaviour, IHittable
 
 
 
-  float timer = 0;
+  float m_invulnerableTimer = 0;
   public GameObject[] ToBlink { get { return toBlink; } }
 
   public void InstaKill()
