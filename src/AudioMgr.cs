@@ -158,9 +158,9 @@ public class AudioMgr : Singleton<AudioMgr>
             {
                 // Ties this source to the Chronos global clock "MusicSlow", so that clock's time
                 // scale can slow the music.
-                Timeline temp = specialBGM.AddComponent<Timeline>();
-                temp.mode = TimelineMode.Global;
-                temp.globalClockKey = "MusicSlow";
+                Timeline timeline = specialBGM.AddComponent<Timeline>();
+                timeline.mode = TimelineMode.Global;
+                timeline.globalClockKey = "MusicSlow";
             }
         }
     }
@@ -390,10 +390,10 @@ public class AudioMgr : Singleton<AudioMgr>
     /// <param name="clip"></param>
     public void StopSFX(AudioClip clip)
     {
-        m_audioSources.ForEach(audioClip => {
-            if (audioClip != null && audioClip.clip != null && audioClip.clip == clip)
+        m_audioSources.ForEach(audioSource => {
+            if (audioSource != null && audioSource.clip != null && audioSource.clip == clip)
             {
-                audioClip.Stop();
+                audioSource.Stop();
             }
         });
     }
