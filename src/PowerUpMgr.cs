@@ -62,13 +62,13 @@ public class PowerUpMgr : Singleton<PowerUpMgr>
 
     public void AddPowerUp(PowerUpType Type)
     {
-        GameObject temp = m_powerUpList.AvailablePowerUps.Find(x => x.GetComponent<PowerUp>().Type == Type);
+        GameObject powerUpObj = m_powerUpList.AvailablePowerUps.Find(x => x.GetComponent<PowerUp>().Type == Type);
         
-        if (temp != null)
+        if (powerUpObj != null)
         {
-            if (!m_powerUps.Exists(x => x.Type == temp.GetComponent<PowerUp>().Type))
+            if (!m_powerUps.Exists(x => x.Type == powerUpObj.GetComponent<PowerUp>().Type))
             {
-                m_powerUps.Add(temp.GetComponent<PowerUp>());
+                m_powerUps.Add(powerUpObj.GetComponent<PowerUp>());
             }
         }
         else
