@@ -28,7 +28,7 @@ public class PowerupSpawner : MonoBehaviour
 		TileSet curTile = Singleton<TileMgr>.Instance.CurrentTile;
 		
 		// Spawn Power Ups only in Normal path
-		if (curTile.TileType == 0)
+		if (curTile.TileType == TileType.NORMAL)
 		{
 			// With chance 0.2, about one tile in five gets a chest.
 			bool isPowerActive = Random.Range(0f,1f) <= chance ? true : false;
