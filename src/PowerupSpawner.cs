@@ -45,14 +45,14 @@ public class PowerupSpawner : MonoBehaviour
 					    return;
 				    }
 				    
-				    GameObject newPowerUp = Instantiate(Singleton<PowerUpMgr>.Instance.GetRandomChest(), new Vector3(point.transform.position.x, 0,point.transform.position.z), Quaternion.identity);
-				    newPowerUp.transform.SetParent(Singleton<PowerUpMgr>.Instance.PowerUpParent);
+				    GameObject chest = Instantiate(Singleton<PowerUpMgr>.Instance.GetRandomChest(), new Vector3(point.transform.position.x, 0,point.transform.position.z), Quaternion.identity);
+				    chest.transform.SetParent(Singleton<PowerUpMgr>.Instance.PowerUpParent);
 				    
 				    // Only the camera's horizontal position is used, so the chest turns to face
 				    // the camera without tilting.
 				    Vector3 targetPosition = new Vector3(Camera.main.transform.position.x, this.transform.position.y, Camera.main.transform.position.z);
 				    
-				    newPowerUp.transform.LookAt(targetPosition);
+				    chest.transform.LookAt(targetPosition);
 				    
 			}
 		}
