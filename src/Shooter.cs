@@ -119,18 +119,18 @@ public class Shooter : MonoBehaviour {
 	
 	void CastProjectile() {
 
-        var pe = GetComponent<PlayerEquipment>(); 
+        var equipment = GetComponent<PlayerEquipment>(); 
         // Non-regular weapons need ammo; with none, the bomb button shakes and the throw is
         // cancelled.
-        if (pe.CurWeaponData.weaponType != WeaponType.Spear
-            && pe.AmmoCount <= 0) {
-            var kbtn = MenuMgr.Instance.GetInGameCanvas();
-            StartCoroutine(ShakeObj.Shake(kbtn.BombTimerButton.gameObject, 0.5f, 0.5f));
+        if (equipment.CurWeaponData.weaponType != WeaponType.Spear
+            && equipment.AmmoCount <= 0) {
+            var inGameCanvas = MenuMgr.Instance.GetInGameCanvas();
+            StartCoroutine(ShakeObj.Shake(inGameCanvas.BombTimerButton.gameObject, 0.5f, 0.5f));
 			IsThrowing = false;
 			return;
         }
 
-        if (pe.CurWeaponData.weaponType == WeaponType.Spear && GetComponent<ChanceProjectile>()) {
+        if (equipment.CurWeaponData.weaponType == WeaponType.Spear && GetComponent<ChanceProjectile>()) {
             // Replaces the serialized prefab, so the chosen spear stays in place for later throws.
             ProjectilePrefab = GetComponent<ChanceProjectile>().ChanceSpear();
         }
@@ -142,7 +142,7 @@ public class Shooter : MonoBehaviour {
         // Spear model points along its up axis, so projectilePoint.up becomes forward.
         proj.transform.rotation = Quaternion.LookRotation(projectilePoint.up, projectilePoint.forward);
         proj.GetComponent<Projectile>().Initialize(gameObject);
-        ThrowWeapon(pe.CurWeaponData.quantity - 1);
+        ThrowWeapon(equipment.CurWeaponData.quantity - 1);
 
         var speed = 0f;
         speed = projectileSpeed;
