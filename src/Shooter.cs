@@ -144,14 +144,11 @@ public class Shooter : MonoBehaviour {
         proj.GetComponent<Projectile>().Initialize(gameObject);
         ThrowWeapon(equipment.CurWeaponData.quantity - 1);
 
-        var speed = 0f;
-        speed = projectileSpeed;
-
         // Velocity is solved so the spear lands on the tapped point under gravity at the given
         // speed.
-        proj.GetComponent<Rigidbody>().velocity = Projectile.HitTargetAtTime(proj.transform.position, hit.point, Physics.gravity, speed);
+        proj.GetComponent<Rigidbody>().velocity = Projectile.HitTargetAtTime(proj.transform.position, hit.point, Physics.gravity, projectileSpeed);
 
 		IsThrowing = false;
-        MarkersManager.Instance.SpawnMarker(hit.point, proj.GetComponent<Projectile>(), speed, proj.GetComponent<Projectile>().radius, ColorType.Blue);
+        MarkersManager.Instance.SpawnMarker(hit.point, proj.GetComponent<Projectile>(), projectileSpeed, proj.GetComponent<Projectile>().radius, ColorType.Blue);
     }   
 }
