@@ -168,8 +168,8 @@ public class CharacterHandler : MonoBehaviour
     {
         // Takes the first free slot. When none is left the add button is hidden and nothing is
         // created.
-        var value = m_characterSlotData.FindIndex(slot => slot.characterName == "None");
-        if (value < 0)
+        var freeSlot = m_characterSlotData.FindIndex(slot => slot.characterName == "None");
+        if (freeSlot < 0)
         {
             GetComponent<CharacterSelectCanvas>().GetButton("AddCharacterBtn").gameObject.SetActive(false);
             return;
@@ -177,10 +177,10 @@ public class CharacterHandler : MonoBehaviour
 
         // Slot index is appended, e.g. "Hero" in slot 2 becomes "Hero2". The trailing digit keeps
         // a created name from ever equalling "None".
-        CharacterSlotData newSlot = new CharacterSlotData(Name + value);
-        m_characterSlotData[value] = newSlot;
+        CharacterSlotData newSlot = new CharacterSlotData(Name + freeSlot);
+        m_characterSlotData[freeSlot] = newSlot;
 
-        currentIndex = value;
+        currentIndex = freeSlot;
         // Hidden after every creation, not only when the roster fills.
         GetComponent<CharacterSelectCanvas>().GetButton("AddCharacterBtn").gameObject.SetActive(false);
         TikiNameText.text = m_characterSlotData[currentIndex].characterName;
