@@ -60,9 +60,9 @@ public class Player : MonoBehaviour, IHittable
     {
       // With the default values, 2 s of invulnerability toggles the blink objects about every 0.1
       // s.
-      if (timer < invulnerableTimeAfterDamage)
+      if (m_invulnerableTimer < invulnerableTimeAfterDamage)
       {
-        timer += Time.deltaTime;
+        m_invulnerableTimer += Time.deltaTime;
 
         if (m_blinkDelayTimer < m_blinkDelayTime)
         {
@@ -77,7 +77,7 @@ public class Player : MonoBehaviour, IHittable
           toBlink[2].SetActive(!toBlink[2].activeInHierarchy);
         }
       }
-      else if (timer >= invulnerableTimeAfterDamage)
+      else if (m_invulnerableTimer >= invulnerableTimeAfterDamage)
       {
         // Also restores all blink objects to visible, whatever phase the blink ended in.
         StopInvulnerablePhase();
@@ -92,11 +92,11 @@ public class Player : MonoBehaviour, IHittable
   /// <summary>
   /// Restarting during an active phase resets both timers and extends invulnerability.
   /// </summary>
-  public void StartInvulnerablePhas()
+  public void StartInvulnerablePhase()
   {
     m_isBlinking = true;
     Health.Invulnerable = true;
-    timer = 0;
+    m_invulnerableTimer = 0;
     m_blinkDelayTimer = 0;
   }
 
@@ -111,7 +111,7 @@ public class Player : MonoBehaviour, IHittable
 
 
 
-  float timer = 0;
+  float m_invulnerableTimer = 0;
   public GameObject[] ToBlink { get { return toBlink; } }
 
   public void InstaKill()
@@ -127,7 +127,7 @@ public class Player : MonoBehaviour, IHittable
       {
         // Deals 5 damage to each living enemy and counts each one towards the instakill
         // achievement.
-        Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile[i].GetComponent<Health>().TakeDamage((int)5, this.gameObject);
+        Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile[i].GetComponent<Health>().TakeDamage(5, this.gameObject);
 
         var enemyType = Singleton<EnemySpawner>.Instance.SpawnedEnemiesInTile[i].EnemyStat.enemyType;
         Singleton<AchievementMgr>.Instance.CheckEnemyForInstakill(enemyType, 1);
@@ -161,7 +161,7 @@ public void RemoveBarrier(){
         if (!enemy.GetComponent<Health>().IsAlive)
           continue;
 
-        enemy.GetComponent<Health>().TakeDamage((int)5, this.gameObject);
+        enemy.GetComponent<Health>().TakeDamage(5, this.gameObject);
       }
     }
   }
@@ -169,7 +169,7 @@ public void RemoveBarrier(){
   public void OnHeal(int heal)
   {
     DebugMode.Log(heal.ToString());
-    Health.TakeHeal((int)heal);
+    Health.TakeHeal(heal);
     // Throws if nothing has subscribed to HealEffects.
     HealEffects();
   }
@@ -177,7 +177,7 @@ public void RemoveBarrier(){
   public void OnHeal(int heal, bool isRevived)
   {
     DebugMode.Log(heal.ToString());
-    Health.TakeHeal((int)heal);
+    Health.TakeHeal(heal);
     if (isRevived)
     {
       HealEffects();
@@ -217,7 +217,7 @@ public void RemoveBarrier(){
 
         HitEffects();
         // Effects and the invulnerable phase still run even when tutorial damage was skipped.
-        StartInvulnerablePhas();
+        StartInvulnerablePhase();
       }
     }
   }
@@ -230,7 +230,7 @@ public void RemoveBarrier(){
     Health.Durable = false;
     Health.Invulnerable = false;
 
-    Health.TakeDamage((int)Health.Max, null);
+    Health.TakeDamage(Health.Max, null);
     GameOverCanvas canvas = Singleton<MenuMgr>.Instance.GetMenuCanvas(MenuCanvasType.GAMEOVER_CANVAS) as GameOverCanvas;
     canvas.IsPlayerInstantKill = true;
   }
