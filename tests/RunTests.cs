@@ -229,7 +229,7 @@ public class RunTests : GameTest
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
-    // ---- Health's rules (issue 5) ----
+    // ---- Health's rules ----
 
     [Fact]
     public void AHealthDiesOnceAndHealsNoFurtherThanItsMax()
