@@ -197,7 +197,7 @@ public class GameController : Singleton<GameController>
         }
         ResetCameraPosition();
         // Counts retries only at Normal difficulty or above.
-        if ((int)Singleton<EnemySpawner>.Instance.CurrentDifficulty >= 1)
+        if (Singleton<EnemySpawner>.Instance.CurrentDifficulty >= GameDifficulty.Normal)
             GameConfig.RETRY_COUNT_NORMAL++;
     }
 
