@@ -403,8 +403,8 @@ public class TestDataMgr : Singleton<TestDataMgr>
         string filePath = Path.Combine(Application.persistentDataPath, SAVE_DATA_FILE_NAME);
         if (File.Exists(filePath))
         {
-            string getEncryptedData = File.ReadAllText(filePath);
-            m_offlineSaveData = ConvertJsonToSaveData(getEncryptedData);
+            string encryptedData = File.ReadAllText(filePath);
+            m_offlineSaveData = ConvertJsonToSaveData(encryptedData);
 
             isDone = true;
         }
