@@ -189,7 +189,7 @@ public class AutoCharge : MonoBehaviour
         m_animator.SetTrigger("MoveForward");
         uMove += Movement;
         uLife += CheckChargerIfSeenByCamera;
-        // The damage trigger is disabled here too, so in the shown code it is never enabled.
+        // The damage trigger is disabled here too, so it is never enabled.
         damageTrigger.enabled = false;
         m_spawnedDashIndicator = Instantiate(dashEffect, dashFxAnchor.position, transform.rotation, transform);
 

@@ -29,7 +29,7 @@ public class MinionSpawnData
 		StartingSpawnCount = startingSpawnCount;
 		SpawnCountIncrement = spawnCountIncrement;
 
-		// SpawnCount starts at StartingSpawnCount and is only set here in the shown code.
+		// SpawnCount starts at StartingSpawnCount and is only set here.
 		SpawnCount = StartingSpawnCount;
 		LevelRange = levelRange;
 	}

@@ -278,9 +278,9 @@ public class WarchiefSummon : State
         });
     }
 
-    private void OnSpawnMinion(Vector3 spawnTransform, EnemyType enemy)
+    private void OnSpawnMinion(Vector3 spawnPosition, EnemyType enemy)
     {
-        StartCoroutine(OnSpawnMinion(spawnTransform, true, enemy));
+        StartCoroutine(OnSpawnMinion(spawnPosition, true, enemy));
     }
 
     /// <summary>
@@ -288,14 +288,14 @@ public class WarchiefSummon : State
     /// effect. The type is the one its cell was marked for, so a later summon of another type
     /// does not change it. The hasDelay argument is not read.
     /// </summary>
-    private IEnumerator OnSpawnMinion(Vector3 spawnTransform, bool hasDelay, EnemyType enemy)
+    private IEnumerator OnSpawnMinion(Vector3 spawnPosition, bool hasDelay, EnemyType enemy)
     {
         //Random 
         yield return new WaitForSeconds(Random.Range(0, 1.0f));
         // Counted before the instantiate delay, so the wave cannot count as cleared while minions
         // are still on the way.
         m_minionCnt++;
-        GameObject boomFX = Instantiate(m_particleBoom, spawnTransform, Quaternion.identity);
+        GameObject boomFX = Instantiate(m_particleBoom, spawnPosition, Quaternion.identity);
         Destroy(boomFX, 1f);
         LeanTween.delayedCall(gameObject, .5f, ()=>
         {
@@ -306,7 +306,7 @@ public class WarchiefSummon : State
                 return;
             }
 
-            Enemy minion = Instantiate(m_minionDataPoll.GetEnemyPrefab(enemy), spawnTransform, Quaternion.identity);
+            Enemy minion = Instantiate(m_minionDataPoll.GetEnemyPrefab(enemy), spawnPosition, Quaternion.identity);
             m_minionList.Add(minion);
             minion.gameObject.AddComponent<TileObject>().SetTile(Singleton<TileMgr>.Instance.CurrentTile);
             minion.transform.SetParent(Singleton<EnemySpawner>.Instance.GetEnemyParent.transform);

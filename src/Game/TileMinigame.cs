@@ -27,7 +27,7 @@ namespace Game
         [SerializeField] private GameObject m_caveNextCover;
 
         /// <summary>
-        /// Unused by the shown code; the gap between the two patterns is the fixed 3.6 added in
+        /// Unused; the gap between the two patterns is the fixed 3.6 added in
         /// MinigamePopulator.
         /// </summary>
         const int spacePattern = 4;
